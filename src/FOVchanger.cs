@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class FOVchanger : MonoBehaviour {
+
+
+	void Start () {
+	}
+	
+	void Update () {
+
+	}
+}
