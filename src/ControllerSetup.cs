@@ -92,6 +92,8 @@ public class ControllerSetup : MonoBehaviour {
 		}
 		set{
 			_current_controller = value;
+			// updateController reads the scheme from UIFlow.controls, so the choice is kept there.
+			uif.controls = value;
 			updateController();
 		}
 	}
@@ -171,8 +173,7 @@ public class ControllerSetup : MonoBehaviour {
 
 	private void updateController() {
 		ui = GameObject.Find ("UI Root");
-		// The scheme is always taken from UIFlow.controls here, so a value assigned before this
-		// call, through the property or in Start, is replaced.
+		// The scheme is taken from UIFlow.controls, where the property keeps a chosen one.
 		_current_controller = ui.GetComponent<UIFlow>().controls;
 		ui.GetComponent<UIFlow> ().displayMeters (true);
 		// The calibration matrix is the inverse of the rotation that carries (0,0,-1) onto the

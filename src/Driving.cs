@@ -181,6 +181,15 @@ public class Driving : MonoBehaviour
 			}
 		}
 
+		// One marker per waypoint, as PathFollowing places its markers, when markers are asked for.
+		if (_render_route)
+		{
+			foreach (Vector3 point in _waypoints)
+			{
+				_heading_list.Add((GameObject)Instantiate(_heading_prefab, point, Quaternion.Euler(0, 0, 0)));
+			}
+		}
+
 		_stop_car = false;
 
 		// Ten slots: the ray loop writes one per hit, so more than ten child ray targets hitting
@@ -368,8 +377,11 @@ public class Driving : MonoBehaviour
 			_front_left_wheel.steerAngle = 20.0f * _input_steer;
 			_front_right_wheel.steerAngle = 20.0f * _input_steer;
 			
-			// Assumes _heading_list has an object per waypoint; it is created empty in Start.
-			_heading_list[_current_waypoint].renderer.material.SetColor("_Color", Color.red);
+			// Marks the current target point when markers were placed.
+			if (_heading_list.Count > 0)
+			{
+				_heading_list[_current_waypoint].renderer.material.SetColor("_Color", Color.red);
+			}
 		}
 		Debug.Log(this.rigidbody.velocity.magnitude);
 	}
@@ -448,6 +460,7 @@ public class Driving : MonoBehaviour
 		}
 	}
 	void delCar(){
+		if (_ai_manager) _ai_manager.removeMe();
 		Destroy(gameObject);
 	}
 }

@@ -358,6 +358,7 @@ public class Hud : BaseGui {
 			if(GUILayout.Button("Tune Bus Handling")) {
 			
 				_show_settings = false;
+				_car_controller.GetComponent<BusEditor>().enabled = true;
 				
 			}
 			
@@ -382,13 +383,17 @@ public class Hud : BaseGui {
 			GUILayout.Space(15F);		
 			
 			if(GUILayout.Button("Increase Bias")) {
-				
+				foreach(GameObject updater in GameObject.FindGameObjectsWithTag("mipmap")) {
+					updater.GetComponent<MipMapBiasUpdater>()._bias += 0.1f;
+				}
 			}
 			
 			GUILayout.Space(15F);		
 			
 			if(GUILayout.Button("Decrease Bias")) {	
-				
+				foreach(GameObject updater in GameObject.FindGameObjectsWithTag("mipmap")) {
+					updater.GetComponent<MipMapBiasUpdater>()._bias -= 0.1f;
+				}
 			}
 			
 			GUILayout.Space(15F);		

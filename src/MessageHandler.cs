@@ -3,7 +3,7 @@ using System.Collections;
 
 public class MessageHandler : MonoBehaviour {
 
-	private int _current_warning;
+	private int _current_warning = -1;
 	
 	void Start () 
 	{

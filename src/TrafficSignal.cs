@@ -1,21 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum TrafficSignalKeys
-{
-		red,
-		green,
-		yellow
-}
-
-public enum TrafficSignalState
-{
-		g,
-		r,
-		y,
-		off
-}
-
 /// <summary>
 /// One light set: three lamp objects keyed by colour plus a collider that blocks cars only while
 /// red.

@@ -163,6 +163,7 @@ public class UIFlow : MonoBehaviour {
 	{
 		//initialise popqueue
 		achpopqueue=new List<int>();
+		car_orientation=new List<GameObject>{taxi1_pos,taxi2_pos,taxi3_pos};
 
 		achievementtext=new List<string>();
 		achievementname=new List<string>();
@@ -650,16 +651,19 @@ public class UIFlow : MonoBehaviour {
 			if(taxi1_pos.GetComponent<TaxiStand>().taxi_stand_selected)
 			{
 				taxi1_pos.GetComponent<TaxiStand>().taxi_stand_selected=false;
+				taxi_stand_no=0;
 			}
 			
 			if(taxi2_pos.GetComponent<TaxiStand>().taxi_stand_selected)
 			{
 				taxi2_pos.GetComponent<TaxiStand>().taxi_stand_selected=false;
+				taxi_stand_no=1;
 			}
 			
 			if(taxi3_pos.GetComponent<TaxiStand>().taxi_stand_selected)
 			{
 				taxi3_pos.GetComponent<TaxiStand>().taxi_stand_selected=false;
+				taxi_stand_no=2;
 			}
 
 			car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
@@ -1451,7 +1455,9 @@ public class UIFlow : MonoBehaviour {
 				// The IDs list is zero-based, so achievement number n maps to achievementIDs[n-1],
 				// while the PlayerPrefs keys "obj", "goal" and "objdone" use n itself.
 				UnlockAchievement(numb-1);
-				
+				// The popup slides in; its tween calls achievementhide, and Update slides it out.
+				achpopon=true;
+				GameObject.Find("achievement pop up").GetComponent<TweenPosition>().PlayForward();
 			}
 		}
 		else if(PlayerPrefs.GetFloat(obj)>=PlayerPrefs.GetFloat(goal) && PlayerPrefs.GetInt(objdone)==0)
