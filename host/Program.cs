@@ -140,10 +140,8 @@ namespace Host
 
 		static IEnumerable<string> Labels()
 		{
-			foreach (GameObject go in UnityEngine.Object.FindSceneObjectsOfType(typeof(GameObject)))
-				foreach (Component c in go.GetComponents<Component>())
-					if (c.GetType().Name == "UILabel" && ((Behaviour)c).enabled)
-						yield return go.name + ": " + c.GetType().GetField("text").GetValue(c);
+			foreach (UILabel l in UnityEngine.Object.FindSceneObjectsOfType(typeof(UILabel)))
+				if (l.enabled) yield return l.gameObject.name + ": " + l.text;
 		}
 
 		static void Show(GameObject go, TextWriter output)
