@@ -22,9 +22,9 @@ public abstract class UITweener : MonoBehaviour
 			mFactor = mFactor > 1f ? 2f - mFactor : -mFactor;
 			mDirection = -mDirection;
 		}
-		if (style == Style.Once && (mFactor >= 1f || mFactor <= 0f))
+		if (style == Style.Once && (mFactor >= 1f - 1e-4f || mFactor <= 1e-4f))
 		{
-			mFactor = Mathf.Clamp01(mFactor);
+			mFactor = Mathf.Round(Mathf.Clamp01(mFactor));
 			Sample(mFactor);
 			enabled = false;
 			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished);
