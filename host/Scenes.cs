@@ -19,5 +19,29 @@ namespace Host
 			if (name != null && Builders.TryGetValue(name, out build)) build();
 			else Debug.Log("Level " + level + " is not a scene of the host");
 		}
+
+		/// <summary>A new object named name, under parent when one is given, with a tag when one is given.</summary>
+		public static GameObject Obj(string name, GameObject parent = null, string tag = null)
+		{
+			GameObject go = new GameObject(name);
+			if (parent != null) go.transform.parent = parent.transform;
+			if (tag != null) go.tag = tag;
+			return go;
+		}
+
+		/// <summary>A box collider on go, a trigger when asked.</summary>
+		public static BoxCollider Box(GameObject go, Vector3 size, bool trigger = false)
+		{
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = trigger;
+			return box;
+		}
+
+		/// <summary>Missing art: a blank placeholder texture with the asset's name.</summary>
+		public static Texture2D Art(string name, int width = 64, int height = 64)
+		{
+			return new Texture2D(width, height) { name = name };
+		}
 	}
 }

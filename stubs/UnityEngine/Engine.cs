@@ -39,7 +39,7 @@ namespace UnityEngine
 		/// <summary>An empty scene, time, input, prefs, GUI and logs.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
 			objects.Clear();
 			coroutines.Clear();
 			invokes.Clear();
