@@ -245,8 +245,8 @@ public class RouteManager : MonoBehaviour {
 						// Every added waypoint or end point brings 10 headings. Ten are removed
 						// here to keep the count at 10 per point after the start.
 						for (int j=0; j<10; j++){
-							Destroy(routes[route_index].Headings[j].gameObject);
-							routes[route_index].Headings.RemoveAt(j);
+							Destroy(routes[route_index].Headings[0].gameObject);
+							routes[route_index].Headings.RemoveAt(0);
 						}
                         // If the removed point was the last one, the route has lost its end and
                         // may take a new end point.
