@@ -165,6 +165,7 @@ namespace Host
 		public static string Describe(object v)
 		{
 			if (v == null) return "null";
+			if (v is Component && ((Component)v).gameObject == null) return v.GetType().Name + " (on no object)";
 			if (v is UnityEngine.Object) return (UnityEngine.Object)v ? ((UnityEngine.Object)v).name : "null (destroyed)";
 			if (v is Vector3) return V((Vector3)v);
 			if (v is float) return ((float)v).ToString("0.####", CultureInfo.InvariantCulture);
