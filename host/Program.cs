@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Host
@@ -76,7 +77,8 @@ namespace Host
 			return true;
 		}
 
-		static string[] Split(string line) { return line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries); }
+		// Words apart by spaces; a name with spaces goes in double quotes ("UI Root").
+		static string[] Split(string line) { return Regex.Matches(line, "\"([^\"]*)\"|\\S+").Cast<Match>().Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray(); }
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 		static KeyCode Key(string s) { return (KeyCode)Enum.Parse(typeof(KeyCode), s, true); }
 
