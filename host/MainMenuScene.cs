@@ -1,0 +1,123 @@
+// The taxi game's main menu (level 0): analytics, the menu music, the NGUI panels that mainmenuui opens and closes, and the garage.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		/// <summary>The main menu scene: what mainmenuui, slidingcars, garagecash and movecredits look up, panels other than the main one inactive.</summary>
+		static void MainMenu()
+		{
+			Obj("GoogleAnalytics").AddComponent<GoogleAnalytics>();
+
+			GameObject sound = Obj("Sound");
+			AudioSource music = sound.AddComponent<AudioSource>();
+			music.clip = new AudioClip { name = "menu music" };
+			music.loop = true;
+			sound.AddComponent<mainmenusound>();
+
+			GameObject root = Obj("UI Root");
+			mainmenuui ui = root.AddComponent<mainmenuui>();
+
+			// A panel of the menu; shown says whether the scene starts with it open.
+			System.Func<string, GameObject, bool, GameObject> panel = (name, parent, shown) => {
+				GameObject go = Obj(name, parent);
+				go.SetActive(shown);
+				return go;
+			};
+			System.Func<string, GameObject, UIButton> button = (name, parent) => Obj(name, parent).AddComponent<UIButton>();
+			System.Func<string, GameObject, string, UILabel> label = (name, parent, text) => {
+				UILabel l = Obj(name, parent).AddComponent<UILabel>();
+				l.text = text;
+				return l;
+			};
+
+			ui.mainmenu = panel("mainmenu", root, true);
+			ui.credits_button = button("credits button", ui.mainmenu);
+			ui.facebook_button = button("facebook button", ui.mainmenu);
+			ui.settings_button = button("settings button", ui.mainmenu);
+			ui.awards_button = button("awards button", ui.mainmenu);
+			ui.play_button = button("play button", ui.mainmenu);
+
+			// The credits text scrolls with its scroll bar.
+			ui.credits = panel("credits", root, false);
+			UIScrollBar scroll = Obj("scroll bar", ui.credits).AddComponent<UIScrollBar>();
+			label("credits text", ui.credits, "Credits").gameObject.AddComponent<movecredits>().creditsscroll = scroll;
+			button("close", ui.credits);
+
+			ui.settings = panel("settings", root, false);
+			foreach (string name in new[] { "music", "sfx", "arrows", "accelerometer", "close" }) button(name, ui.settings);
+			ui.awards = panel("awards", root, false);
+			button("close", ui.awards);
+			ui.getcash = panel("getcash", root, false);
+			button("close", ui.getcash);
+			ui.quit = panel("quit", root, false);
+			button("yes", ui.quit);
+			button("no", ui.quit);
+
+			// The garage: its camera looks down +z at the car row, cars 4000 apart, the selected one in front.
+			GameObject garage = ui.garage = panel("garage", root, false);
+			GameObject cam = Obj("car selection camera", garage);
+			cam.AddComponent<Camera>().farClipPlane = 10000;
+			slidingcars sliding = cam.AddComponent<slidingcars>();
+			GameObject cars = sliding.cars = ui.cars = Obj("cars", garage);
+			cars.transform.localPosition = new Vector3(0, 0, 3000);
+			sliding.carmodels = new List<GameObject>();
+			for (int i = 1; i <= 6; i++)
+			{
+				GameObject car = Obj("taxi" + i, cars, "carselect");
+				car.transform.localPosition = new Vector3(4000 * (i - 1), 0, 0);
+				Box(car, new Vector3(3000, 1500, 1000));
+				sliding.carmodels.Add(car);
+			}
+			Obj("popup bg", garage).AddComponent<UISprite>().rightAnchor.absolute = 300;
+			label("car name label", garage, "");
+			sliding.tabs = Obj("tabs", garage);
+			for (int i = 1; i <= 6; i++) Obj("selected", Obj("tab" + i, sliding.tabs)).AddComponent<UISprite>();
+			sliding.lockicon = Obj("lock icon", garage);
+			sliding.lockicon.AddComponent<UISprite>();
+			sliding.cost = label("cost", sliding.lockicon, "").gameObject;
+			string[] stats = { "top speed", "acceleration", "handling", "tank capacity" };
+			GameObject[] bars = new GameObject[4];
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject row = Obj(stats[i], garage);
+				row.transform.localPosition = new Vector3(0, -40 * i, 0);
+				bars[i] = Obj("bar", row);
+				bars[i].AddComponent<UISprite>();
+			}
+			sliding.topspeed = bars[0];
+			sliding.acceleration = bars[1];
+			sliding.handling = bars[2];
+			sliding.tankcapacity = bars[3];
+			label("cash", Obj("garagecash", garage).AddComponent<garagecash>().gameObject, "");
+			ui.back_button = sliding.back_button = button("back", garage);
+			ui.next_button = sliding.next_button = button("next", garage);
+			ui.car_lock_button = sliding.lock_button = button("unlock", garage);
+			button("facebook", garage);
+			sliding.buy_screen = panel("buy popup", garage, false);
+			button("yes", sliding.buy_screen);
+			button("no", sliding.buy_screen);
+			sliding.cantbuy_screen = panel("cant buy popup", garage, false);
+			button("ok", sliding.cantbuy_screen);
+			sliding.finger = panel("finger", garage, false);
+			sliding.arrow = panel("arrow", garage, false);
+
+			ui.levelselection = panel("levelselection", root, false);
+			ui.level_back_button = button("back", ui.levelselection);
+			ui.play1_button = button("play1", ui.levelselection);
+			ui.play2_button = button("play2", ui.levelselection);
+			ui.play3_button = button("play3", ui.levelselection);
+			ui.lock_button = button("lock", ui.levelselection);
+
+			// A loading screen a level, each with its percentage label.
+			ui.level1load = panel("level1 loading", root, false);
+			ui.level2load = panel("level2 loading", root, false);
+			ui.level3load = panel("level3 loading", root, false);
+			ui.percentage = new[] { ui.level1load, ui.level2load, ui.level3load }
+				.Select(load => label("percentage", load, "0%").gameObject).ToArray();
+		}
+	}
+}
