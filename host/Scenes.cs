@@ -13,6 +13,8 @@ namespace Host
 
 		static Scenes()
 		{
+			Builders["mainmenu"] = MainMenu;
+			Order.Add("mainmenu");
 			Builders["routes"] = Routes;
 		}
 
