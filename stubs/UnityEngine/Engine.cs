@@ -35,6 +35,8 @@ namespace UnityEngine
 		public static List<GuiEntry> Gui = new List<GuiEntry>();
 		public static bool QuitRequested;
 		public static Vector3 Acceleration { get { return Input.accel; } set { Input.accel = value; } }
+		/// <summary>Real seconds a frame lasts (0.02 by default, back to it on Reset): a slower or faster machine.</summary>
+		public static float FrameTime { get { return Time.frameLength; } set { Time.frameLength = value; } }
 
 		/// <summary>An empty scene, time, input, prefs, GUI and logs.</summary>
 		public static void Reset()

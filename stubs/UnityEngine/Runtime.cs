@@ -14,6 +14,8 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1;
 		public static int frameCount;
+		// Real seconds a frame lasts; the host may change it.
+		internal static float frameLength = 0.02f;
 		public static float time { get { return (float)now; } }
 		public static float realtimeSinceStartup { get { return (float)realNow; } }
 
@@ -23,14 +25,15 @@ namespace UnityEngine
 			deltaTime = 0;
 			timeScale = 1;
 			frameCount = 0;
+			frameLength = 0.02f;
 		}
 
 		internal static void Advance()
 		{
 			frameCount++;
-			deltaTime = 0.02f * timeScale;
+			deltaTime = frameLength * timeScale;
 			now += deltaTime;
-			realNow += 0.02;
+			realNow += frameLength;
 		}
 	}
 
