@@ -24,6 +24,8 @@ public class move : MonoBehaviour {
 		cam = Camera.main.gameObject.GetComponent<CamSmoothFollow>();
 		rot = transform.eulerAngles;
 		start = rot.y;
+		up_cam_rect = new Rect(0.9f, 0.5f, 0.1f, 0.5f);
+		down_cam_rect = new Rect(0.9f, 0f, 0.1f, 0.5f);
 	}
 
 	private float m;
