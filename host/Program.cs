@@ -46,7 +46,7 @@ namespace Host
 				case "press": Engine.Press(Key(w[1])); break;
 				case "hold": Engine.Hold(Key(w[1])); break;
 				case "release": Engine.Release(Key(w[1])); break;
-				case "axis": Engine.SetAxis(w[1], F(w[2])); break;
+				case "axis": Engine.SetAxis(string.Join(" ", w.Skip(1).Take(w.Length - 2)), F(w[w.Length - 1])); break;
 				case "mouse": Engine.Mouse(F(w[1]), F(w[2])); break;
 				case "down": Engine.MouseDown(); break;
 				case "up": Engine.MouseUp(); break;
