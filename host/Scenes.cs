@@ -11,6 +11,11 @@ namespace Host
 		public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
 		public static readonly List<string> Order = new List<string>();
 
+		static Scenes()
+		{
+			Builders["tools"] = Tools;
+		}
+
 		/// <summary>Builds the level given by name or index, as Application.LoadLevel asks; an unknown one is logged.</summary>
 		public static void Load(object level)
 		{
