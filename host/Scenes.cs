@@ -16,6 +16,7 @@ namespace Host
 			Builders["mainmenu"] = MainMenu;
 			Order.Add("mainmenu");
 			Builders["routes"] = Routes;
+			Builders["tools"] = Tools;
 		}
 
 		/// <summary>Builds the level given by name or index, as Application.LoadLevel asks; an unknown one is logged.</summary>
