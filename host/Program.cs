@@ -51,7 +51,7 @@ namespace Host
 				case "down": Engine.MouseDown(); break;
 				case "up": Engine.MouseUp(); break;
 				case "click": Engine.Click(F(w[1]), F(w[2])); break;
-				case "button": Engine.PressButton(line.Substring(line.IndexOf("button") + 7).Trim()); break;
+				case "button": Engine.PressButton(line.Substring(line.IndexOf("button") + 7).Trim().Trim('"')); break;
 				case "touch": Engine.Touch(int.Parse(w[1]), F(w[2]), F(w[3]), (TouchPhase)Enum.Parse(typeof(TouchPhase), w[4], true)); break;
 				case "accel": Engine.Acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); break;
 				case "send":
@@ -76,7 +76,11 @@ namespace Host
 			return true;
 		}
 
-		static string[] Split(string line) { return line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries); }
+		// Words split at spaces; "a name with spaces" in double quotes is one word.
+		static string[] Split(string line)
+		{
+			return System.Text.RegularExpressions.Regex.Matches(line, "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
+		}
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 		static KeyCode Key(string s) { return (KeyCode)Enum.Parse(typeof(KeyCode), s, true); }
 
