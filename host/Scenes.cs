@@ -11,6 +11,16 @@ namespace Host
 		public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
 		public static readonly List<string> Order = new List<string>();
 
+		static Scenes()
+		{
+			// Level indexes: 0 is the main menu's, 1 and 2 the taxi levels.
+			while (Order.Count < 3) Order.Add(null);
+			Order[1] = "level1";
+			Order[2] = "level2";
+			Builders["level1"] = Level1;
+			Builders["level2"] = Level2;
+		}
+
 		/// <summary>Builds the level given by name or index, as Application.LoadLevel asks; an unknown one is logged.</summary>
 		public static void Load(object level)
 		{
