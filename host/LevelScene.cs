@@ -444,6 +444,13 @@ namespace Host
 						}
 					}
 					junction.AddComponent<Signals>();
+					// Lamp posts on the corners, off the lanes (TrafficRules2 knows them by the name LAMP).
+					foreach (Vector3 corner in new[] { new Vector3(-9, 0, -9), new Vector3(9, 0, -9), new Vector3(-9, 0, 9), new Vector3(9, 0, 9) })
+					{
+						GameObject lamp = Obj("LAMP", junction);
+						lamp.transform.position = map.junctions[j] + corner;
+						Box(lamp, new Vector3(0.5f, 6, 0.5f)).center = new Vector3(0, 3, 0);
+					}
 				}
 
 				// Gas stations beside the road, each with its map icon (map ids 20 up).
