@@ -13,8 +13,11 @@ namespace Host
 
 		static Scenes()
 		{
+			// Level indexes, as the game's build lists them: the main menu, then the taxi levels.
+			Order.AddRange(new[] { "mainmenu", "level1", "level2" });
 			Builders["mainmenu"] = MainMenu;
-			Order.Add("mainmenu");
+			Builders["level1"] = Level1;
+			Builders["level2"] = Level2;
 			Builders["routes"] = Routes;
 			Builders["tools"] = Tools;
 		}
