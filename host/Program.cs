@@ -58,7 +58,7 @@ namespace Host
 				case "send":
 					Object(w[1]).SendMessage(w[2], w.Length > 3 ? Parse(w[3]) : null);
 					break;
-				case "call": output.WriteLine(Describe(Call(w))); break;
+				case "call": { object r = Call(w); if (r != NoResult) output.WriteLine(Describe(r)); } break;
 				case "set": Set(w); break;
 				case "show": Show(Object(w[1]), output); break;
 				case "gui": foreach (GuiEntry e in Engine.Gui) output.WriteLine(e); break;
@@ -116,6 +116,8 @@ namespace Host
 			return System.Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
 		}
 
+		static readonly object NoResult = new object();
+
 		static object Call(string[] w)
 		{
 			Component c = Component(w[1], w[2]);
@@ -125,6 +127,7 @@ namespace Host
 			if (m == null) throw new ArgumentException("no public method " + w[3] + " with " + args.Length + " arguments on " + w[2]);
 			object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 			object result = m.Invoke(c, values);
+			if (m.ReturnType == typeof(void)) return NoResult;
 			if (result is IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((IEnumerator)result);
 			return result;
 		}
