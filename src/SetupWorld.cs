@@ -137,6 +137,11 @@ public class SetupWorld : MonoBehaviour
 		_main_camera.GetComponent<Camera>().enabled = true;
 		_main_camera.enabled = true;
 		
+		// stopWorld turned off the other scripts here (GameTimer and the rest); they run again.
+		foreach (MonoBehaviour monoBehaviour in this.GetComponents<MonoBehaviour>())
+		{
+			monoBehaviour.enabled = true;
+		}
 	}
 
     private void SwitchCar(int iDir)
