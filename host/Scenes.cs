@@ -11,6 +11,14 @@ namespace Host
 		public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
 		public static readonly List<string> Order = new List<string>();
 
+		static Scenes()
+		{
+			Builders["bus"] = BusMenu;
+			Builders["MainMenu"] = BusMenu;
+			Builders["TransitionScene"] = TransitionScene;
+			foreach (string level in BusLevelFiles) Builders[level] = BusLevel;
+		}
+
 		/// <summary>Builds the level given by name or index, as Application.LoadLevel asks; an unknown one is logged.</summary>
 		public static void Load(object level)
 		{

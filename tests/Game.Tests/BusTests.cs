@@ -1,0 +1,369 @@
+// Tests of the bus game: the menu flow, the HUD, stops and boarding with the traffic rules, and the world setup and its tools.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class BusTests
+	{
+		const string ToLevel = "frames 3\nclick 930 710\nframes 3\nclick 150 650\nframes 2\nclick 920 510\nframes 12\ndown\nframes 2\nup\nframes 3";
+		const string KeyboardScheme = "button hud_setting_btn\nframes 1\nbutton Change Bus Controller\nframes 1\nbutton Keyboard\nframes 2";
+		// From the stand to bus_stop_1 (about 3.3 short of it), stopped.
+		const string ToStop = "axis Vertical 1\nframes 200\naxis Vertical -1\nframes 100\naxis Vertical 0\nframes 10";
+		// Away at about 7 m/s, then one lane to the left or to the right and straight again.
+		const string Away = "axis Vertical 1\nframes 100\naxis Vertical 0\n";
+		const string Left = "axis Horizontal -1\nframes 33\naxis Horizontal 1\nframes 66\naxis Horizontal -1\nframes 33\naxis Horizontal 0\nframes 20\n";
+		const string Right = "axis Horizontal 1\nframes 33\naxis Horizontal -1\nframes 66\naxis Horizontal 1\nframes 33\naxis Horizontal 0\nframes 20\n";
+
+		/// <summary>The player's saved state the taxi game's UIFlow (on UI Root in the bus level too) needs before it lets the bus drive: fuel, and the welcome tutorial done.</summary>
+		static void Saved()
+		{
+			PlayerPrefs.SetFloat("gas", 25);
+			PlayerPrefs.SetInt("welcome", 1);
+		}
+
+		/// <summary>From the bus menu into level 1, played; with the keyboard chosen in the HUD settings when asked.</summary>
+		static void Level(bool keyboard = true)
+		{
+			Play.Start("bus");
+			Saved();
+			Play.Do(ToLevel);
+			if (keyboard) Play.Do(KeyboardScheme);
+		}
+
+		static GameObject Find(string name) { return Engine.Find(name); }
+		static T Get<T>(string name) where T : Component { return Find(name).GetComponent<T>(); }
+		static bool Drawn(string text) { return Engine.Gui.Any(e => e.Text == text); }
+		static STATE State { get { return Get<MenuManager>("GuiHolder")._current_state; } }
+		static string[] On(string name) { return Find(name).GetComponents<MonoBehaviour>().Where(b => b.enabled).Select(b => b.GetType().Name).ToArray(); }
+
+		/// <summary>Runs host commands, frame by frame, and returns each HUD warning as it comes up.</summary>
+		static List<string> Warnings(string commands)
+		{
+			Hud hud = Get<Hud>("GuiHolder");
+			List<string> seen = new List<string>();
+			foreach (string line in commands.Split('\n'))
+			{
+				if (!line.StartsWith("frames ")) { Play.Do(line); continue; }
+				for (int i = int.Parse(line.Substring(7)); i > 0; i--)
+				{
+					string before = hud._text_warning_msg;
+					Engine.Step();
+					if (!string.IsNullOrEmpty(hud._text_warning_msg) && hud._text_warning_msg != before) seen.Add(hud._text_warning_msg);
+				}
+			}
+			return seen;
+		}
+
+		// -- 1. menu flow --
+
+		[Fact]
+		public void MenuFlow_MainMenuToLevelAndBack()
+		{
+			Play.Start("bus");
+			Saved();
+			Play.Do("frames 3");
+			Assert.True(Drawn("bg_slide_1"));
+			Play.Do("frames 150");
+			Assert.True(Drawn("bg_slide_2"));
+
+			Play.Do("click 930 710\nframes 3");
+			Assert.Equal(STATE.TIER_SELECTION, State);
+			Assert.True(Drawn("Tier 1"));
+			Assert.Equal(12, Engine.Gui.Count(e => e.Kind == "Button" && e.Text.StartsWith("slider_btn")));
+			Assert.Equal(11, Engine.Gui.Count(e => e.Text == "btn_lock"));
+
+			Play.Do("click 150 650\nframes 2");
+			Assert.Equal("t1_l1", Get<LevelPreLoader>("GuiHolder")._level_to_load);
+			Assert.Contains(Engine.Gui, e => e.Text == "t1_l1" && e.Rect.x > 143 && e.Rect.x < 144);
+
+			Play.Do("click 920 510\nframes 3");
+			Assert.True(Drawn("0"));
+			Play.Do("frames 4");
+			Assert.Equal("TransitionScene", Application.loadedLevelName);
+			Assert.True(Drawn("100"));
+			Play.Do("frames 5");
+			Assert.Equal("t1_l1", Application.loadedLevelName);
+			Assert.True(Drawn("Tap to start Game"));
+			Play.Do("down\nframes 2\nup\nframes 3");
+			Assert.Equal(STATE.LEVEL_PLAY, State);
+			Assert.Contains("ControllerSetup", On("Car"));
+			Assert.True(Drawn("50.00 FPS"));
+			Assert.True(Drawn("scene : t1_l1"));
+			Assert.True(Drawn("position : x:03.00 /y:03.00 /z:-08.00"));
+
+			Play.Do("button hud_setting_btn\nframes 1\nbutton EXIT\nframes 3");
+			Assert.Equal(STATE.LEVEL_RESULT, State);
+			Assert.True(Drawn("Go to Main Menu"));
+			Play.Do("click 500 400\nframes 5");
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Single(Object.FindSceneObjectsOfType(typeof(MenuManager)));
+			Assert.True(Drawn("go_race_btn"));
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void TierSelection_LockedLevelPlaysNothing()
+		{
+			Play.Start("bus");
+			Play.Do("frames 3\nclick 930 710\nframes 3\nclick 270 650\nframes 2");
+			Assert.Equal("", Get<LevelPreLoader>("GuiHolder")._level_to_load);
+			Assert.True(Drawn("t1_l2"));
+			Play.Do("click 920 510\nframes 3");
+			Assert.Equal(STATE.TIER_SELECTION, State);
+			Assert.Equal("bus", Application.loadedLevelName);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Theory]
+		[InlineData("700 680", "300 680", 1, "Tier 2")]
+		[InlineData("700 680", "300 680", 2, "Tier 2")]
+		[InlineData("700 300", "300 300", 1, "Tier 1")]
+		[InlineData("300 680", "700 680", 1, "Tier 1")]
+		public void TierSelection_SwipeOnTheSwipeButtonTurnsThePage(string from, string to, int swipes, string tier)
+		{
+			Play.Start("bus");
+			Play.Do("frames 3\nclick 930 710\nframes 3");
+			for (int i = 0; i < swipes; i++) Play.Do("mouse " + from + "\ndown\nframes 1\nmouse " + to + "\nup\nframes 200");
+			Assert.True(Drawn(tier));
+			Assert.Empty(Engine.Errors);
+		}
+
+		// -- 2. the HUD --
+
+		[Fact]
+		public void Hud_ShowsTheBus()
+		{
+			Level();
+			Assert.True(Drawn("N"));
+			Assert.True(Drawn("- 00:10"));
+			Assert.False(Drawn("left_mirror") || Drawn("right_mirror"));
+			Play.Do("axis Vertical 1\nframes 100\npress Z\nframes 1");
+			Assert.True(Drawn("1"));
+			Assert.True(Drawn("- 00:08"));
+			Assert.True(Drawn(Mathf.Round(Get<CarVisuals>("Car")._distance_t_m).ToString()));
+			Assert.True(Drawn("left_mirror"));
+			Play.Do("press X\nframes 1");
+			Assert.True(Drawn("right_mirror"));
+			Play.Do("axis Vertical -1\nframes 150\naxis Vertical 0\nframes 2\naxis Vertical -1\nframes 20");
+			Assert.True(Drawn("R"));
+
+			Play.Do("button hud_setting_btn\nframes 1\nbutton Change Bus Controller\nframes 2");
+			Assert.True(Drawn("Steering Wheel"));
+			Play.Do("button Slider Controller\nframes 2");
+			Assert.Equal(ControllerOptions.LEFT_SLIDER, Get<ControllerSetup>("Car")._current_controller);
+			Assert.False(Drawn("Settings"));
+
+			Play.Do("button hud_setting_btn\nframes 1\nbutton Tune Bus Handling\nframes 1");
+			Assert.True(Get<BusEditor>("Car").enabled);
+			Play.Do("button hud_setting_btn\nframes 1\nbutton Increase Bias\nframes 1\nbutton Increase Bias\nframes 1\nbutton Decrease Bias\nframes 1");
+			Assert.Equal(0.1f, Get<MipMapBiasUpdater>("city")._bias, 4);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Theory]
+		[InlineData(-75, "- 01:15")]
+		[InlineData(65, "01:05")]
+		[InlineData(0, "00:00")]
+		public void Hud_ClockFromTheCountdown(int countdown, string clock)
+		{
+			Level();
+			// The world stopped (as the fly-by does), so GameTimer counts nothing while the HUD still draws.
+			Get<SetupWorld>("Main").stopWorld();
+			Get<TrafficRules>("Car").time_for_next_destination = countdown;
+			Play.Do("frames 1");
+			Assert.Contains(Engine.Gui, e => e.Text == clock && e.Rect.x > 143 && e.Rect.x < 144);
+		}
+
+		[Fact]
+		public void Hud_WarningShowsTwoSecondsAndNotTwiceInARow()
+		{
+			Level();
+			Hud hud = Get<Hud>("GuiHolder");
+			Play.Do("press Return\nframes 1\nframes 95");
+			Assert.Equal("DOOR NOT OPENED AT BUS STOP - 5", hud._text_warning_msg);
+			Assert.True(Drawn("DOOR NOT OPENED AT BUS STOP - 5"));
+			Play.Do("frames 10");
+			Assert.Equal("", hud._text_warning_msg);
+			Play.Do("press Return\nframes 1");
+			Assert.Equal("", hud._text_warning_msg);
+			Get<TrafficRules>("Car").onWrongWayDetected();
+			Assert.Equal("WRONG WAY -10", hud._text_warning_msg);
+			Play.Do("press Return\nframes 1");
+			Assert.Equal("DOOR NOT OPENED AT BUS STOP - 5", hud._text_warning_msg);
+			Assert.Empty(Engine.Errors);
+		}
+
+		// -- 3. stops, boarding and rules --
+
+		[Fact]
+		public void Boarding_AtTheStopAndOff()
+		{
+			Level();
+			Play.Do(ToStop);
+			Assert.True(Find("bus_stop_1/indicator").activeSelf);
+			PassengerHandler bus = Get<PassengerHandler>("Car");
+			Play.Do("press Return\nframes 1");
+			Assert.True(Get<Camera>("bus_stop_1/stop_camera").enabled);
+			Assert.Equal(new[] { "CarControl", "ControllerSetup" }, On("Car"));
+			Assert.True(bus._door_1.isPlaying && bus._door_2.isPlaying);
+			Assert.Equal(0, bus._total_passengers);
+			Play.Do("frames 10");
+			Assert.Equal(1, bus._total_passengers);
+			Play.Do("frames 25");
+			Assert.Equal(2, bus._total_passengers);
+			Play.Do("frames 300");
+			Assert.Equal(new[] { 12, 10, 2 }, new[] { bus._total_passengers, bus._passengers_sitting, bus._passengers_standing });
+			Assert.False(bus.is_boarding_passengers);
+			Assert.False(Find("bus_stop_1/passenger_1").activeSelf);
+
+			Play.Do("press Return\nframes 1");
+			TrafficRules rules = Get<TrafficRules>("Car");
+			Assert.False(Get<Camera>("bus_stop_1/stop_camera").enabled);
+			Assert.False(Get<BusStopData>("bus_stop_1").enabled);
+			Assert.False(Find("bus_stop_1/indicator").activeSelf);
+			// Minus the stop's 30 s, and GameTimer, on again, counts the time it was off as one second at once.
+			Assert.Equal(-29, rules.time_for_next_destination);
+			Assert.Equal("bus_stop_2", rules._next_bus_stop.name);
+			Assert.Contains("TrafficRules", On("Car"));
+			Assert.True(Get<GameTimer>("Main").enabled);
+			Play.Do("frames 2");
+			Assert.True(Drawn("4"));
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Theory]
+		[InlineData(4, 20, 10, 10, 2)]
+		[InlineData(-1, 14, 10, 4, 0)]
+		public void Boarding_GetDownAndCapacityAtTheNextStop(int getDown, int total, int sitting, int standing, int left)
+		{
+			Level();
+			Get<BusStopData>("bus_stop_1")._passengers_to_get_down_on_next_bustop = getDown;
+			Play.Do(ToStop + "\npress Return\nframes 400\npress Return\nframes 2\naxis Vertical 1\nframes 280\naxis Vertical -1\nframes 150\naxis Vertical 0\nframes 5\npress Return\nframes 600");
+			PassengerHandler bus = Get<PassengerHandler>("Car");
+			Assert.Equal(new[] { total, sitting, standing, left, 0 }, new[] { bus._total_passengers, bus._passengers_sitting, bus._passengers_standing, Get<BusStopData>("bus_stop_2")._passengers_waiting, bus.passengers_getting_down_on_next_stop });
+			Assert.False(bus.is_boarding_passengers);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void Boarding_TheDoorPadInTheSliderScheme()
+		{
+			Level();
+			Play.Do(ToStop + "\n" + KeyboardScheme.Replace("Keyboard", "Slider Controller") + "\ntouch 1 930 470 Began\nframes 1\ntouch 1 930 470 Ended\nframes 1");
+			Assert.True(Get<PassengerHandler>("Car").is_boarding_passengers);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void Boarding_NotWhileMoving()
+		{
+			Level();
+			Play.Do("axis Vertical 1\nframes 200\naxis Vertical 0\nframes 40");
+			Assert.True(Get<TrafficRules>("Car").can_stop_at_bus_stop);
+			Assert.True(Get<Rigidbody>("Car").velocity.magnitude >= 3);
+			Play.Do("press Return\nframes 1");
+			Assert.False(Get<PassengerHandler>("Car").is_boarding_passengers);
+			Assert.Null(Get<Hud>("GuiHolder")._text_warning_msg);
+		}
+
+		[Fact]
+		public void LastStop_EndsTheLevelWithTheResult()
+		{
+			Level();
+			string next = "\npress Return\nframes 400\npress Return\nframes 2\naxis Vertical 1\nframes 280\naxis Vertical -1\nframes 150\naxis Vertical 0\nframes 5";
+			Play.Do(ToStop + next + next + "\npress Return\nframes 2");
+			Assert.Equal(STATE.LEVEL_RESULT, State);
+			Assert.Equal(new[] { "CarControl", "ControllerSetup" }, On("Car"));
+			Assert.Equal(20, Get<PassengerHandler>("Car")._total_passengers);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void EndGame_StopsTheWorldAndLoadsLevelZero()
+		{
+			Level();
+			ControllerSetup bus = Get<ControllerSetup>("Car");
+			Play.Do("axis Vertical 1\nframes 1020");
+			Assert.False(bus.enabled);
+			Assert.Equal(0, Application.loadedLevel);
+			Assert.Contains("Level 0 is not a scene of the host", Engine.Log);
+			Assert.Null(GameObject.Find("GuiHolder"));
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Theory]
+		[InlineData(Away + Left, "OUT OF LANE - USE BLINKER - 10")]
+		[InlineData(Away + "press Z\n" + Left, "")]
+		[InlineData(Away + "press X\n" + Left, "OUT OF LANE - USE BLINKER - 10")]
+		[InlineData(Away + "press Z\n" + Left + Right, "OUT OF LANE - USE BLINKER - 10")]
+		[InlineData(Away + "press Z\n" + Left + "press X\n" + Right, "")]
+		[InlineData(Away + "press Z\n" + Left + Left, "WRONG WAY -10")]
+		[InlineData(Away + Right, "COLLISION - 100")]
+		[InlineData("axis Vertical 1\nframes 340", "RED LIGHT PENALTY - 200")]
+		[InlineData("axis Vertical 1\nframes 830", "RED LIGHT PENALTY - 200|PERFECRT MILE +5")]
+		[InlineData(Away + "press Z\n" + Left + "axis Vertical 1\nframes 520", "RED LIGHT PENALTY - 200|COLLISION - 100")]
+		[InlineData(Away + "axis Vertical -1\nframes 19", "")]
+		[InlineData(Away + "axis Vertical -1\nframes 20", "SUDDEN BRAKES - 5")]
+		[InlineData("press Return\nframes 1", "DOOR NOT OPENED AT BUS STOP - 5")]
+		public void Rules_WarnWhatTheBusDoes(string drive, string warnings)
+		{
+			Level();
+			Assert.Equal(warnings, string.Join("|", Warnings(drive)));
+			Assert.Empty(Engine.Errors);
+		}
+
+		// -- 4. world setup and tools --
+
+		[Fact]
+		public void World_HeldUntilUIFlowStarts()
+		{
+			Play.Start();
+			Saved();
+			Play.Do("scene t1_l1\nframes 5");
+			Assert.Equal(new[] { "CarControl" }, On("Car"));
+			Assert.False(Get<Camera>("MainCamera").enabled);
+			Get<UIFlow>("UI Root").started = true;
+			Play.Do("frames 2");
+			Assert.DoesNotContain("BusEditor", On("Car"));
+			Assert.Contains("TrafficRules", On("Car"));
+			Assert.True(Get<Camera>("MainCamera").enabled);
+			Assert.True(Get<SetupWorld>("Main").started);
+
+			Get<SetupWorld>("Main").pauseGame();
+			Assert.Equal(new[] { "CarControl", "ControllerSetup" }, On("Car"));
+			Play.Do("press F1\nframes 2");
+			Assert.Equal("Car2", Get<CameraControl>("MainCamera").Target.name);
+			Assert.Equal(Get<TrafficRules>("Car2"), Get<GameTimer>("Main")._traffic_rules);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void FlyBy_AndBusEditor()
+		{
+			Level();
+			Play.Do("button Map Controls\nframes 1");
+			Assert.True(Get<Camera>("FlyByCamera").enabled);
+			Assert.True(Get<Joystick>("fly_by_joystick").enabled && Get<GUITexture>("look_at_joystick").enabled);
+			Assert.False(Get<Joystick>("horn_joystick").enabled || Get<GUITexture>("brake_joystick").enabled);
+			Assert.Equal(new[] { "CarControl" }, On("Car"));
+			Assert.False(Get<Camera>("MainCamera").enabled);
+			Play.Do("frames 1\nbutton Bus Control\nframes 1");
+			Assert.False(Get<Camera>("FlyByCamera").enabled);
+			Assert.True(Get<Camera>("MainCamera").enabled);
+			Assert.Contains("ControllerSetup", On("Car"));
+
+			CarControl car = Get<CarControl>("Car");
+			Play.Do("button hud_setting_btn\nframes 1\nbutton Tune Bus Handling\nframes 2\nclick 441 233\nframes 1\nclick 481 404\nframes 2");
+			Assert.Equal(new[] { 6f, 2f }, new[] { car.motorPerformancePeak, car.brakeForceFactor });
+			Assert.InRange(car.steerMax, 54, 54.2f);
+			Play.Do("button Reset\nframes 1");
+			Assert.Equal(new[] { 2f, 2f, 20f, 0.03f }, new[] { car.motorPerformancePeak, car.brakeForceFactor, car.steerMax, car._steering_speed });
+			Play.Do("button Done\nframes 1");
+			Assert.False(Get<BusEditor>("Car").enabled);
+			Assert.Empty(Engine.Errors);
+		}
+	}
+}
