@@ -267,6 +267,7 @@ namespace Game.Tests
 			Play.Do("press Return\nframes 1");
 			Assert.False(Get<PassengerHandler>("Car").is_boarding_passengers);
 			Assert.Null(Get<Hud>("GuiHolder")._text_warning_msg);
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
