@@ -20,6 +20,10 @@ namespace Host
 			Builders["level2"] = Level2;
 			Builders["routes"] = Routes;
 			Builders["tools"] = Tools;
+			Builders["bus"] = BusMenu;
+			Builders["MainMenu"] = BusMenu;
+			Builders["TransitionScene"] = TransitionScene;
+			foreach (string level in BusLevelFiles) Builders[level] = BusLevel;
 		}
 
 		/// <summary>Builds the level given by name or index, as Application.LoadLevel asks; an unknown one is logged.</summary>
