@@ -328,7 +328,7 @@ public class nJoystick : MonoBehaviour
 								Vector2 position = touch.position;
 								// Touch y starts at the bottom of the screen and GUI y starts at
 								// the top, so y is flipped against the screen height.
-								position.y = MenuManager.screen_size.height - touch.position.y;
+								position.y = Screen.height - touch.position.y;
 								if (_last_finger_id == touch.fingerId) {
 										touch_position = position;
 								}

@@ -51,6 +51,8 @@ namespace UnityEngine
 			loading = 0;
 			fixedTime = 0;
 			Time.Reset();
+			Screen.width = 1024;
+			Screen.height = 768;
 			Input.Reset();
 			PlayerPrefs.DeleteAll();
 			Log.Clear();

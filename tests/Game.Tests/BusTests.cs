@@ -290,7 +290,7 @@ namespace Game.Tests
 			Play.Do("axis Vertical 1\nframes 1020");
 			Assert.False(bus.enabled);
 			Assert.Equal(0, Application.loadedLevel);
-			Assert.Contains("Level 0 is not a scene of the host", Engine.Log);
+			Assert.NotNull(Engine.Find("UI Root").GetComponent<mainmenuui>());
 			Assert.Null(GameObject.Find("GuiHolder"));
 			Assert.Empty(Engine.Errors);
 		}

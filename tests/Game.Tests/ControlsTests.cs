@@ -169,10 +169,8 @@ namespace Game.Tests
 		{
 			Taxi.Start();
 			Engine.Step(2);
-			// The pads measure touches from the top of MenuManager.screen_size, which only the bus game's menu
-			// sets: here it is empty, so a pad at GUI y is touched at y + the screen height.
 			nJoystick brake = GameObject.Find("brake pad").GetComponent<nJoystick>();
-			Vector2 centre = brake.getPosition + new Vector2(50, 50 + Screen.height);
+			Vector2 centre = brake.getPosition + new Vector2(50, 50);
 			Engine.Touch(1, centre.x + 10, centre.y + 10, TouchPhase.Began);
 			Engine.Step();
 			Assert.Equal(1, brake.getIsClicked);
@@ -182,7 +180,7 @@ namespace Game.Tests
 
 			Play.Do("set Car ControllerSetup current_controller LEFT_JOYSTICK");
 			nJoystick stick = GameObject.Find("left joystick").GetComponent<nJoystick>();
-			Vector2 knob = stick.getPosition + new Vector2(50, 50 + Screen.height);
+			Vector2 knob = stick.getPosition + new Vector2(50, 50);
 			foreach (float dx in new[] { 30f, 200f })
 			{
 				Engine.Touch(2, knob.x + dx, knob.y, dx == 30 ? TouchPhase.Began : TouchPhase.Moved);
