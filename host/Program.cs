@@ -159,7 +159,8 @@ namespace Host
 			{
 				if (c is Transform) continue;
 				Behaviour b = c as Behaviour;
-				output.WriteLine("  {0}{1}", c.GetType().Name, b != null && !b.enabled ? " (disabled)" : "");
+				Collider box = c as Collider;
+				output.WriteLine("  {0}{1}", c.GetType().Name, b != null && !b.enabled || box != null && !box.enabled ? " (disabled)" : "");
 				foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 					output.WriteLine("    {0} = {1}", f.Name, Describe(f.GetValue(c)));
 			}
