@@ -434,7 +434,11 @@ namespace Host
 						GameObject signal = Obj("signal " + (a + 1), junction);
 						signal.transform.position = map.junctions[j] + from * 30 + right * 3.5f;
 						signal.transform.rotation = Quaternion.LookRotation(travel);
-						BoxCollider stop = Zone(Obj("Collider", signal), 7, 2);
+						// Made at the origin, so put on the signal (a child keeps its place in the world when parented).
+						GameObject box = Obj("Collider", signal);
+						box.transform.localPosition = Vector3.zero;
+						box.transform.localRotation = Quaternion.identity;
+						BoxCollider stop = Zone(box, 7, 2);
 						stop.sharedMaterial = new PhysicMaterial("traffic_signal");
 						foreach (string lamp in new[] { "red", "yellow", "green" })
 						{
@@ -444,10 +448,11 @@ namespace Host
 						}
 					}
 					junction.AddComponent<Signals>();
-					// Lamp posts on the corners, off the lanes (TrafficRules2 knows them by the name LAMP).
+					// Lamp posts on the corners, off the lanes (TrafficRules2 knows them by the name LAMP); not under the
+					// junction, whose children are its signals to Signals and TrafficRules2.
 					foreach (Vector3 corner in new[] { new Vector3(-9, 0, -9), new Vector3(9, 0, -9), new Vector3(-9, 0, 9), new Vector3(9, 0, 9) })
 					{
-						GameObject lamp = Obj("LAMP", junction);
+						GameObject lamp = Obj("LAMP");
 						lamp.transform.position = map.junctions[j] + corner;
 						Box(lamp, new Vector3(0.5f, 6, 0.5f)).center = new Vector3(0, 3, 0);
 					}
