@@ -344,7 +344,7 @@ public class selectPassenger : MonoBehaviour {
 		}
 		// generate must run before pickuppoint is read, because the destination below takes its
 		// value from it.
-		passengers.passengers[selected_passenger].GetComponent <passenger>().generate(passenger_index);
+		passengers.passengers[selected_passenger].GetComponent <passenger>().generate(passengers.passengers[selected_passenger].GetComponent <passenger>().start_index);
 		script.destination_position = passengers.passengers[selected_passenger].GetComponent <passenger>().pickuppoint;
 		ui.previous_destination = script.destination_position;
 		script.passenger_selected = true;
