@@ -203,7 +203,8 @@ namespace Host
 				Obj("rpm needle", ui.meters).AddComponent<rpmgauge>();
 				Obj("fuel needle", ui.meters).AddComponent<meters>();
 
-				// The cash meter: the balance, and a plus or minus that rises and fades when it changes.
+				// The cash meter: the balance, and a plus or minus that rises and fades when it changes; at the
+				// end of the fade the meter shows the new balance.
 				GameObject cashMeter = Obj("cash meter", hud, "cash_meter");
 				Label("cash", cashMeter);
 				foreach (string sign in new[] { "plus", "minus" })
@@ -216,6 +217,8 @@ namespace Host
 					TweenAlpha fade = change.AddComponent<TweenAlpha>();
 					fade.from = 1;
 					fade.enabled = false;
+					fade.eventReceiver = cashMeter;
+					fade.callWhenFinished = "finalset";
 					Label("Label", change);
 				}
 				cashMeter.AddComponent<distanceMeter>();
@@ -434,7 +437,11 @@ namespace Host
 						GameObject signal = Obj("signal " + (a + 1), junction);
 						signal.transform.position = map.junctions[j] + from * 30 + right * 3.5f;
 						signal.transform.rotation = Quaternion.LookRotation(travel);
-						BoxCollider stop = Zone(Obj("Collider", signal), 7, 2);
+						// Made at the origin, so put on the signal (a child keeps its place in the world when parented).
+						GameObject box = Obj("Collider", signal);
+						box.transform.localPosition = Vector3.zero;
+						box.transform.localRotation = Quaternion.identity;
+						BoxCollider stop = Zone(box, 7, 2);
 						stop.sharedMaterial = new PhysicMaterial("traffic_signal");
 						foreach (string lamp in new[] { "red", "yellow", "green" })
 						{
@@ -453,7 +460,7 @@ namespace Host
 					}
 				}
 
-				// Gas stations beside the road, each with its map icon (map ids 20 up).
+				// Gas stations beside the road, each with its map icon (map ids 20 up) and the Buy Gas button of gas.
 				selectPassenger select;
 				GameObject mapCamera = Panel("map camera", null, false);
 				mapCamera.transform.position = map.mapCentre + Vector3.up * 300;
@@ -470,6 +477,7 @@ namespace Host
 					station.transform.position = map.gas[g];
 					Zone(station, 10, 10);
 					station.AddComponent<gasStation>();
+					station.AddComponent<gas>();
 					GameObject icon = gasIcons[g] = Shown((20 + g).ToString(), station, "gas icon", map.gas[g] + Vector3.up * MAP_ICON_HEIGHT);
 					Box(icon, new Vector3(15, 2, 15));
 					icon.AddComponent<blinking_icon>();
