@@ -72,7 +72,6 @@ namespace UnityEngine
 			return routine == null ? null : Engine.StartCoroutine(this, routine, method);
 		}
 		public void StopCoroutine(string method) { Engine.StopCoroutines(this, method); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
 		public void Invoke(string method, float time) { Engine.AddInvoke(this, method, time, -1); }
 		public void InvokeRepeating(string method, float time, float repeatRate) { Engine.AddInvoke(this, method, time, repeatRate); }

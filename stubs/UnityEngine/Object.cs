@@ -29,19 +29,10 @@ namespace UnityEngine
 
 		public static void Destroy(Object o) { Destroy(o, 0); }
 		public static void Destroy(Object o, float t) { if (!IsNull(o)) Engine.ScheduleDestroy(o, t); }
-		public static void DestroyImmediate(Object o) { if (!IsNull(o)) Engine.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o) { GameObject go = o as GameObject ?? (o as Component)?.gameObject; if (go != null) go.transform.root.gameObject.keepOnLoad = true; }
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
-
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (Object o in Engine.FindAll(type)) return o;
-			return null;
-		}
-
-		public static Object[] FindObjectsOfType(Type type) { return FindSceneObjectsOfType(type); }
 
 		public static Object[] FindSceneObjectsOfType(Type type)
 		{

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public float drag;
 		public float angularDrag = 0.05f;
 		public bool isKinematic;
-		public bool useGravity = true;
 		public RigidbodyConstraints constraints;
 		public Vector3 centerOfMass;
 		Vector3 force, torque;
@@ -141,7 +140,6 @@ namespace UnityEngine
 	{
 		public float radius = 0.5f;
 		public float motorTorque;
-		public float brakeTorque;
 		public float steerAngle;
 		public float rpm { get; private set; }
 
@@ -153,7 +151,6 @@ namespace UnityEngine
 			float speed = Vector3.Dot(body.velocity, car.forward);
 			Vector3 along = Quaternion.AngleAxis(steerAngle, car.up) * car.forward;
 			body.velocity += along * (motorTorque / Math.Max(radius, 0.01f) / Math.Max(body.mass, 0.01f) * dt);
-			if (brakeTorque > 0) body.velocity *= Mathf.Clamp01(1 - brakeTorque / Math.Max(body.mass, 0.01f) * dt);
 			// Turning: a wheelbase of about 2.5 m.
 			if (steerAngle != 0)
 			{
@@ -167,8 +164,6 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point;
-		public Collider thisCollider;
 		public Collider otherCollider;
 	}
 
@@ -176,10 +171,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public ContactPoint[] contacts;
-		public Vector3 relativeVelocity;
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public struct Ray
@@ -188,7 +179,6 @@ namespace UnityEngine
 		Vector3 _direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; _direction = direction.normalized; }
 		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
-		public Vector3 GetPoint(float d) { return origin + _direction * d; }
 	}
 
 	public struct RaycastHit
@@ -256,20 +246,13 @@ namespace UnityEngine
 				Send(b, "OnTriggerEnter", a);
 				return;
 			}
-			Vector3 point = (a.bounds.center + b.bounds.center) / 2;
-			Send(a, "OnCollisionEnter", Hit(a, b, point));
-			Send(b, "OnCollisionEnter", Hit(b, a, point));
+			Send(a, "OnCollisionEnter", Hit(b));
+			Send(b, "OnCollisionEnter", Hit(a));
 		}
 
-		static Collision Hit(Collider self, Collider other, Vector3 point)
+		static Collision Hit(Collider other)
 		{
-			Rigidbody r1 = self.attachedRigidbody, r2 = other.attachedRigidbody;
-			return new Collision
-			{
-				collider = other,
-				contacts = new[] { new ContactPoint { point = point, thisCollider = self, otherCollider = other } },
-				relativeVelocity = (r2 == null ? Vector3.zero : r2.velocity) - (r1 == null ? Vector3.zero : r1.velocity)
-			};
+			return new Collision { collider = other, contacts = new[] { new ContactPoint { otherCollider = other } } };
 		}
 
 		// To the collider's object, and to its rigidbody's object when that is another.

@@ -130,7 +130,6 @@ namespace UnityEngine
 		}
 
 		public int[] GetTriangles(int submesh) { return submeshes[submesh]; }
-		public void SetTriangles(int[] t, int submesh) { submeshes[submesh] = t; }
 
 		public void Clear()
 		{

@@ -84,7 +84,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Engine.Log.Add(message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Engine.Errors.Add(message.ToString()); Log(message); }
 	}
 
 	/// <summary>Kept in memory; Save writes them to PlayerPrefs.txt in the working directory, read back when the program starts.</summary>
@@ -121,10 +120,8 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static void SetString(string key, string value) { values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 	}
 
 	/// <summary>Reads assets under Resources/ beside the program: .xml and .txt as TextAsset, .png as Texture2D.</summary>
