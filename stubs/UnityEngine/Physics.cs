@@ -127,14 +127,6 @@ namespace UnityEngine
 		internal override Vector3 LocalSize { get { return size; } }
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-		internal override Vector3 LocalCenter { get { return center; } }
-		internal override Vector3 LocalSize { get { return Vector3.one * radius * 2; } }
-	}
-
 	/// <summary>A wheel: motorTorque pushes its rigidbody forward, steerAngle turns it, rpm follows the speed.</summary>
 	public class WheelCollider : Collider
 	{
