@@ -199,11 +199,10 @@ namespace UnityEngine
 			return !path.StartsWith("/") || t == null;
 		}
 
-		/// <summary>A GameObject by name or Parent/Child path, active or not.</summary>
+		/// <summary>A GameObject by name or Parent/Child path, an active one first, else an inactive one.</summary>
 		public static GameObject Find(string path)
 		{
-			foreach (GameObject go in objects) if (PathMatches(go, path)) return go;
-			return null;
+			return GameObject.Find(path) ?? objects.Find(go => PathMatches(go, path));
 		}
 
 		static readonly Dictionary<string, Type> typeNames = new Dictionary<string, Type>();
