@@ -148,6 +148,15 @@ namespace Host
 			Obstacle("signal_trigger", "traffic_signal", new Vector3(-3, 0, 70), new Vector3(18, 2, 1), true);
 			Obstacle("parked_car", "ai_car", new Vector3(-3, 0, 200), new Vector3(2, 2, 4), false);
 			Obstacle("end_game", "end_game", new Vector3(-3, 0, 400), new Vector3(18, 2, 1), true);
+			// The crossing's lights beside the road, cycled by TrafficSignalHandler (signals named traffic_signal, lamps by colour).
+			GameObject junction = Obj("junction");
+			junction.transform.position = new Vector3(-30, 0, 70);
+			junction.AddComponent<TrafficSignalHandler>();
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject signal = Obj("traffic_signal", junction);
+				foreach (string lamp in new[] { "Red", "Yellow", "Green", "Collider" }) Obj(lamp, signal);
+			}
 			stops._bus_stops = new[] {
 				Stop("bus_stop_1", 40, 12, 4, 30, false),
 				Stop("bus_stop_2", 100, 14, -1, 40, false),
