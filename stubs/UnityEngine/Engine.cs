@@ -133,7 +133,12 @@ namespace UnityEngine
 			Phase("LateUpdate");
 			RunLoads();
 			GUI.BeginFrame();
-			Phase("OnGUI");
+			foreach (Behaviour b in Behaviours())
+				if (b.started && b.isActiveAndEnabled && Handles(b.GetType(), "OnGUI"))
+				{
+					GUI.BeginScript();
+					Call(b, "OnGUI", null);
+				}
 			Gui = GUI.EndFrame();
 			foreach (Camera cam in Camera.allCameras) foreach (Component c in cam.gameObject.components.ToArray()) if (c is Behaviour && ((Behaviour)c).isActiveAndEnabled) Call(c, "OnPostRender", null);
 			RunDestroys();

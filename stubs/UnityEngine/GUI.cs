@@ -70,8 +70,10 @@ namespace UnityEngine
 		internal static Vector2? click;
 		internal static string pressed;
 		static List<GuiEntry> entries = new List<GuiEntry>();
-		static readonly Stack<Vector2> offsets = new Stack<Vector2>();
+		static readonly Stack<KeyValuePair<Vector2, Rect>> offsets = new Stack<KeyValuePair<Vector2, Rect>>();
 		internal static Vector2 offset = Vector2.zero;
+		// Clicks outside the groups and scroll views a control sits in do not reach it.
+		static Rect clip;
 
 		internal static void Reset()
 		{
@@ -82,12 +84,16 @@ namespace UnityEngine
 			pressed = null;
 		}
 
-		internal static void BeginFrame()
+		internal static void BeginFrame() { entries = new List<GuiEntry>(); }
+
+		/// <summary>Each behaviour's OnGUI starts with the default skin and matrix, and no groups.</summary>
+		internal static void BeginScript()
 		{
-			entries = new List<GuiEntry>();
+			_skin = null;
+			matrix = Matrix4x4.identity;
 			offsets.Clear();
 			offset = Vector2.zero;
-			matrix = Matrix4x4.identity;
+			clip = new Rect(-1e6f, -1e6f, 2e6f, 2e6f);
 			GUILayout.BeginFrame();
 		}
 
@@ -101,27 +107,47 @@ namespace UnityEngine
 		/// <summary>Adds an entry and says whether this frame's click or pressed caption hit it (the first control hit takes it).</summary>
 		internal static bool Add(string kind, string text, Rect rect, bool clickable = false)
 		{
-			Vector3 a = matrix.MultiplyPoint3x4(new Vector3(rect.x + offset.x, rect.y + offset.y, 0));
-			Vector3 b = matrix.MultiplyPoint3x4(new Vector3(rect.xMax + offset.x, rect.yMax + offset.y, 0));
-			Rect screen = new Rect(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Abs(b.x - a.x), Mathf.Abs(b.y - a.y));
+			Rect screen = OnScreen(rect);
 			entries.Add(new GuiEntry { Kind = kind, Text = text ?? "", Rect = screen });
 			if (!clickable) return false;
 			if (pressed != null && pressed == text) { pressed = null; return true; }
-			if (click.HasValue && screen.Contains(click.Value)) { lastClick = click.Value; click = null; return true; }
+			if (click.HasValue && screen.Contains(click.Value) && clip.Contains(click.Value)) { lastClick = click.Value; click = null; return true; }
 			return false;
 		}
 
+		// A rect of the current group on the screen, through GUI.matrix.
+		static Rect OnScreen(Rect rect)
+		{
+			Vector3 a = matrix.MultiplyPoint3x4(new Vector3(rect.x + offset.x, rect.y + offset.y, 0));
+			Vector3 b = matrix.MultiplyPoint3x4(new Vector3(rect.xMax + offset.x, rect.yMax + offset.y, 0));
+			return new Rect(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Abs(b.x - a.x), Mathf.Abs(b.y - a.y));
+		}
+
 		internal static Vector2 lastClick;
-		internal static Vector2 LocalClick(Rect rect) { return lastClick - offset; }
+		internal static Vector2 LocalClick() { return lastClick - offset; }
 
 		internal static string Name(Texture t) { return t == null ? "" : t.name; }
 
-		internal static void Push(Vector2 by) { offsets.Push(offset); offset += by; }
-		internal static void Pop() { if (offsets.Count > 0) offset = offsets.Pop(); }
+		// Enters a group or scroll view that shows area and moves what is inside by.
+		internal static void Push(Rect area, Vector2 by)
+		{
+			offsets.Push(new KeyValuePair<Vector2, Rect>(offset, clip));
+			Rect r = OnScreen(area);
+			float x = Mathf.Max(clip.xMin, r.xMin), y = Mathf.Max(clip.yMin, r.yMin);
+			clip = new Rect(x, y, Mathf.Min(clip.xMax, r.xMax) - x, Mathf.Min(clip.yMax, r.yMax) - y);
+			offset += by;
+		}
 
-		public static void BeginGroup(Rect r) { Push(new Vector2(r.x, r.y)); }
+		internal static void Pop()
+		{
+			if (offsets.Count == 0) return;
+			offset = offsets.Peek().Key;
+			clip = offsets.Pop().Value;
+		}
+
+		public static void BeginGroup(Rect r) { Push(r, new Vector2(r.x, r.y)); }
 		public static void EndGroup() { Pop(); }
-		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view) { Push(new Vector2(position.x - scroll.x, position.y - scroll.y)); return scroll; }
+		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view) { Push(position, new Vector2(position.x - scroll.x, position.y - scroll.y)); return scroll; }
 		public static void EndScrollView() { Pop(); }
 
 		public static bool Button(Rect r, string text) { return Add("Button", text, r, true); }
@@ -139,7 +165,7 @@ namespace UnityEngine
 		public static Rect Window(int id, Rect r, WindowFunction func, string title, GUIStyle style)
 		{
 			Add("Window", title, r);
-			GUILayout.BeginWindow(r, () => func(id));
+			GUILayout.BeginWindow(r, r, () => func(id));
 			return r;
 		}
 
@@ -215,9 +241,10 @@ namespace UnityEngine
 			Place(done.horizontal ? done.extentW : Mathf.Max(done.extentW, done.width), done.extentH);
 		}
 
-		internal static void BeginWindow(Rect r, System.Action body)
+		// A window at r whose clicks are kept inside shown (a layout window grows to its content).
+		internal static void BeginWindow(Rect r, Rect shown, System.Action body)
 		{
-			GUI.Push(new Vector2(r.x, r.y));
+			GUI.Push(shown, new Vector2(r.x, r.y));
 			groups.Push(top);
 			top = new Group { origin = new Vector2(Gap, Row), width = Mathf.Max(r.width - 2 * Gap, 200) };
 			try { body(); }
@@ -277,13 +304,13 @@ namespace UnityEngine
 		{
 			Rect r = Control("", options);
 			if (!GUI.Add("Slider", value.ToString("0.###"), r, true)) return value;
-			return min + (max - min) * Mathf.Clamp01((GUI.LocalClick(r).x - r.x) / r.width);
+			return min + (max - min) * Mathf.Clamp01((GUI.LocalClick().x - r.x) / r.width);
 		}
 
 		public static Rect Window(int id, Rect r, GUI.WindowFunction func, string title)
 		{
 			GUI.Add("Window", title, r);
-			BeginWindow(r, () => func(id));
+			BeginWindow(r, new Rect(r.x, r.y, Screen.width, Screen.height), () => func(id));
 			return r;
 		}
 
