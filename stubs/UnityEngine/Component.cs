@@ -66,11 +66,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string method) { return StartCoroutine(method, null); }
-		public Coroutine StartCoroutine(string method, object value)
-		{
-			IEnumerator routine = Engine.Call(this, method, value) as IEnumerator;
-			return routine == null ? null : Engine.StartCoroutine(this, routine, method);
-		}
+		public Coroutine StartCoroutine(string method, object value) { return Engine.Call(this, method, value) as Coroutine; }
 		public void StopCoroutine(string method) { Engine.StopCoroutines(this, method); }
 
 		public void Invoke(string method, float time) { Engine.AddInvoke(this, method, time, -1); }

@@ -338,7 +338,7 @@ namespace UnityEngine
 		static bool Handles(Type type, string name) { return Methods(type, name).Length > 0; }
 
 		/// <summary>Calls a message method by name, as Unity does, logging what it throws; a returned IEnumerator runs as a coroutine.</summary>
-		internal static object Call(Component target, string name, object arg, bool startRoutine = true)
+		internal static object Call(Component target, string name, object arg)
 		{
 			MethodInfo[] ms = Methods(target.GetType(), name);
 			if (ms.Length == 0) return null;
@@ -350,7 +350,7 @@ namespace UnityEngine
 			try
 			{
 				object result = m.Invoke(target, args);
-				if (startRoutine && result is IEnumerator && target is MonoBehaviour) return StartCoroutine((MonoBehaviour)target, (IEnumerator)result, name);
+				if (result is IEnumerator && target is MonoBehaviour) return StartCoroutine((MonoBehaviour)target, (IEnumerator)result, name);
 				return result;
 			}
 			catch (TargetInvocationException e)

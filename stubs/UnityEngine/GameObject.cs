@@ -125,8 +125,10 @@ namespace UnityEngine
 		public Component AddComponent(string type) { return AddComponent(Engine.TypeByName(type)); }
 
 		public void SendMessage(string method) { SendMessage(method, null); }
+		/// <summary>To every component of an active object; an inactive one gets no messages.</summary>
 		public void SendMessage(string method, object value)
 		{
+			if (!activeInHierarchy) return;
 			foreach (Component c in components.ToArray())
 				if (!c.destroyed) Engine.Call(c, method, value);
 		}

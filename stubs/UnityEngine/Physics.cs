@@ -222,7 +222,7 @@ namespace UnityEngine
 					if (!touching.Contains(pair)) Enter(colliders[i], colliders[j]);
 				}
 			foreach (var pair in touching)
-				if (!now.Contains(pair) && (pair.Key.isTrigger || pair.Value.isTrigger))
+				if (!now.Contains(pair) && (pair.Key.isTrigger || pair.Value.isTrigger) && pair.Key.Live && pair.Value.Live)
 				{
 					Send(pair.Key, "OnTriggerExit", pair.Value);
 					Send(pair.Value, "OnTriggerExit", pair.Key);
