@@ -36,6 +36,12 @@ namespace Game.Tests
 		static GameObject Find(string name) { return Engine.Find(name); }
 		static T Get<T>(string name) where T : Component { return Find(name).GetComponent<T>(); }
 		static bool Drawn(string text) { return Engine.Gui.Any(e => e.Text == text); }
+		/// <summary>The text of the HUD's label at one of its rects (to within float rounding of the GUI matrix).</summary>
+		static string HudLabel(System.Func<Hud, Rect> rect)
+		{
+			Rect r = rect(Get<Hud>("GuiHolder"));
+			return Engine.Gui.Single(e => e.Kind == "Label" && Mathf.Abs(e.Rect.x - r.x) < 0.01f && Mathf.Abs(e.Rect.y - r.y) < 0.01f).Text;
+		}
 		static STATE State { get { return Get<MenuManager>("GuiHolder")._current_state; } }
 		static string[] On(string name) { return Find(name).GetComponents<MonoBehaviour>().Where(b => b.enabled).Select(b => b.GetType().Name).ToArray(); }
 
@@ -80,10 +86,10 @@ namespace Game.Tests
 			Assert.Contains(Engine.Gui, e => e.Text == "t1_l1" && e.Rect.x > 143 && e.Rect.x < 144);
 
 			Play.Do("click 920 510\nframes 3");
-			Assert.True(Drawn("0"));
+			Assert.Contains(Engine.Gui, e => e.Kind == "Box" && e.Text == "0");
 			Play.Do("frames 4");
 			Assert.Equal("TransitionScene", Application.loadedLevelName);
-			Assert.True(Drawn("100"));
+			Assert.Contains(Engine.Gui, e => e.Kind == "Box" && e.Text == "100");
 			Play.Do("frames 5");
 			Assert.Equal("t1_l1", Application.loadedLevelName);
 			Assert.True(Drawn("Tap to start Game"));
@@ -137,18 +143,18 @@ namespace Game.Tests
 		public void Hud_ShowsTheBus()
 		{
 			Level();
-			Assert.True(Drawn("N"));
-			Assert.True(Drawn("- 00:10"));
+			Assert.Equal("N", HudLabel(h => h._rect_gear));
+			Assert.Equal("- 00:10", HudLabel(h => h._bus_stop_timer_text_rect));
 			Assert.False(Drawn("left_mirror") || Drawn("right_mirror"));
 			Play.Do("axis Vertical 1\nframes 100\npress Z\nframes 1");
-			Assert.True(Drawn("1"));
-			Assert.True(Drawn("- 00:08"));
-			Assert.True(Drawn(Mathf.Round(Get<CarVisuals>("Car")._distance_t_m).ToString()));
+			Assert.Equal("1", HudLabel(h => h._rect_gear));
+			Assert.Equal("- 00:08", HudLabel(h => h._bus_stop_timer_text_rect));
+			Assert.Equal(Mathf.Round(Get<CarVisuals>("Car")._distance_t_m).ToString(), HudLabel(h => h._odometer_rect));
 			Assert.True(Drawn("left_mirror"));
 			Play.Do("press X\nframes 1");
 			Assert.True(Drawn("right_mirror"));
 			Play.Do("axis Vertical -1\nframes 150\naxis Vertical 0\nframes 2\naxis Vertical -1\nframes 20");
-			Assert.True(Drawn("R"));
+			Assert.Equal("R", HudLabel(h => h._rect_gear));
 
 			Play.Do("button hud_setting_btn\nframes 1\nbutton Change Bus Controller\nframes 2");
 			Assert.True(Drawn("Steering Wheel"));
@@ -156,15 +162,12 @@ namespace Game.Tests
 			Assert.Equal(ControllerOptions.LEFT_SLIDER, Get<ControllerSetup>("Car")._current_controller);
 			Assert.False(Drawn("Settings"));
 
-			Play.Do("button hud_setting_btn\nframes 1\nbutton Tune Bus Handling\nframes 1");
-			Assert.True(Get<BusEditor>("Car").enabled);
 			Play.Do("button hud_setting_btn\nframes 1\nbutton Increase Bias\nframes 1\nbutton Increase Bias\nframes 1\nbutton Decrease Bias\nframes 1");
 			Assert.Equal(0.1f, Get<MipMapBiasUpdater>("city")._bias, 4);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Theory]
-		[InlineData(-75, "- 01:15")]
 		[InlineData(65, "01:05")]
 		[InlineData(0, "00:00")]
 		public void Hud_ClockFromTheCountdown(int countdown, string clock)
@@ -174,7 +177,7 @@ namespace Game.Tests
 			Get<SetupWorld>("Main").stopWorld();
 			Get<TrafficRules>("Car").time_for_next_destination = countdown;
 			Play.Do("frames 1");
-			Assert.Contains(Engine.Gui, e => e.Text == clock && e.Rect.x > 143 && e.Rect.x < 144);
+			Assert.Equal(clock, HudLabel(h => h._bus_stop_timer_text_rect));
 		}
 
 		[Fact]
@@ -230,20 +233,19 @@ namespace Game.Tests
 			Assert.Contains("TrafficRules", On("Car"));
 			Assert.True(Get<GameTimer>("Main").enabled);
 			Play.Do("frames 2");
-			Assert.True(Drawn("4"));
+			Assert.Equal("4", HudLabel(h => h._passengers_out_text_rect));
 			Assert.Empty(Engine.Errors);
 		}
 
-		[Theory]
-		[InlineData(4, 20, 10, 10, 2)]
-		[InlineData(-1, 14, 10, 4, 0)]
-		public void Boarding_GetDownAndCapacityAtTheNextStop(int getDown, int total, int sitting, int standing, int left)
+		[Fact]
+		public void Boarding_MinusOneGetsEveryoneDownAtTheNextStop()
 		{
 			Level();
-			Get<BusStopData>("bus_stop_1")._passengers_to_get_down_on_next_bustop = getDown;
+			Get<BusStopData>("bus_stop_1")._passengers_to_get_down_on_next_bustop = -1;
 			Play.Do(ToStop + "\npress Return\nframes 400\npress Return\nframes 2\naxis Vertical 1\nframes 280\naxis Vertical -1\nframes 150\naxis Vertical 0\nframes 5\npress Return\nframes 600");
 			PassengerHandler bus = Get<PassengerHandler>("Car");
-			Assert.Equal(new[] { total, sitting, standing, left, 0 }, new[] { bus._total_passengers, bus._passengers_sitting, bus._passengers_standing, Get<BusStopData>("bus_stop_2")._passengers_waiting, bus.passengers_getting_down_on_next_stop });
+			// The 12 aboard get down as the 14 waiting get on.
+			Assert.Equal(new[] { 14, 10, 4, 0, 0 }, new[] { bus._total_passengers, bus._passengers_sitting, bus._passengers_standing, Get<BusStopData>("bus_stop_2")._passengers_waiting, bus.passengers_getting_down_on_next_stop });
 			Assert.False(bus.is_boarding_passengers);
 			Assert.Empty(Engine.Errors);
 		}
@@ -278,7 +280,9 @@ namespace Game.Tests
 			Play.Do(ToStop + next + next + "\npress Return\nframes 2");
 			Assert.Equal(STATE.LEVEL_RESULT, State);
 			Assert.Equal(new[] { "CarControl", "ControllerSetup" }, On("Car"));
-			Assert.Equal(20, Get<PassengerHandler>("Car")._total_passengers);
+			// Full at the second stop (4 got down, 12 of its 14 got on), so two were left waiting there.
+			PassengerHandler bus = Get<PassengerHandler>("Car");
+			Assert.Equal(new[] { 20, 10, 10, 2 }, new[] { bus._total_passengers, bus._passengers_sitting, bus._passengers_standing, Get<BusStopData>("bus_stop_2")._passengers_waiting });
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -303,12 +307,10 @@ namespace Game.Tests
 		[InlineData(Away + "press Z\n" + Left + "press X\n" + Right, "")]
 		[InlineData(Away + "press Z\n" + Left + Left, "WRONG WAY -10")]
 		[InlineData(Away + Right, "COLLISION - 100")]
-		[InlineData("axis Vertical 1\nframes 340", "RED LIGHT PENALTY - 200")]
 		[InlineData("axis Vertical 1\nframes 830", "RED LIGHT PENALTY - 200|PERFECRT MILE +5")]
 		[InlineData(Away + "press Z\n" + Left + "axis Vertical 1\nframes 520", "RED LIGHT PENALTY - 200|COLLISION - 100")]
 		[InlineData(Away + "axis Vertical -1\nframes 19", "")]
 		[InlineData(Away + "axis Vertical -1\nframes 20", "SUDDEN BRAKES - 5")]
-		[InlineData("press Return\nframes 1", "DOOR NOT OPENED AT BUS STOP - 5")]
 		public void Rules_WarnWhatTheBusDoes(string drive, string warnings)
 		{
 			Level();

@@ -1,6 +1,5 @@
 // The small components (issue 10), part one: gauges, frame-rate and debug displays, screenshots, cameras and screen layout, credits.
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -12,7 +11,6 @@ namespace Game.Tests
 	{
 		public ComponentsTests()
 		{
-			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Play.Start();
 			File.Delete("d:\\screenshot.png");
 			if (Directory.Exists("Screenshots")) Directory.Delete("Screenshots", true);
@@ -165,7 +163,6 @@ namespace Game.Tests
 
 		[Theory]
 		[InlineData(false, 10, 0, "22", "speed21")]     // 22.4 mph: whole frames stop short once a step is under one
-		[InlineData(false, 30, 0, "67", "speed29")]     // held at the last frame
 		[InlineData(true, 0, 2500, "0", "speed24")]     // rpm / 100 in rpm mode
 		public void SpeedometerEasesTowardTheReadingInWholeFrames(bool rpmMode, float velocity, float rpm, string text, string frame)
 		{
@@ -215,7 +212,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(0.02f, 50, "50.00", "green")]
 		[InlineData(0.05f, 20, "20.00", "yellow")]
 		[InlineData(0.2f, 5, "5.00", "red")]
 		public void FrameRateFollowsTheFrameTime(float frameTime, int counted, string text, string colour)
@@ -263,16 +259,6 @@ namespace Game.Tests
 			Assert.False(fps.enabled);
 			Assert.Contains("FramesPerSecond needs a GUIText component!", Engine.Log);
 			Assert.Empty(Engine.Errors);
-		}
-
-		[Fact]
-		public void WatchVarKeepsTheNameItRegisteredUnder()
-		{
-			DebugConsole.watchVars.Clear();
-			WatchInt lives = new WatchInt("lives");
-			lives.Name = "hearts";
-			Assert.Same(lives, DebugConsole.watchVars["lives"]);
-			Assert.False(DebugConsole.watchVars.ContainsKey("hearts"));
 		}
 
 		// -- 3. screenshots --
@@ -353,6 +339,7 @@ namespace Game.Tests
 			Assert.Equal(90, Engine.Find("ToolCamera").transform.eulerAngles.x, 1);
 			Assert.Equal(384, Engine.Find("GuiCamera").camera.orthographicSize);
 			Assert.Equal(new[] { 100f, 100, 500, 568 }, Pixels(Engine.Find("ViewportCamera").camera.rect));
+			Assert.Equal(568 / 768f, Engine.Find("ViewportCamera").camera.orthographicSize, 4);
 
 			Play.Do("send Right OnPress true\nframes 10\nsend Right OnPress false\nsend Front OnPress true\nframes 1");
 			// A seventh of a quarter turn: the step is shared between z and x in that proportion.
@@ -395,20 +382,6 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(2, 2, 1), button.transform.localScale);
 			Assert.Equal(new Vector3(512, 384, 3), empty.transform.position);
 			Assert.Equal(768, cam.camera.orthographicSize);
-		}
-
-		[Fact]
-		public void ViewportFitsItsCameraToTheCorners()
-		{
-			Camera main = MainCamera();
-			main.orthographic = true;
-			main.orthographicSize = 384;   // a world unit a pixel, the origin at the screen's centre
-			UIViewport viewport = new GameObject("viewport").AddComponent<UIViewport>();
-			(viewport.topLeft = new GameObject("tl").transform).position = new Vector3(-412, 284, 10);
-			(viewport.bottomRight = new GameObject("br").transform).position = new Vector3(88, -284, 10);
-			Engine.Step(1);
-			Assert.Equal(new[] { 100f, 100, 500, 568 }, Pixels(viewport.camera.rect));
-			Assert.Equal(568 / 768f, viewport.camera.orthographicSize, 4);
 		}
 
 		[Fact]

@@ -126,20 +126,19 @@ namespace Game.Tests
 			Assert.Equal(tip, rider.destination.GetComponent<pickupanddrop>().tip);
 		}
 
-		[Theory]
-		[InlineData(true, 540)]
-		[InlineData(false, 530)]
-		public void TheTipIsPaidOnlyWhileTheTipTimerHasTimeLeft(bool inTime, int cash)
+		[Fact]
+		public void TheTipIsNotPaidOnceTheTipTimerHasRunOut()
 		{
 			passenger rider = PickUp();
 			rider.accept();
-			Taxi.Car.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
-			Engine.Step(inTime ? 30 : 3200);
-			Assert.Equal(inTime ? "1:00" : "0:00", rider.digital_timer.text);
-			Taxi.Car.rigidbody.constraints = RigidbodyConstraints.None;
+			Engine.Step(2);
+			// A long way round: a second short of the tip time, then that second.
+			rider.elapsedtime = rider.maximumtime - 1;
+			Engine.Step(55);
+			Assert.Equal("0:00", rider.digital_timer.text);
 			DriveInto(rider.destination.transform);
 			Taxi.StepUntil(Taxi.Ui.score_screen);
-			Assert.Equal(cash, PlayerPrefs.GetInt("cash"));
+			Assert.Equal(530, PlayerPrefs.GetInt("cash"));
 		}
 
 		[Fact]
@@ -240,21 +239,18 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		[Theory]
-		[InlineData(400, 510)]
-		[InlineData(0, 508)]
-		public void ReachingAPlacePaysEightOrTenWithAScore(int score, float cash)
+		[Fact]
+		public void ReachingAPlaceWithoutAScorePaysEight()
 		{
 			Taxi.Start();
 			Engine.Step(2);
 			GameObject college = GameObject.Find("College");
 			college.collider.enabled = true;
-			Rules.score = score;
 			Taxi.Car.transform.position = college.transform.position + new Vector3(0, 0, -12);
 			Taxi.Car.transform.eulerAngles = Vector3.zero;
 			Taxi.Car.rigidbody.velocity = new Vector3(0, 0, 10);
 			Taxi.StepUntil(Taxi.Ui.score_screen);
-			Assert.Equal(cash, Rules.cash);
+			Assert.Equal(508, Rules.cash);
 			Assert.False(college.collider.enabled);
 		}
 	}

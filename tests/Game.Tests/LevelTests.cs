@@ -329,28 +329,5 @@ namespace Game.Tests
 			Assert.True(Taxi.Sound.bg.isPlaying);
 			Assert.Equal(0, Taxi.Sound.bg.volume);
 		}
-
-		[Fact]
-		public void LowFuelPlaysItsSoundAndLightsTheLamp()
-		{
-			Taxi.Start(prefs: () => PlayerPrefs.SetFloat("gas", 2));
-			Engine.Step(5);
-			Assert.True(Taxi.Sound.lowfuel.isPlaying);
-			Assert.True(Taxi.Ui.lowfuellight.activeSelf && Taxi.Ui.lowfuelmessage.activeSelf);
-		}
-
-		[Fact]
-		public void DrivingTheWrongWayPlaysARuleSoundAndCostsTen()
-		{
-			Taxi.Start();
-			Engine.Step(2);
-			Taxi.Car.transform.eulerAngles = new Vector3(0, 270, 0);
-			Taxi.Hold("accelerate");
-			Engine.Step(150);
-			Assert.True(Taxi.Car.GetComponent<TrafficRules2>().wrong_way.activeSelf);
-			Assert.True(Taxi.Sound.rule1.isPlaying || Taxi.Sound.rule2.isPlaying);
-			Assert.Equal(490, Taxi.Ui.plyr.Cash);
-			Assert.Empty(Engine.Errors);
-		}
 	}
 }

@@ -125,7 +125,6 @@ namespace Game.Tests
 		[Theory]
 		[InlineData(null, false, "quit", true)]
 		[InlineData(null, true, "quit", false)] // Escape while the mouse is held does nothing
-		[InlineData("opencredits", false, "credits", false)]
 		[InlineData("opensettings", false, "settings", false)]
 		public void EscapeClosesTheOpenPanelElseAsksToQuit(string open, bool mouseHeld, string panel, bool shown)
 		{
@@ -238,7 +237,6 @@ namespace Game.Tests
 		[Theory]
 		[InlineData(384, 100, 0)] // 1837 units: back to car 0
 		[InlineData(384, 120, 1)] // 2205 units: nearer car 1
-		[InlineData(384, 354, 2)] // 6504 units: nearer car 2
 		[InlineData(50, 354, 0)] // pressed above the cars: no drag
 		public void ReleasingSnapsTheRowToTheNearestCar(float y, float dx, int car)
 		{

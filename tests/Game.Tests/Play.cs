@@ -1,4 +1,5 @@
 // Test helpers: a fresh engine with a host scene, and the host's commands, as a player would type them.
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -9,9 +10,11 @@ namespace Game.Tests
 {
 	public static class Play
 	{
-		/// <summary>An empty engine, then the host scene named (none for an empty scene).</summary>
+		/// <summary>An empty engine, then the host scene named (none for an empty scene); numbers read and written as the host's Main has them, whatever the machine's culture.</summary>
 		public static void Start(string scene = null)
 		{
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Engine.Reset();
 			Engine.LevelLoader = Host.Scenes.Load;
 			if (scene != null) Engine.Load(scene);

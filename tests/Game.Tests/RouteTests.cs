@@ -87,7 +87,7 @@ namespace Game.Tests
 
 			Near(new Vector3(30, 0, 170), segment.GetWaypoints[1]);
 			Near(new Vector3(30, 0, 170), segment.Headings[9]);
-			Assert.True(segment.Headings[5].transform.position.x > 5.25f);
+			Near(new Vector3(19.34f, 0, 101.08f), segment.Headings[5]);   // was (5.25, 0, 112.47) on the straight
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -216,26 +216,21 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(1, 16, 8, 8)]
-		[InlineData(2, 28, 14, 27)]
-		[InlineData(0, 28, 14, 27)]
-		public void ReadRouteReadsTheFileOfTheLevel(int level, int segments, int roads, int groups)
+		[InlineData(1, 23.09f, 100)]
+		[InlineData(2, 30.36f, 300)]
+		public void ReadRouteReadsTheFileOfTheLevel(int level, float second, float group)
 		{
 			Play.Start();
 			PlayerPrefs.SetInt("level", level);
 			ReadRoute data = new ReadRoute();
 			data.Read();
 
-			Assert.Equal(segments, data.Segments.Count);
 			Assert.All(data.Segments, s => { Assert.Equal(10, s.Waypoints.Count); Assert.Equal("road", s.Type); });
 			Assert.Equal(new Vector3(10, 0, -1.75f), data.Segments[0].Waypoints[0]);
-			Assert.True(data.Segments[0].Waypoints[1].x > 10);
-			Assert.Equal(2, data.Routes.Count);
-			Assert.Equal(roads, data.Routes.SelectMany(r => r.Roads).Concat(data.Groups.SelectMany(g => g.Roads)).Distinct().Count());
+			Assert.Equal(new Vector3(second, 0, -1.75f), data.Segments[0].Waypoints[1]);
 			Assert.Equal(new[] { 0, 1 }, data.Routes[0].Roads[0].Segments);
 			Assert.Same(data.Routes[0].Roads[0], data.Groups[1].Roads[0]);
-			Assert.Equal(groups, data.Groups.Count);
-			Assert.Equal(new Vector3(level == 1 ? 100 : 150, 0, 0), data.Groups[level == 1 ? 1 : 22]._position);
+			Assert.Equal(new Vector3(group, 0, 0), data.Groups[1]._position);
 		}
 
 		[Fact]

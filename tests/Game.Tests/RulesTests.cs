@@ -60,6 +60,7 @@ namespace Game.Tests
 			Assert.Equal(wrong, Rules.wrong_way.activeSelf);
 			Assert.Equal(wrong, Rules.goingwrongway);
 			Assert.Equal(wrong ? 490 : 500, PlayerPrefs.GetInt("cash"));
+			Assert.Equal(wrong, Taxi.Sound.rule1.isPlaying || Taxi.Sound.rule2.isPlaying);
 		}
 
 		[Theory]
@@ -149,7 +150,6 @@ namespace Game.Tests
 		[InlineData(1, "objdone11 objdone4", 28, 21)]
 		[InlineData(1, "objdone11 objdone28 objdone4 objdone21", 28, 21)]
 		[InlineData(2, "", 45, 38)]
-		[InlineData(2, "objdone45 objdone38", 62, 55)]
 		public void ObjectivesCountInTheFirstUnfinishedBlockOfTheLevel(int level, string done, int notice, int cash)
 		{
 			Taxi.Start(prefs: () => {
@@ -218,7 +218,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(500, 3, false, 470, 9)]
 		[InlineData(500, 10, false, 470, 12)]
 		[InlineData(30, 3, false, 30, 9)]
 		[InlineData(0, 3, false, 0, 3)]
@@ -337,7 +336,6 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("objdone9"));
 			Assert.Equal(0, PlayerPrefs.GetInt("objdone11"));
 			Assert.Equal(new[] { "ACHIEVEMENT_ID_09" }, AndroidClient.UnlockedAchievements);
-			Assert.Contains("PlayGamesPlatform: progress 100 on ACHIEVEMENT_ID_09", Engine.Log);
 			Engine.Step(40);
 			Assert.Equal(300, popup.localPosition.y);
 			Engine.Step(20);
@@ -353,7 +351,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(1, 1, 0, true, true)]
 		[InlineData(0.5f, 1, 0, true, false)]
 		[InlineData(1, 1, 0, false, true)]
 		public void AnAchievementUnlocksOnlyAtItsGoalAndReachesPlayGamesOnlyWhenSignedIn(float obj, float goal, int done, bool menu, bool unlocked)

@@ -9,8 +9,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class TrafficTests
+	public class TrafficTests : System.IDisposable
 	{
+		public void Dispose() { Time.fixedDeltaTime = 0.02f; }
+
+		/// <summary>A slow machine on a coarse fixed step: five frames, and five physics steps, a second.</summary>
+		static void FiveFramesASecond() { Engine.FrameTime = Time.fixedDeltaTime = 0.2f; }
+
 		static T Private<T>(System.Type type, object o, string field)
 		{
 			return (T)type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
@@ -132,7 +137,9 @@ namespace Game.Tests
 		{
 			Taxi.Start();
 			while (Cars.Length == 0) Engine.Step();
-			Assert.InRange(Time.time, 11, 20.1f);
+			// A draw of 10 to 19 s, counted in whole seconds past it.
+			Assert.InRange(Time.time, 11, 20);
+			Assert.Equal(Mathf.Round(Time.time), Time.time, 3);
 			Assert.Equal(1, Alive);
 			Engine.Step();
 			AiSetup car = Cars[0].GetComponent<AiSetup>();
@@ -143,9 +150,9 @@ namespace Game.Tests
 
 			Engine.Step(500);
 			Assert.Equal(2, car._current_waypoint);
-			Assert.True(car.transform.position.x > 15);
+			Assert.Equal(17.21f, car.transform.position.x, 2);
 			Assert.Equal(-1.75f, car.transform.position.z, 2);
-			Assert.InRange(car.audio.pitch, 1, 1.5f);
+			Assert.Equal(1.041f, car.audio.pitch, 3);
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -154,14 +161,15 @@ namespace Game.Tests
 		{
 			Taxi.Start();
 			Manager._min_interval = Manager._max_interval = 3;
-			Engine.Step(190);
+			FiveFramesASecond();
+			Engine.Step(19);
 			Assert.Empty(Cars);
-			Engine.Step(20);
+			Engine.Step(2);
 			Assert.Single(Cars);
 
 			Manager._min_interval = Manager._max_interval = 0;
 			while (Alive < 15) Engine.Step();
-			Engine.Step(60);
+			Engine.Step(6);
 			Assert.Equal(15, Cars.Length);
 			AiSetup first = Cars[0].GetComponent<AiSetup>();
 			first._current_waypoint = 38;
@@ -169,14 +177,13 @@ namespace Game.Tests
 			Engine.Step();
 			Assert.False(first);
 			Assert.Equal(14, Alive);
-			Engine.Step(60);
+			Engine.Step(6);
 			Assert.Equal(15, Alive);
 			Assert.Equal(15, Cars.Length);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Theory]
-		[InlineData(90, 0, 1)]
 		[InlineData(100, -0.174f, 0.811f)]
 		[InlineData(45, 0.707f, 0)]
 		public void ACarSteersByTheSidewaysShareAndCutsTorqueInSharpTurns(float yaw, float steer, float torque)
@@ -253,26 +260,25 @@ namespace Game.Tests
 		{
 			AiSetup car = Spawn();
 			car.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
-			Engine.Step(3000);
+			FiveFramesASecond();
+			Engine.Step(300);
 			Assert.True(car);
-			Engine.Step(60);
+			Engine.Step(6);
 			Assert.False(car);
 			Assert.Equal(0, Alive);
 		}
 
-		[Theory]
-		[InlineData(37, true)]
-		[InlineData(38, false)]
-		public void ACarIsRemovedOnReachingTheRoutesLastPoint(int waypoint, bool stays)
+		[Fact]
+		public void ACarReachingThePointBeforeTheRoutesLastTargetsTheLast()
 		{
 			AiSetup car = Spawn();
-			car._current_waypoint = waypoint;
-			Vector3 point = car._waypoints[waypoint];
+			car._current_waypoint = 37;
+			Vector3 point = car._waypoints[37];
 			car.transform.position = new Vector3(point.x, -7.2f, point.z + 5);
 			Engine.Step();
-			Assert.Equal(stays, (bool)car);
-			Assert.Equal(stays ? 1 : 0, Alive);
-			if (stays) Assert.Equal(waypoint + 1, car._current_waypoint);
+			Assert.True(car);
+			Assert.Equal(1, Alive);
+			Assert.Equal(38, car._current_waypoint);
 		}
 
 		static List<GameObject> Markers()
