@@ -24,6 +24,7 @@ namespace UnityEngine
 			now = realNow = 0;
 			deltaTime = 0;
 			timeScale = 1;
+			fixedDeltaTime = 0.02f;
 			frameCount = 0;
 			frameLength = 0.02f;
 		}

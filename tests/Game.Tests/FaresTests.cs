@@ -9,7 +9,7 @@ namespace Game.Tests
 		static TrafficRules2 Rules { get { return Taxi.Car.GetComponent<TrafficRules2>(); } }
 
 		/// <summary>A tap on the map (through the map camera) at a world point.</summary>
-		public static void ClickMap(Vector3 world)
+		internal static void ClickMap(Vector3 world)
 		{
 			Vector3 p = Taxi.Ui.map.GetComponent<Camera>().WorldToScreenPoint(world);
 			Engine.Click(p.x, Screen.height - p.y);
@@ -17,7 +17,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Puts the car at 10 m/s in the outer lane, 12 m before the roadside point it then drives into.</summary>
-		public static void DriveInto(Transform point)
+		internal static void DriveInto(Transform point)
 		{
 			Transform car = Taxi.Car.transform;
 			Vector3 right = new Vector3(point.forward.z, 0, -point.forward.x);
