@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	[RequireComponent(typeof(Transform))]
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60;

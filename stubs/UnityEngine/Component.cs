@@ -22,19 +22,13 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public Component[] GetComponentsInChildren(Type type) { return _gameObject.GetComponentsInChildren(type); }
-		public bool CompareTag(string t) { return _gameObject.tag == t; }
-		public void SendMessage(string method) { _gameObject.SendMessage(method); }
-		public void SendMessage(string method, object value) { _gameObject.SendMessage(method, value); }
 
 		public Renderer renderer { get { return _gameObject.renderer; } }
 		public Rigidbody rigidbody { get { return _gameObject.rigidbody; } }
 		public Collider collider { get { return _gameObject.collider; } }
 		public Camera camera { get { return _gameObject.camera; } }
 		public AudioSource audio { get { return _gameObject.audio; } }
-		public Light light { get { return _gameObject.light; } }
 		public GUIText guiText { get { return _gameObject.guiText; } }
-		public GUITexture guiTexture { get { return _gameObject.guiTexture; } }
-		public Animation animation { get { return _gameObject.animation; } }
 
 		// What a clone must not share with its original.
 		internal virtual void OnCloned() { }
@@ -71,7 +65,6 @@ namespace UnityEngine
 
 		public void Invoke(string method, float time) { Engine.AddInvoke(this, method, time, -1); }
 		public void InvokeRepeating(string method, float time, float repeatRate) { Engine.AddInvoke(this, method, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
 		public void CancelInvoke(string method) { Engine.CancelInvoke(this, method); }
 		public bool IsInvoking(string method) { return Engine.IsInvoking(this, method); }
 	}

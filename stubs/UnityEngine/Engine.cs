@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Invocation> invokes = new List<Invocation>();
-		static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
+		static readonly List<Object> destroys = new List<Object>();
 		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
 		internal static object pendingLevel;
 		static int loading;
@@ -165,7 +165,6 @@ namespace UnityEngine
 
 		// -- the scene --
 		internal static void Register(GameObject go) { objects.Add(go); }
-		internal static List<GameObject> ObjectsSnapshot() { return objects; }
 
 		internal static IEnumerable<Behaviour> Behaviours()
 		{
@@ -269,16 +268,13 @@ namespace UnityEngine
 			WakeTree(go.transform);
 		}
 
-		internal static void ScheduleDestroy(Object o, float t) { destroys.Add(new KeyValuePair<Object, double>(o, Time.now + t)); }
+		internal static void ScheduleDestroy(Object o) { destroys.Add(o); }
 
 		static void RunDestroys()
 		{
-			foreach (var d in destroys.ToArray())
-				if (d.Value <= Time.now + 1e-6)
-				{
-					destroys.Remove(d);
-					if (!Object.IsNull(d.Key)) DestroyNow(d.Key);
-				}
+			Object[] due = destroys.ToArray();
+			destroys.Clear();
+			foreach (Object o in due) if (!Object.IsNull(o)) DestroyNow(o);
 		}
 
 		internal static void DestroyNow(Object o)

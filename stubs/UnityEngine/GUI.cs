@@ -14,13 +14,12 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public string name = "";
 		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
 		public Font font;
 		public TextAnchor alignment;
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { name = other.name; font = other.font; alignment = other.alignment; normal.textColor = other.normal.textColor; }
-		public static implicit operator GUIStyle(string name) { return new GUIStyle { name = name }; }
+		public GUIStyle(GUIStyle other) { font = other.font; alignment = other.alignment; normal.textColor = other.normal.textColor; }
+		public static implicit operator GUIStyle(string name) { return new GUIStyle(); }
 	}
 
 	public class GUISettings
@@ -35,12 +34,6 @@ namespace UnityEngine
 		public Font font;
 		public GUIStyle label = "label", button = "button", box = "box", textField = "textfield";
 		public GUISettings settings = new GUISettings();
-	}
-
-	public class GUIContent
-	{
-		public string text = "";
-		public GUIContent(string text) { this.text = text; }
 	}
 
 	public sealed class GUILayoutOption
@@ -151,7 +144,6 @@ namespace UnityEngine
 		public static void EndScrollView() { Pop(); }
 
 		public static bool Button(Rect r, string text) { return Add("Button", text, r, true); }
-		public static bool Button(Rect r, string text, GUIStyle style) { return Add("Button", text, r, true); }
 		public static bool Button(Rect r, Texture image) { return Add("Button", Name(image), r, true); }
 		public static bool Button(Rect r, Texture image, GUIStyle style) { return Add("Button", Name(image), r, true); }
 		public static void Label(Rect r, string text) { Add("Label", text, r); }
@@ -169,7 +161,6 @@ namespace UnityEngine
 			return r;
 		}
 
-		public static void DragWindow() { }
 		public static void DragWindow(Rect r) { }
 	}
 

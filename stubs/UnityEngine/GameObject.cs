@@ -58,8 +58,6 @@ namespace UnityEngine
 			foreach (Transform c in t.children) SetFlagDeep(c, value);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
@@ -140,21 +138,18 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		public static GameObject Find(string name)
 		{
-			foreach (GameObject go in Engine.ObjectsSnapshot())
+			foreach (GameObject go in Engine.objects)
 				if (go.activeInHierarchy && Engine.PathMatches(go, name)) return go;
 			return null;
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			foreach (GameObject go in Engine.ObjectsSnapshot())
+			foreach (GameObject go in Engine.objects)
 				if (go.activeInHierarchy && go.tag == tag) return go;
 			return null;
 		}
@@ -162,7 +157,7 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.ObjectsSnapshot())
+			foreach (GameObject go in Engine.objects)
 				if (go.activeInHierarchy && go.tag == tag) list.Add(go);
 			return list.ToArray();
 		}

@@ -20,7 +20,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -52,11 +51,7 @@ namespace UnityEngine
 		{
 			int i = touchList.FindIndex(t => t.fingerId == id);
 			Touch touch = new Touch { fingerId = id, position = position, phase = phase };
-			if (i >= 0)
-			{
-				touch.deltaPosition = position - touchList[i].position;
-				touchList[i] = touch;
-			}
+			if (i >= 0) touchList[i] = touch;
 			else touchList.Add(touch);
 		}
 
@@ -67,13 +62,11 @@ namespace UnityEngine
 			up.Clear();
 			foreach (KeyCode k in once) Release(k);
 			once.Clear();
-			down.Clear();
 			touchList.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
 			for (int i = 0; i < touchList.Count; i++)
 			{
 				Touch t = touchList[i];
 				t.phase = TouchPhase.Stationary;
-				t.deltaPosition = Vector2.zero;
 				touchList[i] = t;
 			}
 		}

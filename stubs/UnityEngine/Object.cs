@@ -27,8 +27,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static void Destroy(Object o) { Destroy(o, 0); }
-		public static void Destroy(Object o, float t) { if (!IsNull(o)) Engine.ScheduleDestroy(o, t); }
+		public static void Destroy(Object o) { if (!IsNull(o)) Engine.ScheduleDestroy(o); }
 		public static void DontDestroyOnLoad(Object o) { GameObject go = o as GameObject ?? (o as Component)?.gameObject; if (go != null) go.transform.root.gameObject.keepOnLoad = true; }
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }

@@ -13,8 +13,6 @@ namespace UnityEngine
 		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
 	}
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
@@ -22,30 +20,15 @@ namespace UnityEngine
 		public float mass = 1;
 		public float drag;
 		public float angularDrag = 0.05f;
-		public bool isKinematic;
 		public RigidbodyConstraints constraints;
 		public Vector3 centerOfMass;
 		Vector3 force, torque;
 
-		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
-		{
-			if (mode == ForceMode.Force) force += f / mass;
-			else if (mode == ForceMode.Acceleration) force += f;
-			else if (mode == ForceMode.Impulse) velocity += f / mass;
-			else velocity += f;
-		}
-
-		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force)
-		{
-			if (mode == ForceMode.Force) torque += t / mass;
-			else if (mode == ForceMode.Acceleration) torque += t;
-			else if (mode == ForceMode.Impulse) angularVelocity += t / mass;
-			else angularVelocity += t;
-		}
+		public void AddForce(Vector3 f) { force += f / mass; }
+		public void AddTorque(Vector3 t) { torque += t / mass; }
 
 		internal void Integrate(float dt)
 		{
-			if (isKinematic) { force = torque = Vector3.zero; return; }
 			velocity += force * dt;
 			angularVelocity += torque * dt;
 			force = torque = Vector3.zero;
@@ -86,7 +69,6 @@ namespace UnityEngine
 		public bool enabled { get { return _enabled; } set { _enabled = value; } }
 		public bool isTrigger;
 		public PhysicMaterial sharedMaterial;
-		public PhysicMaterial material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 
 		internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
 		internal virtual Vector3 LocalSize { get { return Vector3.one; } }
@@ -138,7 +120,7 @@ namespace UnityEngine
 		internal void Drive(float dt)
 		{
 			Rigidbody body = attachedRigidbody;
-			if (body == null || body.isKinematic) return;
+			if (body == null) return;
 			Transform car = body.transform;
 			float speed = Vector3.Dot(body.velocity, car.forward);
 			Vector3 along = Quaternion.AngleAxis(steerAngle, car.up) * car.forward;
@@ -175,12 +157,8 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
-		public Vector3 normal;
-		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -271,9 +249,6 @@ namespace UnityEngine
 					best = d;
 					found = true;
 					hit.collider = c;
-					hit.distance = d;
-					hit.point = origin + dir * d;
-					hit.normal = -dir;
 				}
 			}
 			return found;

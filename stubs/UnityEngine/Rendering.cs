@@ -148,7 +148,6 @@ namespace UnityEngine
 	public class GUITexture : Behaviour
 	{
 		public Texture texture;
-		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Rect pixelInset;
 	}
 
@@ -157,11 +156,7 @@ namespace UnityEngine
 		public string text = "";
 	}
 
-	public class Light : Behaviour
-	{
-		public float intensity = 1;
-		public Color color = Color.white;
-	}
+	public class Light : Behaviour { }
 
 	public static class Gizmos
 	{

@@ -101,8 +101,7 @@ namespace UnityEngine
 				string[] p = line.Split('\t');
 				if (p.Length < 3) continue;
 				if (p[0] == "int") values[p[1]] = int.Parse(p[2], CultureInfo.InvariantCulture);
-				else if (p[0] == "float") values[p[1]] = float.Parse(p[2], CultureInfo.InvariantCulture);
-				else values[p[1]] = p[2];
+				else values[p[1]] = float.Parse(p[2], CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -110,7 +109,7 @@ namespace UnityEngine
 		{
 			List<string> lines = new List<string>();
 			foreach (var kv in values)
-				lines.Add((kv.Value is int ? "int" : kv.Value is float ? "float" : "string") + "\t" + kv.Key + "\t" + Convert.ToString(kv.Value, CultureInfo.InvariantCulture));
+				lines.Add((kv.Value is int ? "int" : "float") + "\t" + kv.Key + "\t" + Convert.ToString(kv.Value, CultureInfo.InvariantCulture));
 			File.WriteAllLines(FileName, lines);
 		}
 
@@ -176,7 +175,6 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random(1);
 		internal static void Reset() { rng = new System.Random(1); }
-		public static float value { get { return (float)rng.NextDouble(); } }
 		/// <summary>Inclusive of both ends.</summary>
 		public static float Range(float min, float max) { return min + (max - min) * (float)rng.NextDouble(); }
 		/// <summary>Excludes max.</summary>

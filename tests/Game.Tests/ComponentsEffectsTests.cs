@@ -46,7 +46,7 @@ namespace Game.Tests
 		{
 			UIStorageSlot drop = new GameObject("drop").AddComponent<UIStorageSlot>();
 			drop.storage = drop.gameObject.AddComponent<UIItemStorage>();
-			drop.SendMessage("OnClick");
+			drop.gameObject.SendMessage("OnClick");
 		}
 
 		// -- 5. effects --
@@ -279,7 +279,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "sphere (2.0, 0.0, 0.0) 0.2", "sphere (1.0, 0.0, 0.0) 0.2", "line (2.0, 0.0, 0.0) (1.0, 0.0, 0.0)",
 				"icon (0.0, 0.0, 0.0) s.tif", "icon (0.0, 0.0, 1.0) s.tif", "icon (0.0, 0.0, 2.0) s.tif" }, Gizmos.drawn);
 			Gizmos.drawn.Clear();
-			path.transform.Find("wp1").SendMessage("OnDrawGizmosSelected");
+			path.transform.Find("wp1").gameObject.SendMessage("OnDrawGizmosSelected");
 			Assert.Equal(new[] { "line (0.0, 0.0, 0.0) (0.0, 0.0, 1.0)", "line (0.0, 0.0, 1.0) (0.0, 0.0, 2.0)" }, Gizmos.drawn);
 		}
 
@@ -391,10 +391,10 @@ namespace Game.Tests
 			UIEquipmentSlot unworn = new GameObject("unworn").AddComponent<UIEquipmentSlot>();
 			foreach (UIItemSlot slot in new UIItemSlot[] { feet, loose, unworn }) slot.label = slot.gameObject.AddComponent<UILabel>();
 
-			foreach (UIItemSlot slot in new UIItemSlot[] { feet, loose, unworn }) slot.SendMessage("OnClick");
+			foreach (UIItemSlot slot in new UIItemSlot[] { feet, loose, unworn }) slot.gameObject.SendMessage("OnClick");
 			Engine.Step(1);
 			Assert.Equal(new[] { "", "", "" }, new UIItemSlot[] { feet, loose, unworn }.Select(s => s.label.text));
-			feet.SendMessage("OnClick");   // the boots were still in hand
+			feet.gameObject.SendMessage("OnClick");   // the boots were still in hand
 			Engine.Step(1);
 			Assert.Equal("Boots", feet.label.text);
 		}

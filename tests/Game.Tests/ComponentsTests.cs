@@ -393,15 +393,15 @@ namespace Game.Tests
 			move walker = player.AddComponent<move>();
 			foreach (string b in new[] { "left", "right", "front", "back" })
 				typeof(move).GetField(b).SetValue(walker, new GameObject(b).AddComponent<nguiJoystick>());
-			walker.left.SendMessage("OnPress", true);
+			walker.left.gameObject.SendMessage("OnPress", true);
 			Engine.Step(1);
-			walker.left.SendMessage("OnPress", false);
+			walker.left.gameObject.SendMessage("OnPress", false);
 			// Turning left from 0 wraps to 360, which faces the same way.
 			Assert.Equal(0, Deg(player.transform.eulerAngles.y), 3);
 
 			Engine.Mouse(1000, 100);   // the upper camera area: high above, walking fast
 			Engine.MouseDown();
-			walker.back.SendMessage("OnPress", true);
+			walker.back.gameObject.SendMessage("OnPress", true);
 			Engine.Step(1);
 			Assert.Equal(1000, follow.height);
 			Assert.Equal(-0.7f, player.transform.position.z, 3);
