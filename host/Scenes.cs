@@ -7,14 +7,13 @@ namespace Host
 {
 	public static partial class Scenes
 	{
-		/// <summary>Builders by level name; a level index loads the name at that place in Order.</summary>
+		/// <summary>Builders by level name.</summary>
 		public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
-		public static readonly List<string> Order = new List<string>();
 
 		static Scenes()
 		{
 			// Level indexes, as the game's build lists them: the main menu, then the taxi levels.
-			Order.AddRange(new[] { "mainmenu", "level1", "level2" });
+			Engine.Levels.AddRange(new[] { "mainmenu", "level1", "level2" });
 			Builders["mainmenu"] = MainMenu;
 			Builders["level1"] = Level1;
 			Builders["level2"] = Level2;
@@ -29,7 +28,7 @@ namespace Host
 		/// <summary>Builds the level given by name or index, as Application.LoadLevel asks; an unknown one is logged.</summary>
 		public static void Load(object level)
 		{
-			string name = level is int && (int)level < Order.Count ? Order[(int)level] : level as string;
+			string name = level as string;
 			Action build;
 			if (name != null && Builders.TryGetValue(name, out build)) build();
 			else Debug.Log("Level " + level + " is not a scene of the host");

@@ -28,8 +28,10 @@ namespace UnityEngine
 
 		class Invocation { public MonoBehaviour owner; public string method; public double due; public float rate; }
 
-		/// <summary>Builds a level, given its name or index; set by the host.</summary>
+		/// <summary>Builds a level, given its name (or its index when Levels has no name for it); set by the host.</summary>
 		public static Action<object> LevelLoader;
+		/// <summary>The names of the levels by index, as a build lists them; filled by the host.</summary>
+		public static readonly List<string> Levels = new List<string>();
 		public static readonly List<string> Log = new List<string>();
 		public static readonly List<string> Errors = new List<string>();
 		public static List<GuiEntry> Gui = new List<GuiEntry>();
@@ -72,9 +74,9 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
-			Application.loadedLevelName = level as string ?? "";
-			Application.loadedLevel = level is int ? (int)level : 0;
-			Build(() => { if (LevelLoader != null) LevelLoader(level); else Debug.Log("No level loader for level " + level); });
+			string name = level as string ?? (level is int && (int)level < Levels.Count ? Levels[(int)level] : null);
+			Application.loadedLevelName = name ?? "";
+			Build(() => { if (LevelLoader != null) LevelLoader(name ?? level); else Debug.Log("No level loader for level " + level); });
 		}
 
 		/// <summary>Runs build with waking held back, then wakes what it made, as a scene load does.</summary>

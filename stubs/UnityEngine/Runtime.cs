@@ -55,7 +55,6 @@ namespace UnityEngine
 	{
 		public static bool isEditor;
 		public static string loadedLevelName { get; internal set; }
-		public static int loadedLevel { get; internal set; }
 		public static string dataPath { get { return Directory.GetCurrentDirectory(); } }
 
 		public static void LoadLevel(string name) { Engine.pendingLevel = name; }

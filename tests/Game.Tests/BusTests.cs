@@ -293,7 +293,7 @@ namespace Game.Tests
 			ControllerSetup bus = Get<ControllerSetup>("Car");
 			Play.Do("axis Vertical 1\nframes 1020");
 			Assert.False(bus.enabled);
-			Assert.Equal(0, Application.loadedLevel);
+			Assert.Equal("mainmenu", Application.loadedLevelName);
 			Assert.NotNull(Engine.Find("UI Root").GetComponent<mainmenuui>());
 			Assert.Null(GameObject.Find("GuiHolder"));
 			Assert.Empty(Engine.Errors);

@@ -154,11 +154,10 @@ namespace Game.Tests
 			Engine.Step();
 			Assert.True(rear.enabled);
 
-			// R asks for level 0 by its index.
+			// R loads level 0, the main menu.
 			Engine.Press(KeyCode.R);
 			Engine.Step();
-			Assert.Equal("", Application.loadedLevelName);
-			Assert.Equal(0, Application.loadedLevel);
+			Assert.Equal("mainmenu", Application.loadedLevelName);
 		}
 
 		[Fact]
