@@ -189,40 +189,33 @@ namespace Host
 		{
 			GameObject root = Obj("UI Root");
 			UIFlow ui = root.AddComponent<UIFlow>();
-			ui.welcome_tutorial = Hidden("welcome_tutorial", root);
-			ui.gaspedal_tutorial = Hidden("gaspedal_tutorial", root);
-			ui.brakepedal_tutorial = Hidden("brakepedal_tutorial", root);
-			ui.steer_tutorial = Hidden("steer_tutorial", root);
-			ui.fuellow_tutorial = Hidden("fuellow_tutorial", root);
-			ui.taptocontinue = Hidden("taptocontinue", root);
-			ui.pause_button = Hidden("pause_button", root);
-			ui.respawn = Hidden("respawn", root);
-			ui.home_button = Hidden("home_button", root);
-			ui.map_button = Hidden("map_button", root);
+			ui.welcome_tutorial = Panel("welcome_tutorial", root, false);
+			ui.gaspedal_tutorial = Panel("gaspedal_tutorial", root, false);
+			ui.brakepedal_tutorial = Panel("brakepedal_tutorial", root, false);
+			ui.steer_tutorial = Panel("steer_tutorial", root, false);
+			ui.fuellow_tutorial = Panel("fuellow_tutorial", root, false);
+			ui.taptocontinue = Panel("taptocontinue", root, false);
+			ui.pause_button = Panel("pause_button", root, false);
+			ui.respawn = Panel("respawn", root, false);
+			ui.home_button = Panel("home_button", root, false);
+			ui.map_button = Panel("map_button", root, false);
 			foreach (GameObject button in new[] { ui.pause_button, ui.respawn, ui.home_button, ui.map_button }) button.AddComponent<UIButton>();
-			ui.meters = Hidden("meters", root);
-			ui.distance = Hidden("distance", root);
-			ui.minimap = Hidden("minimap", root);
-			ui.accelerate = Hidden("accelerate", root);
-			ui.brake = Hidden("brake", root);
-			ui.left = Hidden("left", root);
-			ui.right = Hidden("right", root);
-			ui.steering_wheel = Hidden("steering_wheel", root);
+			ui.meters = Panel("meters", root, false);
+			ui.distance = Panel("distance", root, false);
+			ui.minimap = Panel("minimap", root, false);
+			ui.accelerate = Panel("accelerate", root, false);
+			ui.brake = Panel("brake", root, false);
+			ui.left = Panel("left", root, false);
+			ui.right = Panel("right", root, false);
+			ui.steering_wheel = Panel("steering_wheel", root, false);
 			foreach (GameObject button in new[] { ui.accelerate, ui.brake, ui.left, ui.right, ui.steering_wheel }) button.AddComponent<nguiJoystick>();
 			ui.customer_back = Obj("customer_back", root).AddComponent<nguiJoystick>();
 			ui.customer_selected = Obj("customer_selected", root).AddComponent<nguiJoystick>();
 			ui.achtab = Engine.Prefab(Obj("achievement tab"));
 			ui.achievementlist = Obj("achievement list", root);
 			// The taxi's rules, which UIFlow reads the fuel of each frame; this level has no taxi, so it stays inactive.
-			ui.car = Hidden("taxi", root).AddComponent<TrafficRules2>();
+			ui.car = Panel("taxi", root, false).AddComponent<TrafficRules2>();
 			return ui;
-		}
-
-		static GameObject Hidden(string name, GameObject parent)
-		{
-			GameObject go = Obj(name, parent);
-			go.SetActive(false);
-			return go;
 		}
 
 		/// <summary>An on-screen pad (nJoystick) tagged as ControllerSetup finds it, its top left at (x, y) on a 1024 x 768 screen.</summary>
@@ -295,7 +288,7 @@ namespace Host
 			camera.transform.localPosition = new Vector3(8, 4, -6);
 			stop.bus_stop_camera = camera.AddComponent<Camera>();
 			stop.bus_stop_camera.enabled = false;
-			stop._indicator = Hidden("indicator", go);
+			stop._indicator = Panel("indicator", go, false);
 			stop._passengers = new GameObject[waiting];
 			for (int i = 0; i < waiting; i++)
 			{

@@ -90,28 +90,9 @@ namespace Host
 			static readonly float[] Tanks = { 12, 12, 16, 16, 20, 20 };
 			const float MAP_ICON_HEIGHT = 50;
 
-			static GameObject Panel(string name, GameObject parent, bool shown)
-			{
-				GameObject go = Obj(name, parent);
-				go.SetActive(shown);
-				return go;
-			}
-
-			static UIButton Button(string name, GameObject parent)
-			{
-				return Obj(name, parent).AddComponent<UIButton>();
-			}
-
 			static nguiJoystick Pedal(string name, GameObject parent)
 			{
 				return Obj(name, parent).AddComponent<nguiJoystick>();
-			}
-
-			static UILabel Label(string name, GameObject parent, string text = "")
-			{
-				UILabel label = Obj(name, parent).AddComponent<UILabel>();
-				label.text = text;
-				return label;
 			}
 
 			// A thing drawn with its own material over a placeholder texture.

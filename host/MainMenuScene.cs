@@ -21,44 +21,31 @@ namespace Host
 			GameObject root = Obj("UI Root");
 			mainmenuui ui = root.AddComponent<mainmenuui>();
 
-			// A panel of the menu; shown says whether the scene starts with it open.
-			System.Func<string, GameObject, bool, GameObject> panel = (name, parent, shown) => {
-				GameObject go = Obj(name, parent);
-				go.SetActive(shown);
-				return go;
-			};
-			System.Func<string, GameObject, UIButton> button = (name, parent) => Obj(name, parent).AddComponent<UIButton>();
-			System.Func<string, GameObject, string, UILabel> label = (name, parent, text) => {
-				UILabel l = Obj(name, parent).AddComponent<UILabel>();
-				l.text = text;
-				return l;
-			};
-
-			ui.mainmenu = panel("mainmenu", root, true);
-			ui.credits_button = button("credits button", ui.mainmenu);
-			ui.facebook_button = button("facebook button", ui.mainmenu);
-			ui.settings_button = button("settings button", ui.mainmenu);
-			ui.awards_button = button("awards button", ui.mainmenu);
-			ui.play_button = button("play button", ui.mainmenu);
+			ui.mainmenu = Panel("mainmenu", root, true);
+			ui.credits_button = Button("credits button", ui.mainmenu);
+			ui.facebook_button = Button("facebook button", ui.mainmenu);
+			ui.settings_button = Button("settings button", ui.mainmenu);
+			ui.awards_button = Button("awards button", ui.mainmenu);
+			ui.play_button = Button("play button", ui.mainmenu);
 
 			// The credits text scrolls with its scroll bar.
-			ui.credits = panel("credits", root, false);
+			ui.credits = Panel("credits", root, false);
 			UIScrollBar scroll = Obj("scroll bar", ui.credits).AddComponent<UIScrollBar>();
-			label("credits text", ui.credits, "Credits").gameObject.AddComponent<movecredits>().creditsscroll = scroll;
-			button("close", ui.credits);
+			Label("credits text", ui.credits, "Credits").gameObject.AddComponent<movecredits>().creditsscroll = scroll;
+			Button("close", ui.credits);
 
-			ui.settings = panel("settings", root, false);
-			foreach (string name in new[] { "music", "sfx", "arrows", "accelerometer", "close" }) button(name, ui.settings);
-			ui.awards = panel("awards", root, false);
-			button("close", ui.awards);
-			ui.getcash = panel("getcash", root, false);
-			button("close", ui.getcash);
-			ui.quit = panel("quit", root, false);
-			button("yes", ui.quit);
-			button("no", ui.quit);
+			ui.settings = Panel("settings", root, false);
+			foreach (string name in new[] { "music", "sfx", "arrows", "accelerometer", "close" }) Button(name, ui.settings);
+			ui.awards = Panel("awards", root, false);
+			Button("close", ui.awards);
+			ui.getcash = Panel("getcash", root, false);
+			Button("close", ui.getcash);
+			ui.quit = Panel("quit", root, false);
+			Button("yes", ui.quit);
+			Button("no", ui.quit);
 
 			// The garage: its camera looks down +z at the car row, cars 4000 apart, the selected one in front.
-			GameObject garage = ui.garage = panel("garage", root, false);
+			GameObject garage = ui.garage = Panel("garage", root, false);
 			GameObject cam = Obj("car selection camera", garage);
 			cam.AddComponent<Camera>().farClipPlane = 10000;
 			slidingcars sliding = cam.AddComponent<slidingcars>();
@@ -73,12 +60,12 @@ namespace Host
 				sliding.carmodels.Add(car);
 			}
 			Obj("popup bg", garage).AddComponent<UISprite>().rightAnchor.absolute = 300;
-			label("car name label", garage, "");
+			Label("car name label", garage, "");
 			sliding.tabs = Obj("tabs", garage);
 			for (int i = 1; i <= 6; i++) Obj("selected", Obj("tab" + i, sliding.tabs)).AddComponent<UISprite>();
 			sliding.lockicon = Obj("lock icon", garage);
 			sliding.lockicon.AddComponent<UISprite>();
-			sliding.cost = label("cost", sliding.lockicon, "").gameObject;
+			sliding.cost = Label("cost", sliding.lockicon, "").gameObject;
 			string[] stats = { "top speed", "acceleration", "handling", "tank capacity" };
 			GameObject[] bars = new GameObject[4];
 			for (int i = 0; i < 4; i++)
@@ -92,32 +79,32 @@ namespace Host
 			sliding.acceleration = bars[1];
 			sliding.handling = bars[2];
 			sliding.tankcapacity = bars[3];
-			label("cash", Obj("garagecash", garage).AddComponent<garagecash>().gameObject, "");
-			ui.back_button = sliding.back_button = button("back", garage);
-			ui.next_button = sliding.next_button = button("next", garage);
-			ui.car_lock_button = sliding.lock_button = button("unlock", garage);
-			button("facebook", garage);
-			sliding.buy_screen = panel("buy popup", garage, false);
-			button("yes", sliding.buy_screen);
-			button("no", sliding.buy_screen);
-			sliding.cantbuy_screen = panel("cant buy popup", garage, false);
-			button("ok", sliding.cantbuy_screen);
-			sliding.finger = panel("finger", garage, false);
-			sliding.arrow = panel("arrow", garage, false);
+			Label("cash", Obj("garagecash", garage).AddComponent<garagecash>().gameObject, "");
+			ui.back_button = sliding.back_button = Button("back", garage);
+			ui.next_button = sliding.next_button = Button("next", garage);
+			ui.car_lock_button = sliding.lock_button = Button("unlock", garage);
+			Button("facebook", garage);
+			sliding.buy_screen = Panel("buy popup", garage, false);
+			Button("yes", sliding.buy_screen);
+			Button("no", sliding.buy_screen);
+			sliding.cantbuy_screen = Panel("cant buy popup", garage, false);
+			Button("ok", sliding.cantbuy_screen);
+			sliding.finger = Panel("finger", garage, false);
+			sliding.arrow = Panel("arrow", garage, false);
 
-			ui.levelselection = panel("levelselection", root, false);
-			ui.level_back_button = button("back", ui.levelselection);
-			ui.play1_button = button("play1", ui.levelselection);
-			ui.play2_button = button("play2", ui.levelselection);
-			ui.play3_button = button("play3", ui.levelselection);
-			ui.lock_button = button("lock", ui.levelselection);
+			ui.levelselection = Panel("levelselection", root, false);
+			ui.level_back_button = Button("back", ui.levelselection);
+			ui.play1_button = Button("play1", ui.levelselection);
+			ui.play2_button = Button("play2", ui.levelselection);
+			ui.play3_button = Button("play3", ui.levelselection);
+			ui.lock_button = Button("lock", ui.levelselection);
 
 			// A loading screen a level, each with its percentage label.
-			ui.level1load = panel("level1 loading", root, false);
-			ui.level2load = panel("level2 loading", root, false);
-			ui.level3load = panel("level3 loading", root, false);
+			ui.level1load = Panel("level1 loading", root, false);
+			ui.level2load = Panel("level2 loading", root, false);
+			ui.level3load = Panel("level3 loading", root, false);
 			ui.percentage = new[] { ui.level1load, ui.level2load, ui.level3load }
-				.Select(load => label("percentage", load, "0%").gameObject).ToArray();
+				.Select(load => Label("percentage", load, "0%").gameObject).ToArray();
 		}
 	}
 }

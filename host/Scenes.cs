@@ -43,6 +43,23 @@ namespace Host
 			return go;
 		}
 
+		/// <summary>A panel of the UI; shown says whether the scene starts with it open.</summary>
+		public static GameObject Panel(string name, GameObject parent, bool shown)
+		{
+			GameObject go = Obj(name, parent);
+			go.SetActive(shown);
+			return go;
+		}
+
+		public static UIButton Button(string name, GameObject parent) { return Obj(name, parent).AddComponent<UIButton>(); }
+
+		public static UILabel Label(string name, GameObject parent, string text = "")
+		{
+			UILabel label = Obj(name, parent).AddComponent<UILabel>();
+			label.text = text;
+			return label;
+		}
+
 		/// <summary>A box collider on go, a trigger when asked.</summary>
 		public static BoxCollider Box(GameObject go, Vector3 size, bool trigger = false)
 		{
