@@ -236,13 +236,7 @@ namespace Host
 		{
 			GameObject bus = Obj(name);
 			Box(bus, new Vector3(2.5f, 3, 10));
-			ControllerSetup controls = bus.AddComponent<ControllerSetup>();
-			controls._accelerator_button = ui.accelerate;
-			controls._break_button = ui.brake;
-			controls._left_button = ui.left;
-			controls._right_button = ui.right;
-			controls._steering_wheel = ui.steering_wheel;
-			controls._camera_controller = camera;
+			Controls(bus, ui, camera);
 			bus.AddComponent<TrafficRules>()._world_setup = world;
 			PassengerHandler passengers = bus.AddComponent<PassengerHandler>();
 			passengers._door_1 = Door("door_1", bus);

@@ -344,13 +344,7 @@ namespace Host
 					car.AddComponent<Rigidbody>().mass = 1200;
 					Box(car, new Vector3(2, 1.5f, 4.5f)).center = new Vector3(0, 0.75f, 0);
 					car.collider.sharedMaterial = new PhysicMaterial("player_car");
-					ControllerSetup controls = car.AddComponent<ControllerSetup>();
-					controls._accelerator_button = ui.accelerate;
-					controls._break_button = ui.brake;
-					controls._left_button = ui.left;
-					controls._right_button = ui.right;
-					controls._steering_wheel = ui.steering_wheel;
-					controls._camera_controller = cameraControl;
+					ControllerSetup controls = Controls(car, ui, cameraControl);
 					controls.ui = root;
 					car.AddComponent<TrafficRules>()._world_setup = world;
 					TrafficRules2 rules = car.AddComponent<TrafficRules2>();

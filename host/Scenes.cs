@@ -60,6 +60,19 @@ namespace Host
 			return label;
 		}
 
+		/// <summary>The driving controls of a car, wired to the UI's pedal and steering buttons and the main camera.</summary>
+		public static ControllerSetup Controls(GameObject car, UIFlow ui, CameraControl camera)
+		{
+			ControllerSetup controls = car.AddComponent<ControllerSetup>();
+			controls._accelerator_button = ui.accelerate;
+			controls._break_button = ui.brake;
+			controls._left_button = ui.left;
+			controls._right_button = ui.right;
+			controls._steering_wheel = ui.steering_wheel;
+			controls._camera_controller = camera;
+			return controls;
+		}
+
 		/// <summary>A box collider on go, a trigger when asked.</summary>
 		public static BoxCollider Box(GameObject go, Vector3 size, bool trigger = false)
 		{
