@@ -217,6 +217,7 @@ namespace Host
 				ui.brake = Pedal("brake", hud).gameObject;
 				ui.left = Pedal("left", hud).gameObject;
 				ui.right = Pedal("right", hud).gameObject;
+				foreach (GameObject arrow in new[] { ui.left, ui.right }) arrow.SetActive(false);
 				ui.steering_wheel = Panel("steering wheel", hud, false);
 				ui.steering_wheel.AddComponent<UISprite>();
 				nguiJoystick leftBlinker = Pedal("left blinker", hud);
@@ -283,10 +284,13 @@ namespace Host
 				ui.play_button = Button("play button", menuButtons);
 				ui.settings_button = Button("settings button", menuButtons);
 				ui.quit_button = Button("quit button", menuButtons);
+				// The garage, as the main menu's; moved 10000 behind the city, so that its camera's rays meet only its cars.
 				ui.garage_screen = Panel("garage screen", root, false);
-				ui.cars = Obj("cars", ui.garage_screen);
-				ui.back_button = Button("garage back", ui.garage_screen);
-				ui.lock_button = Button("garage lock", ui.garage_screen);
+				slidingcars sliding = Garage(ui.garage_screen);
+				ui.garage_screen.transform.position = new Vector3(0, 0, -10000);
+				ui.cars = sliding.cars;
+				ui.back_button = sliding.back_button;
+				ui.lock_button = sliding.lock_button;
 				ui.score_screen = Panel("score screen", root, false);
 				GameObject scoreTotal = Label("score total", ui.score_screen).gameObject;
 				ui.no_gas_popup = Panel("no gas popup", root, false);
@@ -366,12 +370,37 @@ namespace Host
 					arrow.AddComponent<blinking_icon2>();
 					arrow.SetActive(false);
 					rules._direction_arrow = arrow;
-					foreach (string view in new[] { "bonnet camera", "rear camera" })
-						Obj(view, car).AddComponent<Camera>().enabled = false;
+					// The fixed views: on the bonnet looking ahead, at the back looking behind.
+					foreach (float z in new[] { 1.5f, -2.25f })
+					{
+						Transform view = Obj(z > 0 ? "bonnet camera" : "rear camera", car).transform;
+						view.localPosition = new Vector3(0, 1.2f, z);
+						view.localEulerAngles = new Vector3(0, z > 0 ? 0 : 180, 0);
+						view.gameObject.AddComponent<Camera>().enabled = false;
+					}
 					car.SetActive(i == 0);
 					ui.carmodels.Add(car);
 				}
 				ui.car = ui.carmodels[0].GetComponent<TrafficRules2>();
+
+				// The car picker (carSelectionGUI): a panel a car model, 200 apart, the first shown, and its arrows and labels.
+				GameObject carSelection = Obj("car selection", root);
+				carSelectionGUI picker = Obj("car panels", carSelection).AddComponent<carSelectionGUI>();
+				picker.cars = ui.carmodels;
+				for (int i = 0; i < ui.carmodels.Count; i++)
+				{
+					GameObject panel = Obj("car panel " + (i + 1), picker.gameObject);
+					panel.transform.localPosition = new Vector3(200 * i, 0, 0);
+					panel.AddComponent<UISprite>().color.a = i == 0 ? 1 : 0;
+					panel.AddComponent<TweenPosition>().enabled = false;
+					panel.AddComponent<TweenAlpha>().enabled = false;
+				}
+				picker.left_button = Obj("previous car", carSelection).AddComponent<UIImageButton>().gameObject;
+				picker.right_button = Obj("next car", carSelection).AddComponent<UIImageButton>().gameObject;
+				picker.name = Label("car name", carSelection);
+				picker.topspeed = Label("car top speed", carSelection);
+				picker.acceleration = Label("car acceleration", carSelection);
+				picker.handling = Label("car handling", carSelection);
 
 				// The touch pads of the other control schemes, drawn by nJoystick.
 				GameObject pads = Obj("touch pads");

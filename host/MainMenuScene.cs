@@ -44,12 +44,35 @@ namespace Host
 			Button("yes", ui.quit);
 			Button("no", ui.quit);
 
-			// The garage: its camera looks down +z at the car row, cars 4000 apart, the selected one in front.
-			GameObject garage = ui.garage = Panel("garage", root, false);
+			ui.garage = Panel("garage", root, false);
+			slidingcars sliding = Garage(ui.garage);
+			ui.cars = sliding.cars;
+			ui.back_button = sliding.back_button;
+			ui.next_button = sliding.next_button;
+			ui.car_lock_button = sliding.lock_button;
+
+			ui.levelselection = Panel("levelselection", root, false);
+			ui.level_back_button = Button("back", ui.levelselection);
+			ui.play1_button = Button("play1", ui.levelselection);
+			ui.play2_button = Button("play2", ui.levelselection);
+			ui.play3_button = Button("play3", ui.levelselection);
+			ui.lock_button = Button("lock", ui.levelselection);
+
+			// A loading screen a level, each with its percentage label.
+			ui.level1load = Panel("level1 loading", root, false);
+			ui.level2load = Panel("level2 loading", root, false);
+			ui.level3load = Panel("level3 loading", root, false);
+			ui.percentage = new[] { ui.level1load, ui.level2load, ui.level3load }
+				.Select(load => Label("percentage", load, "0%").gameObject).ToArray();
+		}
+
+		/// <summary>The garage under its panel, for the main menu and the levels: what slidingcars and garagecash look up. Its camera looks down +z at the car row 3000 ahead, cars 4000 apart, the selected one in front.</summary>
+		public static slidingcars Garage(GameObject garage)
+		{
 			GameObject cam = Obj("car selection camera", garage);
 			cam.AddComponent<Camera>().farClipPlane = 10000;
 			slidingcars sliding = cam.AddComponent<slidingcars>();
-			GameObject cars = sliding.cars = ui.cars = Obj("cars", garage);
+			GameObject cars = sliding.cars = Obj("cars", garage);
 			cars.transform.localPosition = new Vector3(0, 0, 3000);
 			sliding.carmodels = new List<GameObject>();
 			for (int i = 1; i <= 6; i++)
@@ -80,9 +103,9 @@ namespace Host
 			sliding.handling = bars[2];
 			sliding.tankcapacity = bars[3];
 			Label("cash", Obj("garagecash", garage).AddComponent<garagecash>().gameObject, "");
-			ui.back_button = sliding.back_button = Button("back", garage);
-			ui.next_button = sliding.next_button = Button("next", garage);
-			ui.car_lock_button = sliding.lock_button = Button("unlock", garage);
+			sliding.back_button = Button("back", garage);
+			sliding.next_button = Button("next", garage);
+			sliding.lock_button = Button("unlock", garage);
 			Button("facebook", garage);
 			sliding.buy_screen = Panel("buy popup", garage, false);
 			Button("yes", sliding.buy_screen);
@@ -91,20 +114,7 @@ namespace Host
 			Button("ok", sliding.cantbuy_screen);
 			sliding.finger = Panel("finger", garage, false);
 			sliding.arrow = Panel("arrow", garage, false);
-
-			ui.levelselection = Panel("levelselection", root, false);
-			ui.level_back_button = Button("back", ui.levelselection);
-			ui.play1_button = Button("play1", ui.levelselection);
-			ui.play2_button = Button("play2", ui.levelselection);
-			ui.play3_button = Button("play3", ui.levelselection);
-			ui.lock_button = Button("lock", ui.levelselection);
-
-			// A loading screen a level, each with its percentage label.
-			ui.level1load = Panel("level1 loading", root, false);
-			ui.level2load = Panel("level2 loading", root, false);
-			ui.level3load = Panel("level3 loading", root, false);
-			ui.percentage = new[] { ui.level1load, ui.level2load, ui.level3load }
-				.Select(load => Label("percentage", load, "0%").gameObject).ToArray();
+			return sliding;
 		}
 	}
 }

@@ -1,5 +1,6 @@
-// Tests of the taxi level: its start (UIFlow, SetupWorld), its screens, map and tutorials, and its sound (soundswitching).
+// Tests of the taxi level: its start (UIFlow, SetupWorld), its screens, garage, car picker, map and tutorials, and its sound (soundswitching).
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -109,6 +110,50 @@ namespace Game.Tests
 			Assert.Same(car.GetComponent<ControllerSetup>(), world._all_vehicles[0]);
 			Assert.True(world.started);
 			Assert.False(car.GetComponent<BusEditor>().enabled);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Theory]
+		[InlineData(500, "cant buy popup", 0)]
+		[InlineData(2100, "buy popup", 1)]
+		public void TheLevelsGarageSellsTheDraggedCarAndSelectcarDrivesIt(int cash, string popup, int owned)
+		{
+			Taxi.Start(prefs: () => PlayerPrefs.SetInt("cash", cash));
+			Engine.Step(2);
+			UIFlow ui = Taxi.Ui;
+			ui.openGarage();
+			Play.Do("frames 1\nmouse 640 384\ndown\nframes 1\nmouse 390 384\nframes 1\nup\nframes 80\ncall \"car selection camera\" slidingcars buyCar");
+			GameObject shown = GameObject.Find(popup);
+			Assert.Equal(1, PlayerPrefs.GetInt("selectedcar"));
+			Assert.True(shown.activeSelf);
+			if (owned == 1) Play.Do("call \"car selection camera\" slidingcars buy");
+			else Play.Do("press Escape\nframes 1");
+			Assert.False(shown.activeSelf || ui.quit_screen.activeSelf);
+			Assert.Equal(owned, PlayerPrefs.GetInt("car2"));
+
+			ui.selectcar();
+			Engine.Step();
+			Taxi.Hold("accelerate");
+			Engine.Step(50);
+			Assert.Same(ui.carmodels[owned], Taxi.Car);
+			Assert.True(Taxi.Speed > 1);
+			Assert.Equal(ui.garage_spawn.transform.position.z, Taxi.Car.transform.position.z);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void TheCarPanelsSlideBy200AndTheChosenCarIsTheOneSetupWorldDrives()
+		{
+			Taxi.Start();
+			Engine.Step(2);
+			SetupWorld world = GameObject.Find("Main").GetComponent<SetupWorld>();
+			Transform panels = GameObject.Find("car panels").transform;
+			Play.Do("call \"car panels\" carSelectionGUI left\nframes 60\ncall \"car panels\" carSelectionGUI right\ncall \"car panels\" carSelectionGUI right\nframes 60");
+			Assert.Equal(new[] { -200f, 0f, 200f }, new[] { 0, 1, 2 }.Select(i => panels.GetChild(i).localPosition.x));
+			Assert.Equal(new[] { 0f, 1f, 0f }, new[] { 0, 1, 2 }.Select(i => panels.GetChild(i).GetComponent<UISprite>().color.a));
+			Assert.Same(Taxi.Ui.carmodels[1].GetComponent<ControllerSetup>(), world._all_vehicles[0]);
+			Assert.Same(Taxi.Ui.carmodels[1], Taxi.Car);
+			Assert.True(GameObject.Find("previous car").GetComponent<UIImageButton>().isEnabled);
 			Assert.Empty(Engine.Errors);
 		}
 

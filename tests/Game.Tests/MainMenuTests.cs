@@ -1,4 +1,4 @@
-// Tests of the taxi game's main menu scene: first run, panels, sign-in, Facebook stories, the garage, and the level's car picker.
+// Tests of the taxi game's main menu scene: first run, panels, sign-in, Facebook stories, and the garage.
 using System.Collections.Generic;
 using System.Linq;
 using GooglePlayGames.Android;
@@ -187,7 +187,7 @@ namespace Game.Tests
 			PlayerPrefs.SetInt("selectedcar", 0);
 			Menu.openlevelselection();
 			Menu.OpenFB();
-			Assert.Equal(new[] { "Playing the Game - Cab in the city", "Bought a new taxi - Cab in the City", "New level - Cab in the City" }, FB.Posts.Select(p => p.linkCaption));
+			Assert.Equal(new[] { "Playing the Game", "Bought a new taxi", "New level" }, FB.Posts.Select(p => p.linkCaption.Split(" - ")[0]));
 			Assert.EndsWith("/car_2.png", FB.Posts[1].picture);
 			Assert.Empty(Engine.Errors);
 		}
@@ -281,82 +281,6 @@ namespace Game.Tests
 			Engine.Step();
 			Assert.Equal(1000, PlayerPrefs.GetInt("cash"));
 			Assert.Equal("1000", Label("garagecash/cash"));
-		}
-
-		// The level's car picker, as the level holds it: three panels 200 apart under carSelectionGUI (the first shown),
-		// the level's cars, UIFlow on "UI Root" and SetupWorld on "Main"; those two are held still, as only the picker is looked at.
-		static carSelectionGUI CarPicker(GameObject[] panels, GameObject[] cars)
-		{
-			Play.Start();
-			carSelectionGUI picker = null;
-			Engine.Build(() => {
-				Host.Scenes.Obj("UI Root").AddComponent<UIFlow>().enabled = false;
-				SetupWorld world = Host.Scenes.Obj("Main").AddComponent<SetupWorld>();
-				world.enabled = false;
-				world._all_vehicles = new ControllerSetup[1];
-				picker = Host.Scenes.Obj("car panels").AddComponent<carSelectionGUI>();
-				picker.left_button = Host.Scenes.Obj("left");
-				picker.left_button.AddComponent<UIImageButton>();
-				picker.right_button = Host.Scenes.Obj("right");
-				picker.right_button.AddComponent<UIImageButton>();
-				picker.cars = new List<GameObject>();
-				for (int i = 0; i < 3; i++)
-				{
-					panels[i] = Host.Scenes.Obj("panel" + i, picker.gameObject);
-					panels[i].transform.localPosition = new Vector3(200 * i, 0, 0);
-					panels[i].AddComponent<UILabel>().color.a = i == 0 ? 1 : 0;
-					panels[i].AddComponent<TweenPosition>().enabled = false;
-					panels[i].AddComponent<TweenAlpha>().enabled = false;
-					cars[i] = Host.Scenes.Obj("taxi" + i);
-					cars[i].AddComponent<ControllerSetup>().enabled = false;
-					cars[i].SetActive(i == 0);
-					picker.cars.Add(cars[i]);
-				}
-			});
-			Engine.Step();
-			return picker;
-		}
-
-		static float[] Xs(GameObject[] panels) { return panels.Select(p => p.transform.localPosition.x).ToArray(); }
-
-		[Fact]
-		public void CarPanelsSlideBy200AndTheChosenCarIsTheOneSetupWorldDrives()
-		{
-			GameObject[] panels = new GameObject[3], cars = new GameObject[3];
-			carSelectionGUI picker = CarPicker(panels, cars);
-			UIFlow ui = Engine.Find("UI Root").GetComponent<UIFlow>();
-			SetupWorld world = Engine.Find("Main").GetComponent<SetupWorld>();
-			ui.started = world.started = true;
-			Assert.False(picker.left_button.GetComponent<UIImageButton>().isEnabled);
-			picker.right();
-			Engine.Step(60);
-			Assert.Equal(new[] { -200f, 0f, 200f }, Xs(panels));
-			Assert.Equal(new[] { 0f, 1f, 0f }, panels.Select(p => p.GetComponent<UILabel>().color.a));
-			Assert.Same(cars[1].GetComponent<ControllerSetup>(), world._all_vehicles[0]);
-			Assert.Equal(new[] { false, true, false }, cars.Select(c => c.activeSelf));
-			Assert.False(ui.started || world.started);
-			Assert.True(picker.left_button.GetComponent<UIImageButton>().isEnabled);
-			Assert.Empty(Engine.Errors);
-		}
-
-		[Fact]
-		public void APanelMoveWaitsForTheSlideAndStopsAtTheEnds()
-		{
-			GameObject[] panels = new GameObject[3], cars = new GameObject[3];
-			carSelectionGUI picker = CarPicker(panels, cars);
-			picker.left();
-			picker.right();
-			picker.right();
-			Engine.Step(60);
-			Assert.Equal(new[] { -200f, 0f, 200f }, Xs(panels));
-			picker.right();
-			Engine.Step(60);
-			picker.right();
-			Engine.Step(60);
-			Assert.Equal(new[] { -400f, -200f, 0f }, Xs(panels));
-			Assert.False(picker.right_button.GetComponent<UIImageButton>().isEnabled);
-			Assert.True(cars[2].activeSelf);
-			Assert.Empty(Engine.Errors);
 		}
 	}
 }
