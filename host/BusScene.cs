@@ -1,4 +1,5 @@
 // The bus game's scenes: the menu (GuiHolder with MenuManager and its screens, kept across the loads it starts), the transition scene and the level files.
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -107,8 +108,9 @@ namespace Host
 		/// <summary>
 		/// A bus level (every level file): Main with the world setup, timer, stops and AI spawner; the main camera; UI Root with
 		/// the taxi game's UIFlow and what its reads need; the touch pads; two buses ("Car", the one selected first, and "Car2"
-		/// in the depot); three lanes along +z (lane_1 on the right, lane_3 the oncoming one), a side walk, a red light, a
-		/// parked car, three stops (the last ends the level) and the end_game trigger; the fly-by camera and a city block.
+		/// in the depot) and the first one's dials; three lanes along +z (lane_1 on the right, lane_3 the oncoming one), a side
+		/// walk, a crossing's lights, a parked car, three stops (the last ends the level) and the end_game trigger; the fly-by
+		/// camera and a city block.
 		/// </summary>
 		public static void BusLevel()
 		{
@@ -137,25 +139,39 @@ namespace Host
 			TouchPad("brake_touchpad", 720, 600, true);
 			TouchPad("accelerator_touchpad", 880, 600, true);
 
-			Bus("Car", new Vector3(3, 0, 0), world, ui, control);
+			GameObject bus = Bus("Car", new Vector3(3, 0, 0), world, ui, control);
 			Bus("Car2", new Vector3(30, 0, 0), world, ui, control);
+			// The dials, GUITextures whose frames (blank art) follow the first bus: its speed in km/h, and its brakes.
+			GameObject dial = Obj("speedometer");
+			dial.AddComponent<GUITexture>();
+			FakeSpeedometer speedometer = dial.AddComponent<FakeSpeedometer>();
+			speedometer._speedometer = Enumerable.Range(0, 30).Select(i => Art("speedometer_" + i)).ToArray();
+			speedometer._kmph_text = Obj("kmph", dial).AddComponent<GUIText>();
+			speedometer._car_sound = bus.GetComponent<CarSound>();
+			speedometer._bus = bus.rigidbody;
+			dial = Obj("brakes");
+			dial.AddComponent<GUITexture>();
+			FakeBrakes brakes = dial.AddComponent<FakeBrakes>();
+			brakes._brakes = Enumerable.Range(0, 40).Select(i => Art("brakes_" + i)).ToArray();
+			brakes._bus = bus.GetComponent<ControllerSetup>();
 
 			// Lanes: the lane's sector runs from "start" to "end" against its traffic, as TrafficRules reads it.
 			Lane("lane_1", 3, -1);
 			Lane("lane_2", -3, -1);
 			Lane("lane_3", -9, 1);
 			Obstacle("side_walk", "side_walk", new Vector3(7.5f, 0, 280), new Vector3(2, 2, 600), false);
-			Obstacle("signal_trigger", "traffic_signal", new Vector3(-3, 0, 70), new Vector3(18, 2, 1), true);
 			Obstacle("parked_car", "ai_car", new Vector3(-3, 0, 200), new Vector3(2, 2, 4), false);
 			Obstacle("end_game", "end_game", new Vector3(-3, 0, 400), new Vector3(18, 2, 1), true);
-			// The crossing's lights beside the road, cycled by TrafficSignalHandler (signals named traffic_signal, lamps by colour).
+			// The crossing's lights beside the road, cycled by TrafficSignalHandler (signals named traffic_signal, lamps by colour);
+			// each signal's Collider, on only while red, is the trigger across the lanes it stops: lanes 1 and 2, then lane 3.
 			GameObject junction = Obj("junction");
 			junction.transform.position = new Vector3(-30, 0, 70);
 			junction.AddComponent<TrafficSignalHandler>();
 			for (int i = 0; i < 2; i++)
 			{
 				GameObject signal = Obj("traffic_signal", junction);
-				foreach (string lamp in new[] { "Red", "Yellow", "Green", "Collider" }) Obj(lamp, signal);
+				foreach (string lamp in new[] { "Red", "Yellow", "Green" }) Obj(lamp, signal);
+				Obstacle("Collider", "traffic_signal", new Vector3(i == 0 ? 0 : -9, 0, 70), new Vector3(i == 0 ? 12 : 6, 2, 1), true).transform.parent = signal.transform;
 			}
 			stops._bus_stops = new[] {
 				Stop("bus_stop_1", 40, 12, 4, 30, false),
@@ -232,7 +248,7 @@ namespace Host
 		}
 
 		/// <summary>A bus: ControllerSetup (with the car parts it requires), TrafficRules, PassengerHandler with two doors, MessageHandler and the tuning window BusEditor (off).</summary>
-		static void Bus(string name, Vector3 at, SetupWorld world, UIFlow ui, CameraControl camera)
+		static GameObject Bus(string name, Vector3 at, SetupWorld world, UIFlow ui, CameraControl camera)
 		{
 			GameObject bus = Obj(name);
 			Box(bus, new Vector3(2.5f, 3, 10));
@@ -246,12 +262,13 @@ namespace Host
 			editor._skin_tex = Art("bus_editor");
 			editor.enabled = false;
 			bus.transform.position = at;
+			return bus;
 		}
 
 		static Animation Door(string name, GameObject bus)
 		{
 			Animation door = Obj(name, bus).AddComponent<Animation>();
-			door.clip = new AnimationClip { name = name + "_open" };
+			door.clip = new AnimationClip { name = name + "_open", length = 1.5f };
 			return door;
 		}
 

@@ -12,8 +12,6 @@ namespace Host
 
 		static Scenes()
 		{
-			// Level indexes, as the game's build lists them: the main menu, then the taxi levels.
-			Engine.Levels.AddRange(new[] { "mainmenu", "level1", "level2" });
 			Builders["mainmenu"] = MainMenu;
 			Builders["level1"] = Level1;
 			Builders["level2"] = Level2;
@@ -30,6 +28,9 @@ namespace Host
 		{
 			string name = level as string;
 			Action build;
+			// Level indexes, as the build the first level belongs to lists them: from bus the bus game's, its menu first; else the
+			// taxi game's, the main menu, then the taxi levels.
+			if (Engine.Levels.Count == 0) Engine.Levels.AddRange(name == "bus" ? new[] { "MainMenu" } : new[] { "mainmenu", "level1", "level2" });
 			if (name != null && Builders.TryGetValue(name, out build)) build();
 			else Debug.Log("Level " + level + " is not a scene of the host");
 		}

@@ -30,7 +30,7 @@ namespace UnityEngine
 
 		/// <summary>Builds a level, given its name (or its index when Levels has no name for it); set by the host.</summary>
 		public static Action<object> LevelLoader;
-		/// <summary>The names of the levels by index, as a build lists them; filled by the host.</summary>
+		/// <summary>The names of the levels by index, as a build lists them; filled by the host, emptied by Reset.</summary>
 		public static readonly List<string> Levels = new List<string>();
 		public static readonly List<string> Log = new List<string>();
 		public static readonly List<string> Errors = new List<string>();
@@ -40,7 +40,7 @@ namespace UnityEngine
 		/// <summary>Real seconds a frame lasts (0.02 by default, back to it on Reset): a slower or faster machine.</summary>
 		public static float FrameTime { get { return Time.frameLength; } set { Time.frameLength = value; } }
 
-		/// <summary>An empty scene, time, input, prefs, GUI and logs.</summary>
+		/// <summary>An empty scene, time, input, prefs, GUI, logs and level list.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
@@ -64,6 +64,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			Application.isEditor = false;
 			Application.loadedLevelName = "";
+			Levels.Clear();
 			Random.Reset();
 			Physics.Reset();
 			Social.Active = null;

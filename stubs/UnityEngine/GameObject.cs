@@ -131,7 +131,8 @@ namespace UnityEngine
 				if (!c.destroyed) Engine.Call(c, method, value);
 		}
 
-		public void SampleAnimation(AnimationClip clip, float time) { }
+		/// <summary>Puts the object's animation at time in the clip.</summary>
+		public void SampleAnimation(AnimationClip clip, float time) { GetComponent<Animation>().time = time; }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }

@@ -1,4 +1,4 @@
-// Engine stand-in (Unity): sound and animation; they hold their state and play nothing.
+// Engine stand-in (Unity): sound and animation; sound holds its state and plays nothing, an animation runs through its clip's time.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,14 +16,30 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
-	public class AnimationClip : Object { }
+	public class AnimationClip : Object
+	{
+		/// <summary>Seconds the clip lasts.</summary>
+		public float length;
+	}
 
+	/// <summary>Plays its clip from the start to the end, where it stops and rests.</summary>
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
+		/// <summary>Where the object stands in its clip, in seconds (0 is the clip's first frame).</summary>
+		public float time;
 		public bool isPlaying { get; private set; }
-		public bool Play() { isPlaying = clip != null; return isPlaying; }
+		public bool Play() { time = 0; isPlaying = clip != null; return isPlaying; }
 		public void Stop() { isPlaying = false; }
+
+		void Update()
+		{
+			if (isPlaying && (time += Time.deltaTime) >= clip.length)
+			{
+				time = clip.length;
+				isPlaying = false;
+			}
+		}
 	}
 
 	public class Animator : Behaviour

@@ -167,6 +167,24 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
+		[Fact]
+		public void Dials_FollowTheFirstBus()
+		{
+			Level();
+			Play.Do("axis Vertical 1\nframes 100");
+			FakeSpeedometer meter = Get<FakeSpeedometer>("speedometer");
+			string text = Get<GUIText>("speedometer/kmph").text;
+			Assert.Equal(Mathf.RoundToInt(Get<Rigidbody>("Car").velocity.magnitude * 2.237f).ToString(), text);
+			Assert.NotEqual("0", text);
+			// Eased by 60% a frame toward the reading, in whole frames: up to two short of it.
+			Assert.InRange(meter._kmph - meter._count, 0, 2);
+			Assert.Equal("speedometer_" + meter._count, Get<GUITexture>("speedometer").texture.name);
+			Play.Do("axis Vertical -1\nframes 10");
+			// Eased by 20% a frame, in whole frames, toward the brake count, 2 more each frame braked: 0, 0, 1, 2, 3, 4, 6, 8, 10, 12.
+			Assert.Equal("brakes_12", Get<GUITexture>("brakes").texture.name);
+			Assert.Empty(Engine.Errors);
+		}
+
 		[Theory]
 		[InlineData(65, "01:05")]
 		[InlineData(0, "00:00")]
@@ -221,8 +239,13 @@ namespace Game.Tests
 			Assert.Equal(new[] { 12, 10, 2 }, new[] { bus._total_passengers, bus._passengers_sitting, bus._passengers_standing });
 			Assert.False(bus.is_boarding_passengers);
 			Assert.False(Find("bus_stop_1/passenger_1").activeSelf);
+			// The doors played their clip through and rest open at its end.
+			Assert.False(bus._door_1.isPlaying || bus._door_2.isPlaying);
+			Assert.Equal(new[] { 1.5f, 1.5f }, new[] { bus._door_1.time, bus._door_2.time });
 
 			Play.Do("press Return\nframes 1");
+			// Shut: at the clip's first frame.
+			Assert.Equal(new[] { 0f, 0f }, new[] { bus._door_1.time, bus._door_2.time });
 			TrafficRules rules = Get<TrafficRules>("Car");
 			Assert.False(Get<Camera>("bus_stop_1/stop_camera").enabled);
 			Assert.False(Get<BusStopData>("bus_stop_1").enabled);
@@ -287,15 +310,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EndGame_StopsTheWorldAndLoadsLevelZero()
+		public void EndGameAndR_LoadLevelZero_TheBusMenu()
 		{
 			Level();
 			ControllerSetup bus = Get<ControllerSetup>("Car");
-			Play.Do("axis Vertical 1\nframes 1020");
+			Play.Do("axis Vertical 1\nframes 1020\naxis Vertical 0");
 			Assert.False(bus.enabled);
-			Assert.Equal("mainmenu", Application.loadedLevelName);
-			Assert.NotNull(Engine.Find("UI Root").GetComponent<mainmenuui>());
-			Assert.Null(GameObject.Find("GuiHolder"));
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Single(Object.FindSceneObjectsOfType(typeof(MenuManager)));
+			Assert.Contains(Engine.Gui, e => e.Text.StartsWith("bg_slide_"));
+			// From that menu into the level again, where R (the keyboard scheme's) loads level 0 too.
+			Play.Do(ToLevel + "\n" + KeyboardScheme);
+			Assert.Equal("t1_l1", Application.loadedLevelName);
+			Play.Do("press R\nframes 3");
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Single(Object.FindSceneObjectsOfType(typeof(MenuManager)));
+			Assert.Contains(Engine.Gui, e => e.Text.StartsWith("bg_slide_"));
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -307,8 +337,10 @@ namespace Game.Tests
 		[InlineData(Away + "press Z\n" + Left + "press X\n" + Right, "")]
 		[InlineData(Away + "press Z\n" + Left + Left, "WRONG WAY -10")]
 		[InlineData(Away + Right, "COLLISION - 100")]
-		[InlineData("axis Vertical 1\nframes 830", "RED LIGHT PENALTY - 200|PERFECRT MILE +5")]
-		[InlineData(Away + "press Z\n" + Left + "axis Vertical 1\nframes 520", "RED LIGHT PENALTY - 200|COLLISION - 100")]
+		// The crossing's first green is the bus's lanes' (the seeded Random's pick): green 10 s, yellow 10 s, red 20 s. Through on green, then on red.
+		[InlineData("axis Vertical 1\nframes 830", "PERFECRT MILE +5")]
+		[InlineData("frames 1000\naxis Vertical 1\nframes 830", "RED LIGHT PENALTY - 200|PERFECRT MILE +5")]
+		[InlineData(Away + "press Z\n" + Left + "axis Vertical 1\nframes 520", "COLLISION - 100")]
 		[InlineData(Away + "axis Vertical -1\nframes 19", "")]
 		[InlineData(Away + "axis Vertical -1\nframes 20", "SUDDEN BRAKES - 5")]
 		public void Rules_WarnWhatTheBusDoes(string drive, string warnings)

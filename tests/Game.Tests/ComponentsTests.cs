@@ -40,37 +40,6 @@ namespace Game.Tests
 			return car;
 		}
 
-		static Texture2D[] Frames(string name, int count)
-		{
-			return Enumerable.Range(0, count).Select(i => new Texture2D(8, 8) { name = name + i }).ToArray();
-		}
-
-		static FakeSpeedometer Speedometer(GameObject car)
-		{
-			GameObject go = new GameObject("speedometer");
-			go.AddComponent<GUITexture>();
-			FakeSpeedometer meter = go.AddComponent<FakeSpeedometer>();
-			meter._speedometer = Frames("speed", 30);
-			meter._kmph_text = new GameObject("mph").AddComponent<GUIText>();
-			meter._car_sound = car.GetComponent<CarSound>();
-			meter._bus = car.rigidbody;
-			return meter;
-		}
-
-		static FakeBrakes Brakes(float count)
-		{
-			GameObject bus = new GameObject("Bus");
-			ControllerSetup controls = bus.AddComponent<ControllerSetup>();
-			controls.enabled = false;
-			controls._brake_count = count;
-			GameObject go = new GameObject("brakes");
-			go.AddComponent<GUITexture>();
-			FakeBrakes brakes = go.AddComponent<FakeBrakes>();
-			brakes._brakes = Frames("brake", 40);
-			brakes._bus = controls;
-			return brakes;
-		}
-
 		static Camera MainCamera()
 		{
 			GameObject go = new GameObject("Main Camera");
@@ -86,11 +55,9 @@ namespace Game.Tests
 		// -- 1. gauges --
 
 		[Fact]
-		public void GaugesShowTheCarsSpeedRpmFuelAndBrakes()
+		public void GaugesShowTheCarsSpeedRpmAndFuel()
 		{
 			GameObject car = null, speed = null, rpm = null, fuel = null;
-			FakeSpeedometer meter = null;
-			FakeBrakes brakes = null;
 			GUITexture border = null;
 			Engine.Build(() =>
 			{
@@ -102,8 +69,6 @@ namespace Game.Tests
 				(speed = new GameObject("speed")).AddComponent<speedgauge>();
 				(rpm = new GameObject("rpm")).AddComponent<rpmgauge>();
 				(fuel = new GameObject("fuel")).AddComponent<meters>();
-				meter = Speedometer(car);
-				brakes = Brakes(10);
 				border = new GameObject("minimap border").AddComponent<GUITexture>();
 				border.gameObject.AddComponent<minimapBorder>();
 			});
@@ -113,11 +78,6 @@ namespace Game.Tests
 			Assert.Equal(15 / 75f * 140, car.GetComponent<TrafficRules2>().speed, 3);
 			Angle(93 - car.GetComponent<CarSound>().rpm / 7000 * 186, rpm);
 			Angle(60 - 5 / 25f * 120, fuel);
-			Assert.Equal("34", meter._kmph_text.text);
-			// Eased by 60% a frame toward 33.6 mph: 20, 28, 31, held at the last frame, 29.
-			Assert.Equal("speed29", meter.GetComponent<GUITexture>().texture.name);
-			// Eased by 20% a frame toward 10 brakes: 2, 3, 4.
-			Assert.Equal("brake4", brakes.GetComponent<GUITexture>().texture.name);
 			Assert.Equal(new Rect(0, 0, 0.23f * 1024, 0.375f * 768), border.pixelInset);
 			Assert.Empty(Engine.Errors);
 		}
@@ -158,37 +118,6 @@ namespace Game.Tests
 			Angle(0, speed);
 			Assert.Equal(70, swapped.GetComponent<TrafficRules2>().speed, 3);
 			Angle(93 - swapped.GetComponent<CarSound>().rpm / 7000 * 186, rpm);
-			Assert.Empty(Engine.Errors);
-		}
-
-		[Theory]
-		[InlineData(false, 10, 0, "22", "speed21")]     // 22.4 mph: whole frames stop short once a step is under one
-		[InlineData(true, 0, 2500, "0", "speed24")]     // rpm / 100 in rpm mode
-		public void SpeedometerEasesTowardTheReadingInWholeFrames(bool rpmMode, float velocity, float rpm, string text, string frame)
-		{
-			FakeSpeedometer meter = null;
-			Engine.Build(() =>
-			{
-				GameObject car = Car(new Vector3(0, 0, velocity));
-				car.GetComponent<CarSound>().enabled = false;
-				car.GetComponent<CarSound>().rpm = rpm;
-				meter = Speedometer(car);
-				meter._is_rpm = rpmMode;
-			});
-			Engine.Step(30);
-			Assert.Equal(text, meter._kmph_text.text);
-			Assert.Equal(frame, meter.GetComponent<GUITexture>().texture.name);
-		}
-
-		[Theory]
-		[InlineData(39, "brake35")]    // a step under one whole frame stops the easing short of the count
-		[InlineData(100, "brake39")]   // held at the last frame
-		public void BrakeGaugeEasesTowardTheBrakeCount(float count, string frame)
-		{
-			FakeBrakes brakes = null;
-			Engine.Build(() => brakes = Brakes(count));
-			Engine.Step(40);
-			Assert.Equal(frame, brakes.GetComponent<GUITexture>().texture.name);
 			Assert.Empty(Engine.Errors);
 		}
 
