@@ -61,6 +61,10 @@ namespace Host
 				case "call": { object r = Call(w); if (r != NoResult) output.WriteLine(Describe(r)); } break;
 				case "set": Set(w); break;
 				case "show": Show(Object(w[1]), output); break;
+				case "gizmos":
+					Engine.DrawGizmos(w.Length > 1 ? Object(w[1]) : null);
+					foreach (string shape in Gizmos.drawn) output.WriteLine(shape);
+					break;
 				case "gui": foreach (GuiEntry e in Engine.Gui) output.WriteLine(e); break;
 				case "labels": foreach (string t in Labels()) output.WriteLine(t); break;
 				case "prefs":

@@ -1,4 +1,4 @@
-// The "tools" scene: the stand-alone tool components in their plainest arrangement: screenshots on the main camera, frame-rate displays, cameras and screen layout, effects and the inventory example.
+// The "tools" scene: the stand-alone tool components in their plainest arrangement: screenshots on the main camera, frame-rate displays, cameras and screen layout, effects, editor helpers and the inventory example.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -96,14 +96,39 @@ namespace Host
 			printer.layer = 8;
 			printer.AddComponent<printlevel>();
 			Obj("EditorOnly").AddComponent<GameObjectEditor>();
+			// Editor helpers: they paint and draw in the gizmo pass.
+			GameObject painted = Obj("Painted");
+			painted.AddComponent<MeshRenderer>();
+			painted.AddComponent<applyMaterial>().mat = new Material("paint");
+			GameObject vector = Obj("Vector");
+			Obj("start", vector).transform.position = new Vector3(2, 0, 0);
+			Obj("end", vector).transform.position = new Vector3(2, 0, 3);
+			vector.AddComponent<DrawGizmoVector>();
+			GameObject flythrough = Obj("Flythrough");
+			flythrough.AddComponent<FlythoughController>();
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject waypoint = Obj("Waypoint" + i, flythrough);
+				waypoint.transform.position = new Vector3(0, 10, i * 5);
+				waypoint.AddComponent<FlythoughWaypoint>();
+			}
+			GameObject lane = Obj("Lane");
+			Obj("start", lane).transform.position = new Vector3(0, 0, 3);
+			Obj("end", lane).transform.position = new Vector3(10, 0, 3);
+			LaneData laneData = lane.AddComponent<LaneData>();
+			laneData._sector = lane.transform;
+			Obj("Finder").AddComponent<directionFinder>()._lane_data = laneData;
 
 			// The inventory example.
 			InvDatabase database = Obj("Database").AddComponent<InvDatabase>();
 			database.items = new List<InvBaseItem> {
-				new InvBaseItem { id = 1, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 1, maxItemLevel = 5 },
+				new InvBaseItem { id = 1, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 1, maxItemLevel = 5, attachment = Engine.Prefab(Obj("SwordModel")) },
 				new InvBaseItem { id = 2, name = "Helmet", slot = InvBaseItem.Slot.Head, minItemLevel = 3, maxItemLevel = 3 } };
 			GameObject character = Obj("Character");
 			InvEquipment equipment = character.AddComponent<InvEquipment>();
+			GameObject hand = Obj("WeaponPoint", character);
+			hand.transform.position = new Vector3(0.5f, 1, 0);
+			hand.AddComponent<InvAttachmentPoint>().slot = InvBaseItem.Slot.Weapon;
 			character.AddComponent<EquipItems>().itemIDs = new[] { 1, 2, 99 };
 			Obj("RandomButton").AddComponent<EquipRandomItem>().equipment = equipment;
 			UIEquipmentSlot weapon = Obj("WeaponSlot").AddComponent<UIEquipmentSlot>();

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's inventory example: an item template of a database, with the slot it is worn in and its range of levels.
 using System;
+using UnityEngine;
 
 [Serializable]
 public class InvBaseItem
@@ -11,4 +12,6 @@ public class InvBaseItem
 	public Slot slot;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 1;
+	// The model worn on the character's attachment points of the slot (a prefab).
+	public GameObject attachment;
 }

@@ -159,10 +159,12 @@ namespace UnityEngine
 		public static void PressButton(string caption) { GUI.pressed = caption; }
 		public static void Touch(int id, float x, float y, TouchPhase phase) { Input.SetTouch(id, new Vector2(x, Screen.height - y), phase); }
 
-		public static void DrawGizmos()
+		/// <summary>The editor's gizmo pass: OnDrawGizmos of every object, then OnDrawGizmosSelected of the selected one, if any.</summary>
+		public static void DrawGizmos(GameObject selected = null)
 		{
 			Gizmos.drawn.Clear();
 			Phase("OnDrawGizmos", false);
+			if (selected != null) selected.SendMessage("OnDrawGizmosSelected");
 		}
 
 		// -- the scene --

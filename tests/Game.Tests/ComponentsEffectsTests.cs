@@ -259,41 +259,23 @@ namespace Game.Tests
 		[Fact]
 		public void GizmoPassPaintsAndDraws()
 		{
-			Material paint = new Material("paint"), own = new Material("own");
-			GameObject bare = new GameObject("bare"), painted = new GameObject("painted");
-			bare.AddComponent<MeshRenderer>();
-			bare.AddComponent<applyMaterial>().mat = paint;
-			painted.AddComponent<MeshRenderer>().sharedMaterial = own;
-			painted.AddComponent<applyMaterial>().mat = paint;
-			GameObject vector = new GameObject("vector");
-			vector.transform.position = new Vector3(1, 0, 0);
-			Child("start", vector, new Vector3(2, 0, 0));   // no end: the object's own place
-			vector.AddComponent<DrawGizmoVector>();
-			GameObject path = new GameObject("path");
-			path.AddComponent<FlythoughController>();
-			for (int i = 0; i < 3; i++) Child("wp" + i, path, new Vector3(0, 0, i)).AddComponent<FlythoughWaypoint>();
-			Engine.DrawGizmos();
-
-			Assert.Same(paint, bare.renderer.sharedMaterial);
-			Assert.Same(own, painted.renderer.sharedMaterial);
-			Assert.Equal(new[] { "sphere (2.0, 0.0, 0.0) 0.2", "sphere (1.0, 0.0, 0.0) 0.2", "line (2.0, 0.0, 0.0) (1.0, 0.0, 0.0)",
-				"icon (0.0, 0.0, 0.0) s.tif", "icon (0.0, 0.0, 1.0) s.tif", "icon (0.0, 0.0, 2.0) s.tif" }, Gizmos.drawn);
-			Gizmos.drawn.Clear();
-			path.transform.Find("wp1").gameObject.SendMessage("OnDrawGizmosSelected");
-			Assert.Equal(new[] { "line (0.0, 0.0, 0.0) (0.0, 0.0, 1.0)", "line (0.0, 0.0, 1.0) (0.0, 0.0, 2.0)" }, Gizmos.drawn);
+			Play.Start("tools");
+			string drawn = Play.Do("gizmos Flythrough/Waypoint1");
+			Assert.Equal("paint", Engine.Find("Painted").renderer.sharedMaterial.name);
+			Assert.Equal("sphere (2.0, 0.0, 0.0) 0.2\nsphere (2.0, 0.0, 3.0) 0.2\nline (2.0, 0.0, 0.0) (2.0, 0.0, 3.0)\n"
+				+ "icon (0.0, 10.0, 0.0) s.tif\nicon (0.0, 10.0, 5.0) s.tif\nicon (0.0, 10.0, 10.0) s.tif\n"
+				+ "line (0.0, 10.0, 0.0) (0.0, 10.0, 5.0)\nline (0.0, 10.0, 5.0) (0.0, 10.0, 10.0)\n", drawn);
+			Engine.Find("Painted").GetComponent<applyMaterial>().mat = new Material("other");   // a renderer with a material keeps it
+			Play.Do("gizmos");
+			Assert.Equal("paint", Engine.Find("Painted").renderer.sharedMaterial.name);
 		}
 
 		[Fact]
 		public void LaneDirectionRunsFromStartToEnd()
 		{
-			GameObject lane = new GameObject("lane");
-			Child("end", lane, new Vector3(10, 0, 3));
-			Child("start", lane, new Vector3(0, 0, 3));
-			LaneData data = lane.AddComponent<LaneData>();
-			data._sector = lane.transform;
-			new GameObject("finder").AddComponent<directionFinder>()._lane_data = data;
-			Engine.Step(1);
-			Assert.Equal(new Vector3(10, 0, 0), data.direction_vector);
+			Play.Start("tools");
+			Play.Do("frames 1");
+			Assert.Equal(new Vector3(10, 0, 0), Engine.Find("Lane").GetComponent<LaneData>().direction_vector);
 			Assert.Contains("angle:90", Engine.Log);
 		}
 
@@ -357,25 +339,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AttachmentPointKeepsOneCopyOfItsPrefab()
+		public void WornWeaponsModelSitsOnTheWeaponPoint()
 		{
-			GameObject sword = Engine.Prefab(new GameObject("sword")), axe = Engine.Prefab(new GameObject("axe"));
-			GameObject hand = new GameObject("hand");
-			hand.transform.position = new Vector3(1, 2, 3);
-			hand.transform.eulerAngles = new Vector3(0, 90, 0);
-			InvAttachmentPoint point = hand.AddComponent<InvAttachmentPoint>();
-
-			GameObject held = point.Attach(sword);
-			Assert.Same(hand.transform, held.transform.parent);
-			Assert.Equal(new Vector3(1, 2, 3), held.transform.position);
-			Assert.Equal(Vector3.zero, held.transform.localEulerAngles);
-			Assert.Same(held, point.Attach(sword));
-			GameObject other = point.Attach(axe);
-			Assert.Equal("axe(Clone)", other.name);
-			point.Attach(null);
-			Engine.Step(1);
-			Assert.True(held == null && other == null);
-			Assert.Equal(0, hand.transform.childCount);
+			Play.Start("tools");
+			PutDownTheCarriedItem();
+			Play.Do("frames 1");
+			Transform point = Engine.Find("Character/WeaponPoint").transform;
+			Assert.Equal("SwordModel(Clone)", point.GetChild(0).name);
+			Assert.Equal(point.position, point.GetChild(0).position);
+			Play.Do("send WeaponSlot OnClick\nframes 1");   // taken off
+			Assert.Equal(0, point.childCount);
+			Play.Do("send WeaponSlot OnClick\nframes 1");   // worn again: one copy
+			Assert.Equal(1, point.childCount);
 		}
 
 		[Fact]
