@@ -39,25 +39,27 @@ namespace Host
 			}
 
 			static readonly Vector3 E = Vector3.right, W = Vector3.left, N = Vector3.forward, S = Vector3.back;
+			// The height of the roads and all on them: Driving puts every AI car at this height.
+			const float ROAD_Y = -7.2f;
 
 			public static Layout One()
 			{
 				return new Layout {
 					level = 1,
-					spawn = new Vector3(100, 0, -1.75f), spawnYaw = 90,
-					junctions = new[] { new Vector3(0, 0, 0), new Vector3(200, 0, 0), new Vector3(200, 0, 200), new Vector3(0, 0, 200) },
+					spawn = new Vector3(100, ROAD_Y, -1.75f), spawnYaw = 90,
+					junctions = new[] { new Vector3(0, ROAD_Y, 0), new Vector3(200, ROAD_Y, 0), new Vector3(200, ROAD_Y, 200), new Vector3(0, ROAD_Y, 200) },
 					approaches = new[] { new[] { E, N }, new[] { W, N }, new[] { W, S }, new[] { E, S } },
-					gas = new[] { new Vector3(40, 0, -13), new Vector3(213, 0, 150) },
-					garage = new Vector3(100, 0, -20),
-					stands = new[] { new Vector4(150, 0, -10, 90), new Vector4(-10, 0, 100, 180), new Vector4(100, 0, 210, 270) },
+					gas = new[] { new Vector3(40, ROAD_Y, -13), new Vector3(213, ROAD_Y, 150) },
+					garage = new Vector3(100, ROAD_Y, -20),
+					stands = new[] { new Vector4(150, ROAD_Y, -10, 90), new Vector4(-10, ROAD_Y, 100, 180), new Vector4(100, ROAD_Y, 210, 270) },
 					points = new[] {
-						new Vector4(60, 0, -9, 90), new Vector4(140, 0, -9, 90), new Vector4(120, 0, 9, 270), new Vector4(209, 0, 60, 0),
-						new Vector4(209, 0, 140, 0), new Vector4(140, 0, 209, 270), new Vector4(60, 0, 209, 270), new Vector4(-9, 0, 140, 180),
-						new Vector4(-9, 0, 60, 180), new Vector4(100, 0, 191, 90) },
+						new Vector4(60, ROAD_Y, -9, 90), new Vector4(140, ROAD_Y, -9, 90), new Vector4(120, ROAD_Y, 9, 270), new Vector4(209, ROAD_Y, 60, 0),
+						new Vector4(209, ROAD_Y, 140, 0), new Vector4(140, ROAD_Y, 209, 270), new Vector4(60, ROAD_Y, 209, 270), new Vector4(-9, ROAD_Y, 140, 180),
+						new Vector4(-9, ROAD_Y, 60, 180), new Vector4(100, ROAD_Y, 191, 90) },
 					places = new[] {
-						new Vector3(30, 0, -10), new Vector3(170, 0, 10), new Vector3(210, 0, 40), new Vector3(190, 0, 110),
-						new Vector3(210, 0, 170), new Vector3(160, 0, 210), new Vector3(110, 0, 190), new Vector3(40, 0, 210),
-						new Vector3(-10, 0, 160), new Vector3(10, 0, 90), new Vector3(-10, 0, 30) },
+						new Vector3(30, ROAD_Y, -10), new Vector3(170, ROAD_Y, 10), new Vector3(210, ROAD_Y, 40), new Vector3(190, ROAD_Y, 110),
+						new Vector3(210, ROAD_Y, 170), new Vector3(160, ROAD_Y, 210), new Vector3(110, ROAD_Y, 190), new Vector3(40, ROAD_Y, 210),
+						new Vector3(-10, ROAD_Y, 160), new Vector3(10, ROAD_Y, 90), new Vector3(-10, ROAD_Y, 30) },
 					mapCentre = new Vector3(100, 0, 100), mapSize = 120
 				};
 			}
@@ -66,20 +68,20 @@ namespace Host
 			{
 				return new Layout {
 					level = 2,
-					spawn = new Vector3(150, 0, -1.75f), spawnYaw = 90,
-					junctions = new[] { new Vector3(0, 0, 0), new Vector3(300, 0, 0), new Vector3(600, 0, 0), new Vector3(0, 0, 300), new Vector3(300, 0, 300), new Vector3(600, 0, 300) },
+					spawn = new Vector3(150, ROAD_Y, -1.75f), spawnYaw = 90,
+					junctions = new[] { new Vector3(0, ROAD_Y, 0), new Vector3(300, ROAD_Y, 0), new Vector3(600, ROAD_Y, 0), new Vector3(0, ROAD_Y, 300), new Vector3(300, ROAD_Y, 300), new Vector3(600, ROAD_Y, 300) },
 					approaches = new[] { new[] { E, N }, new[] { W, E, N }, new[] { W, N }, new[] { E, S }, new[] { W, E, S }, new[] { W, S } },
-					gas = new[] { new Vector3(100, 0, -13), new Vector3(313, 0, 150), new Vector3(500, 0, 313) },
-					garage = new Vector3(150, 0, -20),
-					stands = new[] { new Vector4(250, 0, -10, 90), new Vector4(-10, 0, 150, 180), new Vector4(450, 0, 310, 270) },
+					gas = new[] { new Vector3(100, ROAD_Y, -13), new Vector3(313, ROAD_Y, 150), new Vector3(500, ROAD_Y, 313) },
+					garage = new Vector3(150, ROAD_Y, -20),
+					stands = new[] { new Vector4(250, ROAD_Y, -10, 90), new Vector4(-10, ROAD_Y, 150, 180), new Vector4(450, ROAD_Y, 310, 270) },
 					points = new[] {
-						new Vector4(80, 0, -9, 90), new Vector4(220, 0, -9, 90), new Vector4(450, 0, -9, 90), new Vector4(380, 0, 9, 270),
-						new Vector4(609, 0, 150, 0), new Vector4(309, 0, 80, 0), new Vector4(520, 0, 309, 270), new Vector4(150, 0, 309, 270),
-						new Vector4(-9, 0, 200, 180), new Vector4(291, 0, 220, 180) },
+						new Vector4(80, ROAD_Y, -9, 90), new Vector4(220, ROAD_Y, -9, 90), new Vector4(450, ROAD_Y, -9, 90), new Vector4(380, ROAD_Y, 9, 270),
+						new Vector4(609, ROAD_Y, 150, 0), new Vector4(309, ROAD_Y, 80, 0), new Vector4(520, ROAD_Y, 309, 270), new Vector4(150, ROAD_Y, 309, 270),
+						new Vector4(-9, ROAD_Y, 200, 180), new Vector4(291, ROAD_Y, 220, 180) },
 					places = new[] {
-						new Vector3(40, 0, -10), new Vector3(260, 0, 10), new Vector3(340, 0, -10), new Vector3(560, 0, 10),
-						new Vector3(610, 0, 60), new Vector3(590, 0, 240), new Vector3(480, 0, 290), new Vector3(310, 0, 200),
-						new Vector3(290, 0, 120), new Vector3(200, 0, 310), new Vector3(-10, 0, 80) },
+						new Vector3(40, ROAD_Y, -10), new Vector3(260, ROAD_Y, 10), new Vector3(340, ROAD_Y, -10), new Vector3(560, ROAD_Y, 10),
+						new Vector3(610, ROAD_Y, 60), new Vector3(590, ROAD_Y, 240), new Vector3(480, ROAD_Y, 290), new Vector3(310, ROAD_Y, 200),
+						new Vector3(290, ROAD_Y, 120), new Vector3(200, ROAD_Y, 310), new Vector3(-10, ROAD_Y, 80) },
 					mapCentre = new Vector3(300, 0, 150), mapSize = 180
 				};
 			}
@@ -605,7 +607,7 @@ namespace Host
 					{
 						GameObject zone = Obj(end, fare);
 						Zone(zone, 8, 8).enabled = end == "pickuppoint";
-						zone.AddComponent<pickupanddrop>();
+						zone.AddComponent<pickupanddrop>().total = scoreTotal;
 						GameObject icon = Shown("marker", zone, end == "pickuppoint" ? "pickup marker" : "drop marker", Vector3.zero);
 						icon.transform.localPosition = Vector3.up * MAP_ICON_HEIGHT;
 						icon.SetActive(false);

@@ -427,14 +427,14 @@ public class Driving : MonoBehaviour
 	{
 		Vector3 relative_vector;
 		relative_vector = transform.InverseTransformPoint(new Vector3(_waypoints[_current_waypoint].x -_x_offset,transform.position.y,_waypoints[_current_waypoint].z));
-		// Steer is the sideways share of the direction to the target, in -1..1; Update scales it
-		// to at most 20 degrees.
-		_input_steer = relative_vector.x / relative_vector.magnitude; 
+		// Steer is the sideways share of the direction to the target, in -1..1 (none when the car
+		// stands on it); Update scales it to at most 20 degrees.
+		_input_steer = relative_vector.normalized.x; 
 		
 		// For sharp turns (|steer| >= 0.5) torque is cut and braking grows with speed.
 		if (Mathf.Abs(_input_steer) < 0.5f)
 		{
-			_input_torque = (relative_vector.z / relative_vector.magnitude) - Mathf.Abs(_input_steer);
+			_input_torque = relative_vector.normalized.z - Mathf.Abs(_input_steer);
 		
 			_brake_input = 0.0f;
 		}

@@ -186,6 +186,8 @@ public class TrafficRules2 : MonoBehaviour
 	{		
 		displayBrokenRules();
 		_get_segment_timer += Time.deltaTime;
+		// Fuel burns by the distance driven, in km, over the car's mileage.
+		ui.plyr.increasegas(-rigidbody.velocity.magnitude * Time.deltaTime / 1000 / mileage);
 		Vector3 pos = _map_camera.transform.position;
 		pos.y=destination_position.transform.position.y;
 		if (Vector3.Distance(_direction_arrow.transform.position, destination_position.transform.position) > 50)

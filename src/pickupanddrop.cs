@@ -16,6 +16,8 @@ public class pickupanddrop : MonoBehaviour {
 	public GameObject pass;
 	public int fare;
 	public int tip;
+	// The score screen's total label: it shows what the ride paid.
+	public GameObject total;
 
 	void OnTriggerEnter(Collider other){
 		// Only the player's car counts; it is the object named "Car", as everywhere in the taxi game.
@@ -39,6 +41,7 @@ public class pickupanddrop : MonoBehaviour {
 				paid += tip;
 			}
 			ui.plyr.increasecash(paid);
+			total.GetComponent<UILabel>().text = paid.ToString();
 
 			rules.passenger_inside = false;
 			rules.passenger_selected = false;

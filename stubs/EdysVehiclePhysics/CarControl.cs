@@ -15,6 +15,7 @@ public class CarControl : MonoBehaviour
 
 	const float MOTOR_ACCELERATION = 2;
 	const float BRAKE_DECELERATION = 4;
+	const float ROLLING_DECELERATION = 2;
 	const float TOP_SPEED = 30;
 	const float WHEELBASE = 2.5f;
 
@@ -51,8 +52,8 @@ public class CarControl : MonoBehaviour
 		Vector3 forward = transform.forward;
 		float speed = Vector3.Dot(body.velocity, forward);
 
-		// Brakes take speed away, down to a stop and no further.
-		float braking = Mathf.Clamp01(_brake + _handbrake) * brakeForceFactor * BRAKE_DECELERATION * Time.deltaTime;
+		// Brakes, and rolling resistance while the motor does not push, take speed away, down to a stop and no further.
+		float braking = (Mathf.Clamp01(_brake + _handbrake) * brakeForceFactor * BRAKE_DECELERATION + (_power_state * _motor == 0 ? ROLLING_DECELERATION : 0)) * Time.deltaTime;
 		speed -= Mathf.Clamp(speed, -braking, braking);
 
 		// The motor pushes the way the power state says, less the closer the car is to its top speed that way.

@@ -44,6 +44,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithThePedalsUpTheCarRollsToAStopAndAfterReversingDrivesForwardAgain()
+		{
+			Taxi.Start();
+			Engine.Step(2);
+			Taxi.Hold("accelerate");
+			Engine.Step(100);
+			Taxi.Hold("accelerate", false);
+			Engine.Step(200);
+			Assert.Equal(0f, Taxi.Speed);
+			Taxi.Hold("brake");
+			Engine.Step(60);
+			Taxi.Hold("brake", false);
+			Assert.True(Taxi.Speed < -1);
+			Engine.Step(150);
+			Assert.Equal(0f, Taxi.Speed);
+			Taxi.Hold("accelerate");
+			Engine.Step(20);
+			Assert.True(Taxi.Speed > 0);
+		}
+
+		[Fact]
 		public void TheTwentiethBrakingStepInARowReportsASuddenBrake()
 		{
 			Taxi.Start();

@@ -94,6 +94,7 @@ namespace Game.Tests
 			DriveInto(rider.destination.transform);
 			Taxi.StepUntil(ui.score_screen);
 			Assert.Equal(540, PlayerPrefs.GetInt("cash"));
+			Assert.Equal("40", Text("score total"));
 			Assert.False(Rules.passenger_inside || Rules.passenger_selected || rider.tiptimer.activeSelf);
 			Assert.Same(Taxi.Car, Rules.destination_position);
 			Assert.Empty(Engine.Errors);
@@ -139,6 +140,7 @@ namespace Game.Tests
 			DriveInto(rider.destination.transform);
 			Taxi.StepUntil(Taxi.Ui.score_screen);
 			Assert.Equal(530, PlayerPrefs.GetInt("cash"));
+			Assert.Equal("30", Text("score total"));
 		}
 
 		[Fact]
@@ -207,7 +209,7 @@ namespace Game.Tests
 			Assert.Equal(ui.taxi1_pos.transform.position, Taxi.Car.transform.position);
 			Assert.True(Rules.passenger);
 			Assert.Equal(400, Rules.score);
-			Taxi.Car.transform.position = new Vector3(205.25f, 0, 20);
+			Taxi.Car.transform.position = new Vector3(205.25f, Taxi.Road, 20);
 			Taxi.Car.transform.eulerAngles = Vector3.zero;
 			Taxi.Car.rigidbody.velocity = new Vector3(0, 0, 10);
 			Taxi.StepUntil(ui.score_screen);

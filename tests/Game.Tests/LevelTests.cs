@@ -25,6 +25,9 @@ namespace Game.Tests
 			Play.Do("scene level1");
 		}
 
+		/// <summary>The height of the level's roads, where the AI cars are spawned.</summary>
+		public const float Road = -7.2f;
+
 		public static UIFlow Ui { get { return GameObject.Find("UI Root").GetComponent<UIFlow>(); } }
 		public static GameObject Car { get { return GameObject.Find("Car"); } }
 		public static ControllerSetup Controls { get { return Car.GetComponent<ControllerSetup>(); } }
@@ -272,10 +275,10 @@ namespace Game.Tests
 		{
 			Taxi.Start();
 			Engine.Step(2);
-			Taxi.Car.transform.position = new Vector3(130, 0, -8);
+			Taxi.Car.transform.position = new Vector3(130, Taxi.Road, -8);
 			Taxi.Car.transform.eulerAngles = new Vector3(0, 120, 0);
 			Taxi.Ui.respawnCar();
-			Assert.Equal(new Vector3(136.67f, 2, -5.25f), Taxi.Car.transform.position);
+			Assert.Equal(new Vector3(136.67f, Taxi.Road + 2, -5.25f), Taxi.Car.transform.position);
 			Assert.Equal(90, Taxi.Car.transform.eulerAngles.y, 2);
 		}
 

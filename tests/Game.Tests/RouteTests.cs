@@ -12,7 +12,7 @@ namespace Game.Tests
 	{
 		const string File_ = "d:\\waypoints.xml";
 
-		/// <summary>The editor on a fresh copy of waypoints.xml, every segment placed, raised to the map's ground (y 0) and focused on segment 15's end.</summary>
+		/// <summary>The editor on a fresh copy of waypoints.xml, every segment placed, new points raised to y 0 and focused on segment 15's end.</summary>
 		static RouteManager Editor()
 		{
 			File.Delete(File_);
@@ -80,14 +80,14 @@ namespace Game.Tests
 			Assert.All(editor.routes, r => { Assert.Equal(2, r.GetWaypoints.Count); Assert.Equal(10, r.Headings.Count); });
 			WayPointData segment = editor.routes[15];
 			Assert.Same(segment.GetWaypoints[1], Engine.Find("RouteManager/15/1"));
-			Near(new Vector3(5.25f, 0, 10), segment.Headings[0]);
-			Near(new Vector3(5.25f, 0, 190), segment.Headings[9]);
+			Near(new Vector3(5.25f, Taxi.Road, 10), segment.Headings[0]);
+			Near(new Vector3(5.25f, Taxi.Road, 190), segment.Headings[9]);
 
-			Drag(new Vector3(5.25f, 0, 190), new Vector3(30, 0, 170));
+			Drag(new Vector3(5.25f, Taxi.Road, 190), new Vector3(30, 0, 170));
 
-			Near(new Vector3(30, 0, 170), segment.GetWaypoints[1]);
-			Near(new Vector3(30, 0, 170), segment.Headings[9]);
-			Near(new Vector3(19.34f, 0, 101.08f), segment.Headings[5]);   // was (5.25, 0, 112.47) on the straight
+			Near(new Vector3(30, Taxi.Road, 170), segment.GetWaypoints[1]);
+			Near(new Vector3(30, Taxi.Road, 170), segment.Headings[9]);
+			Near(new Vector3(19.34f, Taxi.Road, 101.08f), segment.Headings[5]);   // was (5.25, 0, 112.47) on the straight
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -100,8 +100,8 @@ namespace Game.Tests
 
 			Assert.True(editor.routes[15].Red);
 			Assert.Equal(Color.red, editor.routes[15].Headings[3].renderer.material.color);
-			Drag(new Vector3(5.25f, 0, 190), new Vector3(30, 0, 170));
-			Near(new Vector3(5.25f, 0, 190), editor.routes[15].GetWaypoints[1]);
+			Drag(new Vector3(5.25f, Taxi.Road, 190), new Vector3(30, 0, 170));
+			Near(new Vector3(5.25f, Taxi.Road, 190), editor.routes[15].GetWaypoints[1]);
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -226,11 +226,11 @@ namespace Game.Tests
 			data.Read();
 
 			Assert.All(data.Segments, s => { Assert.Equal(10, s.Waypoints.Count); Assert.Equal("road", s.Type); });
-			Assert.Equal(new Vector3(10, 0, -1.75f), data.Segments[0].Waypoints[0]);
-			Assert.Equal(new Vector3(second, 0, -1.75f), data.Segments[0].Waypoints[1]);
+			Assert.Equal(new Vector3(10, Taxi.Road, -1.75f), data.Segments[0].Waypoints[0]);
+			Assert.Equal(new Vector3(second, Taxi.Road, -1.75f), data.Segments[0].Waypoints[1]);
 			Assert.Equal(new[] { 0, 1 }, data.Routes[0].Roads[0].Segments);
 			Assert.Same(data.Routes[0].Roads[0], data.Groups[1].Roads[0]);
-			Assert.Equal(new Vector3(group, 0, 0), data.Groups[1]._position);
+			Assert.Equal(new Vector3(group, Taxi.Road, 0), data.Groups[1]._position);
 		}
 
 		[Fact]

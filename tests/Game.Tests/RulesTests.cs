@@ -13,12 +13,12 @@ namespace Game.Tests
 		static void Drive(float x, float z, float yaw, float speed)
 		{
 			Transform car = Taxi.Car.transform;
-			car.position = new Vector3(x, 0, z);
+			car.position = new Vector3(x, Taxi.Road, z);
 			car.eulerAngles = new Vector3(0, yaw, 0);
 			Taxi.Car.rigidbody.velocity = car.forward * speed;
 		}
 
-		// Junction 2 (200, 0, 0) shows green only to the road from the north (signal 2), or only to the road from the west (signal 1).
+		// Junction 2 (200, 0) shows green only to the road from the north (signal 2), or only to the road from the west (signal 1).
 		static void SignalsOfJunctionTwo(bool westGreen)
 		{
 			Signals junction = GameObject.Find("junction 2").GetComponent<Signals>();
@@ -34,7 +34,7 @@ namespace Game.Tests
 			Taxi.Start();
 			Engine.Step(2);
 			SignalsOfJunctionTwo(false);
-			Drive(140, -1.75f, 90, 20);
+			Drive(140, -1.75f, 90, 25);
 			Engine.Step(220);
 			Assert.True(Rules.crossed_red.activeSelf);
 			Assert.Equal(485, PlayerPrefs.GetInt("cash"));
@@ -72,7 +72,7 @@ namespace Game.Tests
 			Taxi.Start();
 			Engine.Step(2);
 			SignalsOfJunctionTwo(green);
-			Drive(140, -1.75f, 90, 20);
+			Drive(140, -1.75f, 90, 25);
 			Engine.Step(45);
 			if (turnBack) Taxi.Car.rigidbody.velocity = -Taxi.Car.rigidbody.velocity;
 			Engine.Step(180);
@@ -93,7 +93,7 @@ namespace Game.Tests
 			{
 				GameObject.Find("spawn AI cars").GetComponent<spawn_AI_cars>().spawn = true;
 				Engine.Step(3);
-				GameObject.Find("spawn AI cars").transform.GetChild(0).position = new Vector3(120, 0, -1.75f);
+				GameObject.Find("spawn AI cars").transform.GetChild(0).position = new Vector3(120, Taxi.Road, -1.75f);
 				Drive(110, -1.75f, 90, 10);
 			}
 			else Drive(191, -25, 0, 10);
@@ -126,6 +126,27 @@ namespace Game.Tests
 			Assert.False(ui.lowfuelmessage.activeSelf || Rules.wrong_way.activeSelf);
 			Assert.True(ui.lowfuellight.activeSelf);
 			Assert.Equal(2, Pref("obj11"));
+		}
+
+		[Fact]
+		public void DrivingBurnsItsKilometresOverTheMileageThroughLowFuelDownToNone()
+		{
+			Taxi.Start();
+			Engine.Step(2);
+			UIFlow ui = Taxi.Ui;
+			Vector3 start = Taxi.Car.transform.position;
+			Taxi.Hold("accelerate");
+			Engine.Step(200);
+			Assert.Equal(3 - Vector3.Distance(start, Taxi.Car.transform.position) / 1000, ui.plyr.Gas, 4);
+			Assert.Equal(60 - ui.plyr.Gas / 12 * 120, GameObject.Find("fuel needle").transform.eulerAngles.z, 2);
+			// A hundredth of the mileage: a tenth of the tank every metre.
+			Rules.mileage = 0.01f;
+			Taxi.StepUntil(ui.lowfuelmessage, 20);
+			Assert.True(ui.lowfuellight.activeSelf && ui.plyr.Gas < 2.5f);
+			Taxi.StepUntil(ui.no_gas_popup);
+			Assert.Equal(0, ui.plyr.Gas);
+			Assert.Equal(RigidbodyConstraints.FreezeAll, Taxi.Car.rigidbody.constraints);
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Theory]
@@ -211,9 +232,10 @@ namespace Game.Tests
 			ui.buyHalfTank();
 			Engine.Step();
 			Assert.False(ui.gas_stn_screen.activeSelf);
-			Assert.Equal(9, ui.plyr.Gas);
+			// 3, less what the drive into the station burned (13 m: 0.013), and 6.
+			Assert.Equal(8.99, ui.plyr.Gas, 2);
 			Assert.Equal(470, PlayerPrefs.GetInt("cash"));
-			Assert.Equal(330, needle.eulerAngles.z, 2);
+			Assert.Equal(330.1, needle.eulerAngles.z, 1);
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -241,7 +263,8 @@ namespace Game.Tests
 		{
 			Taxi.Start(prefs: () => PlayerPrefs.SetFloat("gas", gas));
 			Engine.Step(2);
-			Drive(20, -13, 90, 10);
+			// Put at the station, so that no fuel is burned on the way.
+			Drive(40, -13, 90, 0);
 			Taxi.StepUntil(Taxi.Ui.gas_stn_screen);
 			Assert.Equal(full, GameObject.Find("buy Full").GetComponent<UIButton>().isEnabled);
 			Assert.Equal(half, GameObject.Find("buy Half").GetComponent<UIButton>().isEnabled);
@@ -276,7 +299,7 @@ namespace Game.Tests
 			if (rider) ui.outoffueladjustments();
 			Assert.False(ui.no_gas_popup.activeSelf || ui.no_gas_passenger.activeSelf);
 			Vector3 station = GameObject.FindGameObjectsWithTag("gas_station")[0].transform.position;
-			Assert.Equal(new Vector3(station.x, 0, station.z), Taxi.Car.transform.position);
+			Assert.Equal(new Vector3(station.x, Taxi.Road, station.z), Taxi.Car.transform.position);
 			Assert.Equal(200, Taxi.Car.transform.eulerAngles.y, 2);
 			Assert.Equal(RigidbodyConstraints.None, Taxi.Car.rigidbody.constraints);
 			Assert.Empty(Engine.Errors);

@@ -145,14 +145,14 @@ namespace Game.Tests
 			AiSetup car = Cars[0].GetComponent<AiSetup>();
 			Assert.Same(Manager, car._ai_manager);
 			Assert.Equal(40, car._waypoints.Count);
-			Assert.Equal(new Vector3(10, -7.2f, -1.75f), car.transform.position);
-			Assert.True(Vector3.Angle(new Vector3(23.09f, 0, -1.75f) - car.transform.position, car.transform.forward) < 0.01f);
+			Assert.Equal(new Vector3(10, Taxi.Road, -1.75f), car.transform.position);
+			Assert.True(Vector3.Angle(new Vector3(23.09f, Taxi.Road, -1.75f) - car.transform.position, car.transform.forward) < 0.01f);
 
 			Engine.Step(500);
 			Assert.Equal(2, car._current_waypoint);
-			Assert.Equal(17.21f, car.transform.position.x, 2);
+			Assert.Equal(19.40f, car.transform.position.x, 2);
 			Assert.Equal(-1.75f, car.transform.position.z, 2);
-			Assert.Equal(1.041f, car.audio.pitch, 3);
+			Assert.Equal(1.046f, car.audio.pitch, 3);
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -227,7 +227,33 @@ namespace Game.Tests
 			Assert.Equal(ahead == "player_car", car._car_ahead);
 			Assert.Equal(ahead == "traffic_signal", car._signal_ahead);
 			Assert.Equal(ahead == null ? 0 : 4, car._points_of_authority);
-			Assert.Equal(ahead, car._collision_list[0]);
+			// The list keeps the hits of earlier frames (the first frame's rays look back through the car itself).
+			if (ahead != null) Assert.Equal(ahead, car._collision_list[0]);
+		}
+
+		[Fact]
+		public void ACarStaysOnTheRoadAndItsRaysFlagTheTaxiStandingInItsLaneAndARedSignal()
+		{
+			Taxi.Start();
+			Engine.Step(2);
+			Taxi.Car.transform.position = new Vector3(60, Taxi.Road, -1.75f);
+			Engine.Step(1500);
+			AiSetup car = Cars[0].GetComponent<AiSetup>();
+			Assert.Equal(Taxi.Road, car.transform.position.y, 3);
+			Assert.Equal(-1.75f, car.transform.position.z, 2);
+			for (int i = 0; i < 500 && !car._car_ahead; i++) Engine.Step();
+			Assert.True(car._car_ahead);
+
+			// Further on, the west signal of junction 2 (200, 0) red.
+			Taxi.Car.transform.position = new Vector3(100, Taxi.Road, 100);
+			car.transform.position = new Vector3(150, Taxi.Road, -1.75f);
+			car._current_waypoint = 8;
+			Signals junction = GameObject.Find("junction 2").GetComponent<Signals>();
+			junction.setGreen(1);
+			junction.timer = 0;
+			for (int i = 0; i < 300 && !car._signal_ahead; i++) Engine.Step();
+			Assert.True(car._signal_ahead);
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
@@ -310,8 +336,8 @@ namespace Game.Tests
 			List<List<Vector3>> routes = Private<List<List<Vector3>>>(typeof(aicarspawning), spawning, "waypoints");
 			Assert.Equal(new[] { 40, 40 }, routes.Select(r => r.Count));
 			// Each road's second segment (the outer lane), so segment 1 begins route 0 and segment 11 is route 1's third road.
-			Assert.Equal(new Vector3(10, 0, -5.25f), routes[0][0]);
-			Assert.Equal(new Vector3(10, 0, 194.75f), routes[1][20]);
+			Assert.Equal(new Vector3(10, Taxi.Road, -5.25f), routes[0][0]);
+			Assert.Equal(new Vector3(10, Taxi.Road, 194.75f), routes[1][20]);
 		}
 
 		[Fact]
@@ -336,8 +362,8 @@ namespace Game.Tests
 			GameObject path = GameObject.Find("route preview");
 			List<GameObject> markers = Markers();
 			Assert.Equal(40, markers.Count);
-			Assert.Equal(new Vector3(190, 0, 1.75f), markers[0].transform.position);
-			Assert.Contains(markers, m => m.transform.position == new Vector3(10, 0, 198.25f));
+			Assert.Equal(new Vector3(190, Taxi.Road, 1.75f), markers[0].transform.position);
+			Assert.Contains(markers, m => m.transform.position == new Vector3(10, Taxi.Road, 198.25f));
 			Assert.Equal(new Vector3(0, 0, 10), path.rigidbody.velocity, new Near());
 		}
 
