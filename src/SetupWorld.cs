@@ -124,6 +124,7 @@ public class SetupWorld : MonoBehaviour
 	public void startWorld() {
 		
 		ControllerSetup con = getSelectedCar;
+		SelectCar(con);
 		MonoBehaviour[] _scripts = 
 					con.GetComponents<MonoBehaviour>();
 		foreach (MonoBehaviour monoBehaviour in _scripts)

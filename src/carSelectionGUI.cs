@@ -163,6 +163,7 @@ public class carSelectionGUI : MonoBehaviour {
 		
 		// Slot 0 of _all_vehicles is replaced with the chosen car's ControllerSetup.
 		GameObject.Find("Main").GetComponent<SetupWorld>()._all_vehicles[0] = cars[car_index].GetComponent<ControllerSetup>();
+		GameObject.Find("Main").GetComponent<SetupWorld>().startWorld();
 		
 	}
 }

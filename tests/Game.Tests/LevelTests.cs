@@ -139,6 +139,7 @@ namespace Game.Tests
 			Taxi.Hold("accelerate");
 			Engine.Step(50);
 			Assert.Same(ui.carmodels[owned], Taxi.Car);
+			Assert.Same(Taxi.Car.transform, GameObject.Find("MainCamera").GetComponent<CameraControl>().Target);
 			Assert.True(Taxi.Speed > 1);
 			Assert.Equal(ui.garage_spawn.transform.position.z, Taxi.Car.transform.position.z);
 			Assert.Empty(Engine.Errors);
@@ -156,6 +157,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { 0f, 1f, 0f }, new[] { 0, 1, 2 }.Select(i => panels.GetChild(i).GetComponent<UISprite>().color.a));
 			Assert.Same(Taxi.Ui.carmodels[1].GetComponent<ControllerSetup>(), world._all_vehicles[0]);
 			Assert.Same(Taxi.Ui.carmodels[1], Taxi.Car);
+			Assert.Same(Taxi.Car.transform, world._main_camera.Target);
 			Assert.True(GameObject.Find("previous car").GetComponent<UIImageButton>().isEnabled);
 			Assert.Empty(Engine.Errors);
 		}
