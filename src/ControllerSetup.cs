@@ -224,7 +224,7 @@ public class ControllerSetup : MonoBehaviour {
 				
 				case ControllerOptions.RIGHT_JOYSTICK:
 				{
-					_left_joystick_controll.enabled = false;
+					_left_joystick_controll.enabled = true;
 					_left_slider_controll.enabled = false;
 					_left_blinker_pad.enabled = true;
 					_right_blinker_pad.enabled = true;
@@ -353,11 +353,12 @@ public class ControllerSetup : MonoBehaviour {
 		bool is_mobil = GameObject.Find("Main").GetComponent<SetupWorld>().controls;
 
 		// GetInt returns 0 when the key is missing, so the default is GTA_STYLE_CONTOLLER. Any
-		// other stored value selects tilt steering.
+		// other stored value selects tilt steering. The scheme is kept in UIFlow.controls, which
+		// updateController reads.
 		if(PlayerPrefs.GetInt("control")==0){
-			_current_controller = ControllerOptions.GTA_STYLE_CONTOLLER;
+			uif.controls = ControllerOptions.GTA_STYLE_CONTOLLER;
 		}else{
-			_current_controller = ControllerOptions.RIGHT_BUTTONS_ACCELEROMETER;		
+			uif.controls = ControllerOptions.RIGHT_BUTTONS_ACCELEROMETER;		
 		}
 
 		// Set before updateController so the pads are configured on this first call.
@@ -376,8 +377,7 @@ public class ControllerSetup : MonoBehaviour {
 
 			// Refreshed before any scheme reads AccelerationHelper.Acceleration.
 			AccelerationHelper.OnUpdate();
-			// DISABLE, COMPLETE_ACCELEROMETER and the two joystick schemes have no case here, so
-			// nothing is sent to the car for them.
+			// DISABLE has no case here, so nothing is sent to the car for it.
 			switch(_current_controller)
 			{
 			case ControllerOptions.KEYBOARD:
@@ -385,6 +385,15 @@ public class ControllerSetup : MonoBehaviour {
 					updateKeys ();
 				}
 				break;
+			case ControllerOptions.COMPLETE_ACCELEROMETER:{
+				updateAccelerometer();
+			}break;
+			case ControllerOptions.LEFT_JOYSTICK:{
+				updateCompleteJoystick();
+			}break;
+			case ControllerOptions.RIGHT_JOYSTICK:{
+				hyrbridControll();
+			}break;
 			case ControllerOptions.AI:
 			{
 							// blank
@@ -944,7 +953,7 @@ public class ControllerSetup : MonoBehaviour {
 						}
 						
 						if (inputs._acceleration_speed < 0 && power_state >= 0) {
-							if(inputs._acceleration_speed > 0 || inputs._reverse_input > 0){
+							if(inputs._acceleration_input > 0 || inputs._reverse_input > 0){
 								power_state = -1;
 							}
 						}

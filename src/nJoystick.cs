@@ -120,7 +120,8 @@ public class nJoystick : MonoBehaviour
 				_joystick_graphic_offset = new Vector2 ();
 				_joystick_graphic_offset.x = _joystick.width / 2 * MenuManager.x_ratio;
 				_joystick_graphic_offset.y = _joystick.height / 2 * MenuManager.y_ratio;
-				// Scale changes the field in place, so the ratios are applied again on every call.
+				// The radius is scaled from its value before Start, so repeated calls do not compound.
+				_joystick_radius = _unscaled_radius;
 				_joystick_radius.Scale (new Vector2 (MenuManager.x_ratio, MenuManager.y_ratio));
 				if (_auto_detect_dimensions && _auto_adjust_backgrounds) {
 						if (_joystick_bg) {
@@ -164,9 +165,9 @@ public class nJoystick : MonoBehaviour
 				_joystick_init_position.y = (float)newPos.y / Screen.height;
 				while (moveTime < duration) {
 						moveTime += Time.deltaTime;
-						// Each step lerps from the current value with a growing fraction, so
-						// movement eases out and lands on the target once moveTime reaches
-						// duration.
+						// Update puts the knob back at its old spot each frame, so each step
+						// lerps from there by the elapsed fraction and lands on the target once
+						// moveTime reaches duration.
 						_joystick_dimension.x = Mathf.Lerp (_joystick_dimension.x, newPos.x, moveTime / duration);
 						_joystick_dimension.y = Mathf.Lerp (_joystick_dimension.y, newPos.y, moveTime / duration);
 						yield return null;
@@ -211,6 +212,7 @@ public class nJoystick : MonoBehaviour
 		private Vector2 _joystick_graphic_offset;
 		private Matrix4x4 _GUI_SCALE;
 		private Vector2 _joystick_target;
+		private Vector2 _unscaled_radius;
 		private Rect _joystick_boundary;
 		public bool _circular_motion = true;
 		public float _slider_damping = 5;
@@ -218,7 +220,7 @@ public class nJoystick : MonoBehaviour
 		public int _steering_max_angle = 45;
 		private Vector2 _axis;
 		private int _click;
-		private int _last_finger_id;
+		private int _last_finger_id = -1;
 		private bool _auto_detect_dimensions = true;
 		private bool _auto_adjust_backgrounds = true;
 		private int _group_count;
@@ -275,6 +277,7 @@ public class nJoystick : MonoBehaviour
 				_joystick_graphic_offset = new Vector2 ();
 				_joystick_graphic_offset.x = _joystick.width / 2 * MenuManager.x_ratio;
 				_joystick_graphic_offset.y = _joystick.height / 2 * MenuManager.y_ratio;
+				_unscaled_radius = _joystick_radius;
 				_joystick_radius.Scale (new Vector2 (MenuManager.x_ratio, MenuManager.y_ratio));
 				if (_auto_detect_dimensions && _auto_adjust_backgrounds) {
 						if (_joystick_bg) {
@@ -310,11 +313,10 @@ public class nJoystick : MonoBehaviour
 		void Update ()
 		{
 				bool is_touch_mode = true;
-				// The pixel position is rebuilt each frame from the normalised position.
-				// FixedUpdate overwrites it with the smoothed knob position while the knob is
-				// moving.
-				_joystick_dimension.x = _joystick_init_position.x * Screen.width;
-				_joystick_dimension.y = _joystick_init_position.y * Screen.height;
+				// The draw and hit rect follow the knob, which FixedUpdate smooths towards its
+				// target.
+				_joystick_dimension.x = _joystick_position.x;
+				_joystick_dimension.y = _joystick_position.y;
 				Vector2 touch_position = new Vector2 ();
 				// Non-toggle controls reset the click each frame. A plain button therefore reports
 				// 1 only on the frame it is first pressed.
@@ -361,7 +363,7 @@ public class nJoystick : MonoBehaviour
 										_last_finger_id = touch.fingerId;
 								}
 
-								if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
+								if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && _last_finger_id == touch.fingerId) {
 										if (_is_toggle_button) {
 
 										} else {

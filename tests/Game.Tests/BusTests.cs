@@ -168,6 +168,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Hud_TheBusStartsOnTheSavedScheme()
+		{
+			Play.Start("bus");
+			Saved();
+			PlayerPrefs.SetInt("control", 1);
+			Play.Do(ToLevel);
+			Assert.Equal(ControllerOptions.RIGHT_BUTTONS_ACCELEROMETER, Get<ControllerSetup>("Car")._current_controller);
+		}
+
+		[Fact]
 		public void Dials_FollowTheFirstBus()
 		{
 			Level();

@@ -118,6 +118,22 @@ namespace Game.Tests
 		}
 
 		[Theory]
+		[InlineData("COMPLETE_ACCELEROMETER")]
+		[InlineData("LEFT_JOYSTICK")]
+		[InlineData("RIGHT_JOYSTICK")]
+		public void TheCompleteAccelerometerAndTheJoystickSchemesSteer(string scheme)
+		{
+			Taxi.Start();
+			Engine.Step(2);
+			Play.Do("set Car ControllerSetup current_controller " + scheme);
+			Engine.Acceleration = new Vector3(0, -0.5f, 0);
+			Vector2 knob = GameObject.Find("left joystick").GetComponent<nJoystick>().getPosition + new Vector2(50, 50);
+			Engine.Touch(0, knob.x + 30, knob.y, TouchPhase.Began);
+			Engine.Step(80);
+			Assert.InRange(Inputs._steering_input, 0.55f, 0.75f);
+		}
+
+		[Theory]
 		[InlineData(90f, -0.5f)]
 		[InlineData(270f, 0.5f)]
 		public void TheWheelAngleSteersTheSteeringWheelScheme(float angle, float steering)
@@ -188,10 +204,10 @@ namespace Game.Tests
 			Engine.Step(2);
 			nJoystick brake = GameObject.Find("brake pad").GetComponent<nJoystick>();
 			Vector2 centre = brake.getPosition + new Vector2(50, 50);
-			Engine.Touch(1, centre.x + 10, centre.y + 10, TouchPhase.Began);
+			Engine.Touch(0, centre.x + 10, centre.y + 10, TouchPhase.Began);
 			Engine.Step();
 			Assert.Equal(1, brake.getIsClicked);
-			Engine.Touch(1, centre.x + 10, centre.y + 10, TouchPhase.Ended);
+			Engine.Touch(0, centre.x + 10, centre.y + 10, TouchPhase.Ended);
 			Engine.Step();
 			Assert.Equal(0, brake.getIsClicked);
 
@@ -207,10 +223,34 @@ namespace Game.Tests
 				Assert.InRange(stick.getAxis.x, expected - 0.03f, expected);
 				Assert.InRange(stick.getAxis.y, -0.03f, 0.03f);
 			}
+			// Another finger's tap ends elsewhere; the joystick stays held.
+			Engine.Touch(3, 600, 300, TouchPhase.Began);
+			Engine.Step();
+			Engine.Touch(3, 600, 300, TouchPhase.Ended);
+			Engine.Step(80);
+			Assert.InRange(stick.getAxis.x, 0.97f, 1f);
 			Engine.Touch(2, knob.x, knob.y, TouchPhase.Ended);
 			Engine.Step(80);
 			Assert.Equal(Vector2.zero, stick.getAxis);
 			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void TheSliderKnobStaysWhereItIsLeftAndDrives()
+		{
+			Taxi.Start();
+			Engine.Step(2);
+			Play.Do("set Car ControllerSetup current_controller LEFT_SLIDER");
+			nJoystick slider = GameObject.Find("slider").GetComponent<nJoystick>();
+			Vector2 start = slider.getPosition, knob = start + new Vector2(50, 50);
+			Engine.Touch(0, knob.x, knob.y, TouchPhase.Began);
+			Engine.Step();
+			Engine.Touch(0, knob.x, knob.y - 60, TouchPhase.Moved);
+			Engine.Step(80);
+			Engine.Touch(0, knob.x, knob.y - 60, TouchPhase.Ended);
+			Engine.Step(20);
+			Assert.InRange(slider.getPosition.y, start.y - 50, start.y - 48);
+			Assert.True(slider.getAxis.y > 0.95f && Taxi.Speed > 0);
 		}
 
 		[Fact]
