@@ -27,6 +27,8 @@ public class DebugHud : BaseGui {
 
   void Update ()
 	{
+		// A frame of a pause (timeScale 0 now, or no time passed) has no rate, so it is not counted.
+		if (Time.timeScale == 0 || Time.deltaTime == 0) return;
 		timeleft -= Time.deltaTime;
 
 		// Adds this frame's rate scaled by timeScale; at deltaTime 0.02 and timeScale 1 that adds

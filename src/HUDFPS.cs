@@ -34,6 +34,8 @@ public class HUDFPS: MonoBehaviour
 	
 	void Update()
     {
+		// A frame of a pause (timeScale 0 now, or no time passed) has no rate, so it is not counted.
+		if (Time.timeScale == 0 || Time.deltaTime == 0) return;
 		// timeScale / deltaTime undoes time scaling; e.g. timeScale 1 and deltaTime 0.02 add 50.
 		accum += Time.timeScale / Time.deltaTime;
 		++frames;

@@ -79,8 +79,8 @@ public class Skidmarks: MonoBehaviour {
 			// Check if it's a new start (then we don't have a mark on it's last index to connect to
 			if (last.lastIndex==-1) {
 				last.tangent= curr.tangent;
-				last.posl= curr.pos + dirToSide*width*0.5f;
-				last.posr= curr.pos - dirToSide*width*0.5f;			
+				last.posl= last.pos + dirToSide*width*0.5f;
+				last.posr= last.pos - dirToSide*width*0.5f;			
 			}
 		}
 		

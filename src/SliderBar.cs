@@ -40,8 +40,8 @@ public class SliderBar : MonoBehaviour
 	
 	public void moveTo (Vector2 pos)
 	{
-		// Unlike move, this gives a relative offset and leaves the direction unchanged.
-		_target_position = pos.x - _container.position.x;
+		// Like move, this sets the container's target position; it leaves the direction unchanged.
+		_target_position = pos.x;
 	}
 	
 	

@@ -37,10 +37,13 @@ public class framespersecond : MonoBehaviour {
 	
 	{
 		
+		// A frame of a pause (timeScale 0 now, or no time passed) has no rate, so it is not counted.
+		if( Time.timeScale == 0 || Time.deltaTime == 0 ) return;
+		
 		timeleft -= Time.deltaTime;
 		
 		// Sums per-frame rates scaled by timeScale, so the readout is an average of those rates;
-		// e.g. deltaTime 0.02 adds 50, and at timeScale 0 it reads 0.
+		// e.g. deltaTime 0.02 at timeScale 1 adds 50.
 		accum += Time.timeScale/Time.deltaTime;
 		
 		++frames;

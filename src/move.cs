@@ -37,12 +37,11 @@ public class move : MonoBehaviour {
 		// This scales the mouse position to 0..1 so it can be compared with the normalized rects.
 		mouse_pos.x /= Screen.width;
 		mouse_pos.y /= Screen.height;
-		// This counts quarter turns from the starting yaw: 90 degrees gives 1 and 180 degrees
-		// gives 2.
-		m = (rot.y-start)/90;
+		// This counts quarter turns of the yaw: 90 degrees gives 1 and 180 degrees gives 2.
+		m = rot.y/90;
 
 	}
-	void OnGUI(){
+	void LateUpdate(){
 		if(left._is_clicked){
 			rot.y -= val*2;
 			// This wraps the yaw to keep rot.y within 0..360.

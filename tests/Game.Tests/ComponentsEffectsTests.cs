@@ -73,7 +73,9 @@ namespace Game.Tests
 			Assert.Equal(1, Engine.Find("Heading").GetComponent<LeftRightTest>().dirNum);
 			Assert.Contains("8", Engine.Log);   // a whole line: printlevel's, the Printer's layer
 			Assert.False(Engine.Find("EditorOnly").GetComponent<GameObjectEditor>().enabled);
+			Engine.Find("Slider").GetComponent<SliderBar>().moveTo(new Vector2(30, 0));
 			Play.Do("frames 30");
+			Assert.InRange(Engine.Find("Content").transform.position.x, 29, 30);
 			Assert.False(Engine.Find("Jumper").GetComponent<Animator>().GetBool("JumpDown"));
 			Assert.Empty(Engine.Errors);
 		}

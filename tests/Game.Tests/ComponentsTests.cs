@@ -204,6 +204,10 @@ namespace Game.Tests
 			foreach (string tile in new[] { "0_0", "1_0", "0_1", "1_1" })
 				Assert.Equal(1024, PngWidth(Path.Combine(folder, "screenshot_" + tile + ".png")));
 			Assert.Equal(1, Time.timeScale);
+			// The frame-rate displays beside it count no paused frame.
+			Play.Do("frames 30");
+			Assert.Equal("50.00", Engine.Find("FPS").guiText.text);
+			Assert.Equal(Color.green, GUI.color);
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -340,6 +344,24 @@ namespace Game.Tests
 			Engine.Step(1);
 			Assert.Equal(5, follow.height);
 			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void MoveWalksTheWayItFacesFromATurnedStart()
+		{
+			MainCamera().gameObject.AddComponent<CamSmoothFollow>();
+			GameObject player = new GameObject("player");
+			player.transform.eulerAngles = new Vector3(0, 90, 0);
+			move walker = player.AddComponent<move>();
+			foreach (string b in new[] { "left", "right", "front", "back" })
+				typeof(move).GetField(b).SetValue(walker, new GameObject(b).AddComponent<nguiJoystick>());
+			walker.left.gameObject.SendMessage("OnPress", true);
+			Engine.Step(1);   // 88.6, just below its start
+			walker.left.gameObject.SendMessage("OnPress", false);
+			walker.front.gameObject.SendMessage("OnPress", true);
+			Engine.Step(1);
+			Assert.Equal(0.689f, player.transform.position.x, 3);
+			Assert.Equal(0.011f, player.transform.position.z, 3);
 		}
 
 		[Theory]
