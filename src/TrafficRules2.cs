@@ -398,7 +398,7 @@ public class TrafficRules2 : MonoBehaviour
 		{				
 			// Averages the x cosines of the next two waypoint steps. Example: steps along x and
 			// along z give (1 + 0) / 2 = 0.5. The last two waypoints use the previous step
-			// instead.
+			// instead, and a segment of two waypoints its only step.
 			if(waypoint_index < _route_data.Segments[curr_Segment].Waypoints.Count - 2)
 			{
 				Vector3 vect1 = _route_data.Segments[curr_Segment].
@@ -421,9 +421,9 @@ public class TrafficRules2 : MonoBehaviour
 			else
 			{
 				Vector3 vect3 = _route_data.Segments[curr_Segment].
-					Waypoints[waypoint_index - 1] - 
+					Waypoints[System.Math.Max(waypoint_index, 1) - 1] - 
 						_route_data.Segments[curr_Segment].
-						Waypoints[waypoint_index];
+						Waypoints[System.Math.Max(waypoint_index, 1)];
 
 
 
@@ -1027,11 +1027,11 @@ public class TrafficRules2 : MonoBehaviour
 		transform.position=temp1;
 		float a2=transform.eulerAngles.y;
 		
-		// Maps the yaw into -180 to 180 so the sign picks the turn side.
+		// Maps the yaw into -180 to 180; the road's side of the heading picks the turn side.
 		if(a2>180)
 		a2=a2-360;
 		
-		if(a2<0)
+		if(Vector3.Cross(v1,v2).y>0)
 		a2=a2+a1;
 		else
 		a2=a2-a1;

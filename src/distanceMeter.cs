@@ -71,9 +71,8 @@ public class distanceMeter : MonoBehaviour {
 		{
 			increasecash (coins);
 		}
-		// Set even after a successful apply, so the next frame applies the same balance again if
-		// the label exists.
-		triedtoset=true;
+		// Set only while the label is not bound, so Update applies the balance once it is.
+		triedtoset=cash==null;
 	}
 	public void finalset()
 	{

@@ -473,6 +473,10 @@ public class mainmenuui : MonoBehaviour
 				{
 					closesettings();
 				}
+				if(getcash.activeSelf)
+				{
+					closegetcash();
+				}
 				//Close the screens if any screen is active.
 			}
 		}
@@ -847,6 +851,7 @@ public class mainmenuui : MonoBehaviour
 		level3load.SetActive(true);
 		// Level 3 is loaded by scene build index, while levels 1 and 2 are loaded by name.
 		ass = Application.LoadLevelAsync(3);
+		PlayerPrefs.SetInt ("level", 3);
 		level = 3;
 	}
 

@@ -27,6 +27,8 @@ public class selectPassenger : MonoBehaviour {
 
 	private GameObject selectedGasStation;
 	private GameObject selectedGarage;
+	private float base_width;
+	private float base_size;
 
 	public UIButton passenger_button;
 	public UIButton gas_button;
@@ -52,17 +54,23 @@ public class selectPassenger : MonoBehaviour {
 
 		// Shrinks the camera by how far the screen is from 16:9 so the minimap fits. On a 4:3
 		// screen scaleDiff is about 0.444, so the width loses 0.1 px and the orthographic size
-		// grows by about 815.
+		// grows by about 815. Both start from the camera's first width and size, so opening the
+		// map again does not shrink and zoom out once more.
+		if (base_size == 0)
+		{
+			base_width = camera.pixelRect.width;
+			base_size = camera.orthographicSize;
+		}
 		Rect r = camera.pixelRect;
 		float targetAspect = 16.0f / 9.0f;
 		float currentAspect = (float)Screen.width / (float)Screen.height;
 		float scaleDiff = targetAspect - currentAspect;
 		float scaleHeight = scaleDiff * 0.225f;
-		r.width = r.width - scaleHeight;
+		r.width = base_width - scaleHeight;
 		camera.pixelRect = r;
 
 		float sizeincrease = 1833.75f * scaleDiff;
-		camera.orthographicSize = camera.orthographicSize + sizeincrease;
+		camera.orthographicSize = base_size + sizeincrease;
 
 		back_button = GameObject.Find ("back_map").GetComponent <UIButton>();
 		ui = GameObject.Find ("UI Root").GetComponent <UIFlow>();

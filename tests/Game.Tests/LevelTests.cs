@@ -256,6 +256,12 @@ namespace Game.Tests
 			Assert.False(ui.map_screen2.activeSelf || ui.map.activeSelf || icon.activeSelf);
 			Assert.Equal(chosen, customers.active);
 			Assert.True(ui.taptocontinue.activeSelf);
+			// Opened again, the map shows the same view, not one zoomed out further.
+			Camera view = ui.map.GetComponent<Camera>();
+			float size = view.orthographicSize, width = view.pixelRect.width;
+			ui.openMap();
+			Assert.Equal(size, view.orthographicSize);
+			Assert.Equal(width, view.pixelRect.width);
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -272,13 +278,15 @@ namespace Game.Tests
 			Assert.True(Taxi.Ui.taptocontinue.activeSelf);
 		}
 
-		[Fact]
-		public void RespawnPutsTheCarTwoAboveItsNearestWaypointFacingTheRoad()
+		[Theory]
+		[InlineData(120)]
+		[InlineData(60)]
+		public void RespawnPutsTheCarTwoAboveItsNearestWaypointFacingTheRoad(float yaw)
 		{
 			Taxi.Start();
 			Engine.Step(2);
 			Taxi.Car.transform.position = new Vector3(130, Taxi.Road, -8);
-			Taxi.Car.transform.eulerAngles = new Vector3(0, 120, 0);
+			Taxi.Car.transform.eulerAngles = new Vector3(0, yaw, 0);
 			Taxi.Ui.respawnCar();
 			Assert.Equal(new Vector3(136.67f, Taxi.Road + 2, -5.25f), Taxi.Car.transform.position);
 			Assert.Equal(90, Taxi.Car.transform.eulerAngles.y, 2);

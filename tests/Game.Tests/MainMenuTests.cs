@@ -76,18 +76,21 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		[Fact]
-		public void Level2ShowsItsOwnLoadingScreen()
+		[Theory]
+		[InlineData(2, "level2")]
+		[InlineData(3, "")] // level 3 is no scene of the host
+		public void LaterLevelsShowTheirOwnLoadingScreenAndSaveTheLevelPlayed(int level, string scene)
 		{
 			StartMenu();
-			UILabel percent = Engine.Find("level2 loading/percentage").GetComponent<UILabel>();
-			Menu.level2();
-			Assert.True(Shown("level2 loading"));
+			PlayerPrefs.SetInt("level", 1);
+			UILabel percent = Engine.Find("level" + level + " loading/percentage").GetComponent<UILabel>();
+			typeof(mainmenuui).GetMethod("level" + level).Invoke(Menu, null);
+			Assert.True(Shown("level" + level + " loading"));
 			Assert.False(Shown("level1 loading"));
 			Engine.Step(4);
 			Assert.Equal("100%", percent.text);
-			Assert.Equal(2, PlayerPrefs.GetInt("level"));
-			Assert.Equal("level2", Application.loadedLevelName);
+			Assert.Equal(level, PlayerPrefs.GetInt("level"));
+			Assert.Equal(scene, Application.loadedLevelName);
 		}
 
 		[Fact]

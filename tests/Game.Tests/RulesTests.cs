@@ -1,4 +1,5 @@
 // Tests of the taxi level's traffic rules (TrafficRules2), fuel and cash (UIFlow's purchases, citcplayer, gasStation, gas, meters, distanceMeter) and achievements (UIFlow, objectives).
+using System.Reflection;
 using GooglePlayGames.Android;
 using UnityEngine;
 using Xunit;
@@ -61,6 +62,19 @@ namespace Game.Tests
 			Assert.Equal(wrong, Rules.goingwrongway);
 			Assert.Equal(wrong ? 490 : 500, PlayerPrefs.GetInt("cash"));
 			Assert.Equal(wrong, Taxi.Sound.rule1.isPlaying || Taxi.Sound.rule2.isPlaying);
+		}
+
+		[Fact]
+		public void ASegmentOfTwoWaypointsTakesItsDirectionFromItsOnlyStep()
+		{
+			Taxi.Start();
+			Engine.Step(2);
+			ReadRoute route = (ReadRoute)typeof(TrafficRules2).GetField("_route_data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Rules);
+			route.Segments[0].Waypoints.RemoveRange(1, 8); // the lane keeps its two ends, x 10 and 190
+			Drive(4, -1.75f, 90, 10);
+			Engine.Step(50);
+			Assert.Equal(0, Rules.disre, 3);
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Theory]
