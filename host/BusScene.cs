@@ -183,8 +183,11 @@ namespace Host
 			fly.AddComponent<Camera>().enabled = false;
 			FlyBy flyBy = fly.AddComponent<FlyBy>();
 			flyBy._world = world;
+			// The fly sticks' areas in screen pixels (y up): moving at the bottom left, looking at the bottom right.
 			flyBy._look_at_joystick = Stick("look_at_joystick", false);
+			flyBy._look_at_joystick.GetComponent<GUITexture>().pixelInset = new Rect(824, 40, 160, 160);
 			flyBy._fly_by_joystick = Stick("fly_by_joystick", false);
+			flyBy._fly_by_joystick.GetComponent<GUITexture>().pixelInset = new Rect(40, 40, 160, 160);
 			flyBy._brake = Stick("brake_joystick", true);
 			flyBy._left_blinker = Stick("left_blinker_joystick", true);
 			flyBy._right_blinker = Stick("right_blinker_joystick", true);

@@ -7,6 +7,7 @@ public class FakeBrakes : MonoBehaviour {
 	public ControllerSetup _bus;
 	public float _kmph;
 	public int _count;
+	float _eased;
 
 	
 	// Use this for initialization
@@ -18,9 +19,10 @@ public class FakeBrakes : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		// The value eases 20% of the way toward the brake count each frame, then is truncated to a
-		// whole frame index.
-		_count = (int)Mathf.Lerp((float)_count,(float)_bus._brake_count, 0.2f);
+		// The value eases 20% of the way toward the brake count each frame and is rounded to a
+		// whole frame index; easing the unrounded value lets it reach the brake count.
+		_eased = Mathf.Lerp(_eased,(float)_bus._brake_count, 0.2f);
+		_count = Mathf.RoundToInt(_eased);
 		// The clamp allows indices up to 39, so _brakes needs at least 40 textures.
 		if(_count > 39){
 			_count = 39;

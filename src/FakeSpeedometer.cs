@@ -21,8 +21,8 @@ public class FakeSpeedometer : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// Example: 10 m/s gives a reading of 22.37.
-		_kmph = _bus.velocity.magnitude*2.237f;
+		// Metres per second to km/h. Example: 10 m/s gives a reading of 36.
+		_kmph = _bus.velocity.magnitude*3.6f;
 		// The rpm is scaled down to a frame index. Example: 2500 rpm selects frame 25.
 		_rpm = _car_sound.rpm/100;
 		_kmph_text.text = Mathf.RoundToInt (_kmph).ToString ();

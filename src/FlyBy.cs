@@ -26,11 +26,12 @@ public class FlyBy : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 			
-		// Fly mode only moves this camera; look_at is always zero here, so the joystick fields
-		// never steer it and only forward motion from fly_by.y applies.
+		// Fly mode only moves this camera: the fly joystick moves it forward and back, the look
+		// joystick turns it.
 		if(_fly_by) {
 
-			Vector2 look_at = Vector2.zero;
+			fly_by = _fly_by_joystick.position;
+			Vector2 look_at = _look_at_joystick.position;
 
 			Vector3 direction = transform.forward;
 			
@@ -90,9 +91,27 @@ public class FlyBy : MonoBehaviour {
 				_world.startWorld ();
 				_fly_by = false;
 
-				// Returning to the bus only disables this camera; the joysticks and driving
-				// buttons keep the state set on entering fly mode.
+				// Returning to the bus disables this camera, hides the fly joysticks and brings
+				// the driving buttons back.
 				camera.enabled = false;
+
+				_look_at_joystick.GetComponent<GUITexture>().enabled = false;
+				_look_at_joystick.enabled = false;
+
+				_fly_by_joystick.GetComponent<GUITexture>().enabled = false;
+				_fly_by_joystick.enabled = false;
+
+				_brake.enabled = true;
+				_brake.GetComponent<GUITexture>().enabled = true;
+
+				_left_blinker.enabled = true;
+				_left_blinker.GetComponent<GUITexture>().enabled = true;
+
+				_right_blinker.enabled = true;
+				_right_blinker.GetComponent<GUITexture>().enabled = true;
+
+				_horn.enabled = true;
+				_horn.GetComponent<GUITexture>().enabled = true;
 			}
 		}
 		

@@ -68,8 +68,8 @@ public class MenuManager : MonoBehaviour
 				_current_component = (BaseGui)gameObject.GetComponent<LevelPreLoader>();
 				break;
 			case STATE.LEVEL_SPLASH_SCREEN:
-				// No screen is chosen here, so the previous screen stays disabled but remains the
-				// current component.
+				// No screen draws during the splash, so the previous screen stays disabled.
+				_current_component = null;
 				break;
 			case STATE.LEVEL_PLAY:
 				_current_component = (BaseGui)gameObject.GetComponent<Hud>();

@@ -59,12 +59,13 @@ public class PassengerHandler : MonoBehaviour {
 	{ 
 		if(IsInvoking("getPassengers"))
 			CancelInvoke("getPassengers");
+		doneBoarding();
 		
-        // A value of -1 from the stop means everyone aboard plus those still waiting will get down
-        // next, e.g. 12 aboard and 3 waiting gives 15.
+        // A value of -1 from the stop means everyone aboard will get down next, e.g. 12 aboard
+        // gives 12; those still waiting at the stop did not board.
         _passengers_getting_down_on_next_stop = _current_bus_stop._passengers_to_get_down_on_next_bustop != -1 ?
                     _current_bus_stop._passengers_to_get_down_on_next_bustop : 
-                    _total_passengers + _current_bus_stop._passengers_waiting; 
+                    _total_passengers; 
 		
 		 
 		// Sampling each door clip at time 0 snaps the doors back to the clip's first frame.

@@ -294,6 +294,9 @@ public class TierSelection : BaseGui
 
                 for(int i = 0; i < _overall_length; i++)
                 {
+                    // A tier with fewer levels than a page leaves empty slots, drawn as no button.
+                    if (_slider_content[i] == null)
+                        continue;
                     // Button i sits i button widths from the strip's left edge.
                     Rect element_rect = new Rect(i * _slider_btn.width * MenuManager.x_ratio, 0, _slider_btn.width * MenuManager.x_ratio, _slider_btn.height * MenuManager.y_ratio);
 
@@ -342,8 +345,9 @@ public class TierSelection : BaseGui
                         }
 
                         // GUI.Button runs before the sliding check, so a click during a slide is
-                        // still consumed, just ignored.
-                        if (GUI.Button(element_button_rect, MenuManager.mouseEventTexture(_current_button, _current_rollover, element_rect, mouse_pos, selected)) && !_slider_sliding)
+                        // still consumed, just ignored. The mouse is moved into the strip's
+                        // coordinates, where element_rect lies.
+                        if (GUI.Button(element_button_rect, MenuManager.mouseEventTexture(_current_button, _current_rollover, element_rect, mouse_pos + _scroll_position - new Vector2(_slider_mask_rect.x, _slider_mask_rect.y), selected)) && !_slider_sliding)
                         {
                             // Clear the earlier highlight so only one button is selected at a
                             // time.
@@ -374,11 +378,11 @@ public class TierSelection : BaseGui
                         if (levelInfo.locked == "1")
                         {
                             // Centres the lock icon inside the button.
-                            Rect lock_icon_rect = new Rect((element_button_rect.width / 2 - _btn_lock.width / 2) * MenuManager.x_ratio, (element_button_rect.height / 2 - _btn_lock.height / 2) * MenuManager.y_ratio, _btn_lock.width * MenuManager.x_ratio, _btn_lock.height * MenuManager.y_ratio);
+                            Rect lock_icon_rect = new Rect(element_button_rect.width / 2 - _btn_lock.width / 2 * MenuManager.x_ratio, element_button_rect.height / 2 - _btn_lock.height / 2 * MenuManager.y_ratio, _btn_lock.width * MenuManager.x_ratio, _btn_lock.height * MenuManager.y_ratio);
                             GUI.DrawTexture(lock_icon_rect, _btn_lock);
                         }
 
-                        Rect score_rect = new Rect(25f * MenuManager.x_ratio, 103.95f * MenuManager.y_ratio, 88.9f * MenuManager.x_ratio, 20f * MenuManager.x_ratio);
+                        Rect score_rect = new Rect(25f * MenuManager.x_ratio, 103.95f * MenuManager.y_ratio, 88.9f * MenuManager.x_ratio, 20f * MenuManager.y_ratio);
 
                         GUI.TextField(score_rect, "0000000");
 
@@ -399,8 +403,12 @@ public class TierSelection : BaseGui
     /// </summary>
     void generateSliderContent()
     {
-        // Room for six levels per tier; slots no tier writes stay null.
-        _slider_content = new SliderButton[ProfileManager.tier_data.Count * 6];
+        // One page of _levels_per_tier slots per tier, widened to the tier with the most levels;
+        // slots a tier with fewer levels leaves stay null.
+        foreach (LevelInfo[] levels in ProfileManager.tier_data.Values)
+            if (levels.Length > _levels_per_tier)
+                _levels_per_tier = levels.Length;
+        _slider_content = new SliderButton[ProfileManager.tier_data.Count * _levels_per_tier];
 
         foreach (KeyValuePair<string, LevelInfo[]> tier in ProfileManager.tier_data)
         {
@@ -409,9 +417,9 @@ public class TierSelection : BaseGui
             // else.
             int _tier = (int.Parse(tier.Key));
 
-            // Assumes every tier has the same level count, e.g. tier "2" with 6 levels fills slots
-            // 6 to 11.
-            int first_index = (_tier - 1) * level_info.Length; //the index into array, -1 so things start from zero
+            // Each tier starts on its own page, e.g. tier "2" with 6 levels per page fills slots 6
+            // to 11.
+            int first_index = (_tier - 1) * _levels_per_tier; //the index into array, -1 so things start from zero
 
             for (int i = 0; i < level_info.Length; i++)
             {

@@ -74,6 +74,10 @@ namespace Game.Tests
 			Assert.True(Drawn("bg_slide_1"));
 			Play.Do("frames 150");
 			Assert.True(Drawn("bg_slide_2"));
+			// The level splash state draws no screen.
+			Play.Do("set GuiHolder MenuManager _current_state LEVEL_SPLASH_SCREEN\nframes 2");
+			Assert.False(Drawn("go_race_btn"));
+			Play.Do("set GuiHolder MenuManager _current_state MAIN_MENU\nframes 1");
 
 			Play.Do("click 930 710\nframes 3");
 			Assert.Equal(STATE.TIER_SELECTION, State);
@@ -120,6 +124,20 @@ namespace Game.Tests
 			Play.Do("click 920 510\nframes 3");
 			Assert.Equal(STATE.TIER_SELECTION, State);
 			Assert.Equal("bus", Application.loadedLevelName);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Theory]
+		[InlineData(4, 10)]
+		[InlineData(7, 13)]
+		public void TierSelection_ATierOfFewerOrMoreLevels(int levels, int buttons)
+		{
+			Play.Start("bus");
+			Play.Do("frames 3");
+			LevelInfo[] tier = ProfileManager.tier_data["1"];
+			ProfileManager.tier_data["1"] = Enumerable.Range(0, levels).Select(i => i < 6 ? tier[i] : new LevelInfo("7", "1", "0", "0", "t1_l7", "t1_l7")).ToArray();
+			Play.Do("click 930 710\nframes 3");
+			Assert.Equal(buttons, Engine.Gui.Count(e => e.Kind == "Button" && e.Text.StartsWith("slider_btn")));
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -174,14 +192,14 @@ namespace Game.Tests
 			Play.Do("axis Vertical 1\nframes 100");
 			FakeSpeedometer meter = Get<FakeSpeedometer>("speedometer");
 			string text = Get<GUIText>("speedometer/kmph").text;
-			Assert.Equal(Mathf.RoundToInt(Get<Rigidbody>("Car").velocity.magnitude * 2.237f).ToString(), text);
+			Assert.Equal(Mathf.RoundToInt(Get<Rigidbody>("Car").velocity.magnitude * 3.6f).ToString(), text);
 			Assert.NotEqual("0", text);
 			// Eased by 60% a frame toward the reading, in whole frames: up to two short of it.
 			Assert.InRange(meter._kmph - meter._count, 0, 2);
 			Assert.Equal("speedometer_" + meter._count, Get<GUITexture>("speedometer").texture.name);
 			Play.Do("axis Vertical -1\nframes 10");
-			// Eased by 20% a frame, in whole frames, toward the brake count, 2 more each frame braked: 0, 0, 1, 2, 3, 4, 6, 8, 10, 12.
-			Assert.Equal("brakes_12", Get<GUITexture>("brakes").texture.name);
+			// Eased by 20% a frame toward the brake count, 2 more each frame braked, and rounded: 0, 1, 2, 3, 5, 6, 8, 9, 11, 13.
+			Assert.Equal("brakes_13", Get<GUITexture>("brakes").texture.name);
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -269,6 +287,22 @@ namespace Game.Tests
 			PassengerHandler bus = Get<PassengerHandler>("Car");
 			// The 12 aboard get down as the 14 waiting get on.
 			Assert.Equal(new[] { 14, 10, 4, 0, 0 }, new[] { bus._total_passengers, bus._passengers_sitting, bus._passengers_standing, Get<BusStopData>("bus_stop_2")._passengers_waiting, bus.passengers_getting_down_on_next_stop });
+			Assert.False(bus.is_boarding_passengers);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void Boarding_MinusOneCountsOnlyThoseAboard()
+		{
+			Level();
+			Get<BusStopData>("bus_stop_1")._passengers_to_get_down_on_next_bustop = -1;
+			Get<BusStopData>("bus_stop_2")._passengers_waiting = 0;
+			// Doors shut after 4 of the 12 got on: those 4 get down at the next stop, where nobody waits.
+			Play.Do(ToStop + "\npress Return\nframes 100\npress Return\nframes 2");
+			PassengerHandler bus = Get<PassengerHandler>("Car");
+			Assert.Equal(new[] { 4, 4 }, new[] { bus._total_passengers, bus.passengers_getting_down_on_next_stop });
+			Play.Do("axis Vertical 1\nframes 280\naxis Vertical -1\nframes 150\naxis Vertical 0\nframes 5\npress Return\nframes 200");
+			Assert.Equal(new[] { 0, 0 }, new[] { bus._total_passengers, bus.passengers_getting_down_on_next_stop });
 			Assert.False(bus.is_boarding_passengers);
 			Assert.Empty(Engine.Errors);
 		}
@@ -385,7 +419,14 @@ namespace Game.Tests
 			Assert.False(Get<Joystick>("horn_joystick").enabled || Get<GUITexture>("brake_joystick").enabled);
 			Assert.Equal(new[] { "CarControl" }, On("Car"));
 			Assert.False(Get<Camera>("MainCamera").enabled);
+			// The fly stick pushed up moves the camera ahead; the look stick pushed right turns it.
+			Transform fly = Find("FlyByCamera").transform;
+			Play.Do("touch 1 120 590 Began\nframes 10\ntouch 1 120 590 Ended\ntouch 2 960 648 Began\nframes 10\ntouch 2 960 648 Ended");
+			Assert.InRange(fly.position.z, 0, 10);
+			Assert.InRange(fly.eulerAngles.y, 10, 15);
 			Play.Do("frames 1\nbutton Bus Control\nframes 1");
+			Assert.True(Get<Joystick>("brake_joystick").enabled && Get<GUITexture>("horn_joystick").enabled);
+			Assert.False(Get<Joystick>("fly_by_joystick").enabled || Get<GUITexture>("look_at_joystick").enabled);
 			Assert.False(Get<Camera>("FlyByCamera").enabled);
 			Assert.True(Get<Camera>("MainCamera").enabled);
 			Assert.Contains("ControllerSetup", On("Car"));
