@@ -4,6 +4,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -105,9 +106,9 @@ public class Driving : MonoBehaviour
 			foreach(XmlElement waypoint in waypoints)
 			{
 				Vector3 point = new Vector3();
-				point.x = float.Parse(waypoint.GetAttribute("x"));
-				point.y = float.Parse(waypoint.GetAttribute("y"));
-				point.z = float.Parse(waypoint.GetAttribute("z"));
+				point.x = float.Parse(waypoint.GetAttribute("x"), CultureInfo.InvariantCulture);
+				point.y = float.Parse(waypoint.GetAttribute("y"), CultureInfo.InvariantCulture);
+				point.z = float.Parse(waypoint.GetAttribute("z"), CultureInfo.InvariantCulture);
 				
 				_segments[_segments.Count - 1].AddWaypoint(point);
 				
@@ -235,7 +236,7 @@ public class Driving : MonoBehaviour
 			Gizmos.DrawLine(start_pos, end_pos);
 		}
 		Gizmos.color = Color.red;
-		Gizmos.DrawSphere(this.rigidbody.centerOfMass, 0.5f);
+		Gizmos.DrawSphere(transform.TransformPoint(this.rigidbody.centerOfMass), 0.5f);
 	}
 	
 	void OnCollisionEnter(Collision collision)
@@ -260,20 +261,20 @@ public class Driving : MonoBehaviour
 	{
 		if(_taking_left)
 		{
-			// Both blink branches share _timecount, so with hazards on the first branch resets it
-			// and the right side may toggle on a different frame.
+			// Both blink branches share _timecount; with hazards on it advances and resets once, in
+			// the right branch, so all four lights toggle on the same frame.
 			_timecount += Time.deltaTime;
 			if(_timecount > _interval)
 			{
 				_left_blinker.gameObject.SetActiveRecursively(!_left_blinker.gameObject.active);
 				_front_left_blinker.gameObject.SetActiveRecursively(!_front_left_blinker.gameObject.active);
-				_timecount = 0.0f;
+				if(!_taking_right) _timecount = 0.0f;
 			}
 		}
 		
 		if(_taking_right)
 		{
-			_timecount += Time.deltaTime;
+			if(!_taking_left) _timecount += Time.deltaTime;
 			if(_timecount > _interval)
 			{
 				_right_blinker.gameObject.SetActiveRecursively(!_right_blinker.gameObject.active);
@@ -371,8 +372,9 @@ public class Driving : MonoBehaviour
 			{
 				this.audio.pitch = 1.5f;
 			}
-			_front_left_wheel.motorTorque = ((_max_engine_torque / _gear_ratio[_current_gear]) * _input_torque);
-			_front_right_wheel.motorTorque = ((_max_engine_torque / _gear_ratio[_current_gear]) * _input_torque);
+			// The brake is taken off the motor torque, slowing the car as it drives forward.
+			_front_left_wheel.motorTorque = ((_max_engine_torque / _gear_ratio[_current_gear]) * _input_torque) - _brake_input;
+			_front_right_wheel.motorTorque = ((_max_engine_torque / _gear_ratio[_current_gear]) * _input_torque) - _brake_input;
 							
 			_front_left_wheel.steerAngle = 20.0f * _input_steer;
 			_front_right_wheel.steerAngle = 20.0f * _input_steer;
@@ -431,8 +433,9 @@ public class Driving : MonoBehaviour
 		// stands on it); Update scales it to at most 20 degrees.
 		_input_steer = relative_vector.normalized.x; 
 		
-		// For sharp turns (|steer| >= 0.5) torque is cut and braking grows with speed.
-		if (Mathf.Abs(_input_steer) < 0.5f)
+		// For sharp turns (|steer| >= 0.5), and while a car or signal is ahead, torque is cut and
+		// braking grows with speed.
+		if (Mathf.Abs(_input_steer) < 0.5f && !_car_ahead && !_signal_ahead)
 		{
 			_input_torque = relative_vector.normalized.z - Mathf.Abs(_input_steer);
 		

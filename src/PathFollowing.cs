@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using System.Xml.XPath;
 
@@ -41,11 +42,10 @@ public class PathFollowing : MonoBehaviour {
 			foreach (XmlElement segment_node in segment_child_list)
 			{
 				Vector3 pos = new Vector3();
-				// Parsing uses the current culture, so decimal separators depend on the device
-				// locale.
-				pos.x = float.Parse(segment_node.GetAttribute("x"));
-				pos.y = float.Parse(segment_node.GetAttribute("y"));
-				pos.z = float.Parse(segment_node.GetAttribute("z"));
+				// The file is written with '.' decimals, whatever the device's locale.
+				pos.x = float.Parse(segment_node.GetAttribute("x"), CultureInfo.InvariantCulture);
+				pos.y = float.Parse(segment_node.GetAttribute("y"), CultureInfo.InvariantCulture);
+				pos.z = float.Parse(segment_node.GetAttribute("z"), CultureInfo.InvariantCulture);
 				_segments[_segments.Count-1].AddWaypoint(pos);
 				if(first)
 				{

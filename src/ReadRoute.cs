@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 //read predefined route data 
@@ -63,9 +64,9 @@ public class ReadRoute{
 			foreach(XmlElement waypoint in waypoints)
 			{
 				Vector3 point = new Vector3();
-				point.x = float.Parse(waypoint.GetAttribute("x"));
-				point.y = float.Parse(waypoint.GetAttribute("y"));
-				point.z = float.Parse(waypoint.GetAttribute("z"));
+				point.x = float.Parse(waypoint.GetAttribute("x"), CultureInfo.InvariantCulture);
+				point.y = float.Parse(waypoint.GetAttribute("y"), CultureInfo.InvariantCulture);
+				point.z = float.Parse(waypoint.GetAttribute("z"), CultureInfo.InvariantCulture);
 				
 				_segments[_segments.Count - 1].AddWaypoint(point);
 				
@@ -132,9 +133,9 @@ public class ReadRoute{
 		foreach(XmlElement group in group_node)
 		{
 			GroupData groupdata = new GroupData();
-			groupdata._position.x = float.Parse(group.GetAttribute("x"));
-			groupdata._position.y = float.Parse(group.GetAttribute("y"));
-			groupdata._position.z = float.Parse(group.GetAttribute("z"));
+			groupdata._position.x = float.Parse(group.GetAttribute("x"), CultureInfo.InvariantCulture);
+			groupdata._position.y = float.Parse(group.GetAttribute("y"), CultureInfo.InvariantCulture);
+			groupdata._position.z = float.Parse(group.GetAttribute("z"), CultureInfo.InvariantCulture);
 			_groups.Add(groupdata);
 			
 			XmlNodeList roadsegs = group.SelectNodes("segment_or_road_group");

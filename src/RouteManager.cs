@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using System.Collections.Generic;
@@ -75,7 +76,8 @@ public class RouteManager : MonoBehaviour {
 		
 		waypoint_added = false;
 		endpoint_added = false;
-		waypoint_deleted = false;
+		// Nothing is picked yet, so Delete stays inert until the first pick.
+		waypoint_deleted = true;
 		
 		refresh = false;
 		selected_gameobject = new GameObject();
@@ -224,8 +226,8 @@ public class RouteManager : MonoBehaviour {
 		if (GUI.Button(new Rect(10,160,80,30), "Delete")){
 			if (!waypoint_deleted){
 					// Index 0 is the start point, and selecting it removes the whole segment.
-					// RemoveSegment then drops that index from roads and routes and shifts higher
-					// indices down by one.
+					// RemoveSegment then drops that index from roads, routes and groups and shifts
+					// higher indices down by one.
 					if (selected_waypoint == 0){
 						Destroy(route_object[route_index]);
 						routes.RemoveAt(route_index);
@@ -391,11 +393,12 @@ public class RouteManager : MonoBehaviour {
 			road_selected[i] = GUILayout.Toggle(road_selected[i], string.Empty);
 			if (GUILayout.Button("Delete")){
 				// Removing from the list that the loop is iterating skips the row that moves into
-				// slot i during this frame. RemoveRoad shifts road references in routes but not in
+				// slot i during this frame. RemoveRoad shifts the road references in routes, then in
 				// groups.
 				roads.RemoveAt(i);
 				road_selected.RemoveAt(i);
-				RemoveRoad(i);
+				RemoveRoad(i, paths, segment_or_road);
+				RemoveRoad(i, group, segment_or_road_group);
 			}
 			GUILayout.EndHorizontal();
 		}
@@ -406,9 +409,8 @@ public class RouteManager : MonoBehaviour {
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(i.ToString() + " =>");
 			if (GUILayout.Button ("Add")){
-				// This always extends the most recently made route, whichever row's button was
-				// pressed.
-				AddToRoute();
+				// This extends the route of the row whose button was pressed.
+				AddToRoute(i);
 			}
 			
 			bool temp;
@@ -489,17 +491,18 @@ public class RouteManager : MonoBehaviour {
             for (int j = 0; j < routes[i].GetWaypoints.Count; j++)
             {
                 XmlElement waypointXmlElement = xmldoc.CreateElement("waypoint");
-                // Floats are written with the current culture. load parses them the same way, so
-                // both must run under the same culture.
-                waypointXmlElement.SetAttribute("x", routes[i].GetWaypoints[j].transform.position.x.ToString());
-                waypointXmlElement.SetAttribute("y", routes[i].GetWaypoints[j].transform.position.y.ToString());
-                waypointXmlElement.SetAttribute("z", routes[i].GetWaypoints[j].transform.position.z.ToString());
-                // The location attribute is what load uses to pick start, waypoint or end.
+                // Floats are written with '.' decimals, as load and the levels read them, whatever
+                // the locale.
+                waypointXmlElement.SetAttribute("x", routes[i].GetWaypoints[j].transform.position.x.ToString(CultureInfo.InvariantCulture));
+                waypointXmlElement.SetAttribute("y", routes[i].GetWaypoints[j].transform.position.y.ToString(CultureInfo.InvariantCulture));
+                waypointXmlElement.SetAttribute("z", routes[i].GetWaypoints[j].transform.position.z.ToString(CultureInfo.InvariantCulture));
+                // The location attribute is what load uses to pick start, waypoint or end; the last
+                // point is the end only once the segment was ended.
                 if (j == 0)
                 {
                     waypointXmlElement.SetAttribute("location", "start");
                 }
-                else if (j == routes[i].GetWaypoints.Count - 1)
+                else if (j == routes[i].GetWaypoints.Count - 1 && routes[i].ended)
                 {
                     waypointXmlElement.SetAttribute("location", "end");
                 }
@@ -515,9 +518,9 @@ public class RouteManager : MonoBehaviour {
             for (int j = 0; j < routes[i].Headings.Count; j++)
             {
                 XmlElement waypointXmlElement = xmldoc.CreateElement("heading");
-                waypointXmlElement.SetAttribute("x", routes[i].Headings[j].transform.position.x.ToString());
-                waypointXmlElement.SetAttribute("y", routes[i].Headings[j].transform.position.y.ToString());
-                waypointXmlElement.SetAttribute("z", routes[i].Headings[j].transform.position.z.ToString());
+                waypointXmlElement.SetAttribute("x", routes[i].Headings[j].transform.position.x.ToString(CultureInfo.InvariantCulture));
+                waypointXmlElement.SetAttribute("y", routes[i].Headings[j].transform.position.y.ToString(CultureInfo.InvariantCulture));
+                waypointXmlElement.SetAttribute("z", routes[i].Headings[j].transform.position.z.ToString(CultureInfo.InvariantCulture));
                 segmentXmlElement.AppendChild(waypointXmlElement);
             }
             rootXmlNode.AppendChild(segmentXmlElement);
@@ -565,9 +568,9 @@ public class RouteManager : MonoBehaviour {
         {
             XmlElement groupXmlElement = xmldoc.CreateElement("group");
             groupXmlElement.SetAttribute("name", i.ToString());
-            groupXmlElement.SetAttribute("x", group_position[i].x.ToString());
-            groupXmlElement.SetAttribute("y", group_position[i].y.ToString());
-            groupXmlElement.SetAttribute("z", group_position[i].z.ToString());
+            groupXmlElement.SetAttribute("x", group_position[i].x.ToString(CultureInfo.InvariantCulture));
+            groupXmlElement.SetAttribute("y", group_position[i].y.ToString(CultureInfo.InvariantCulture));
+            groupXmlElement.SetAttribute("z", group_position[i].z.ToString(CultureInfo.InvariantCulture));
 
             for (int j = 0; j < group[i].Count; j++)
             {
@@ -595,6 +598,8 @@ public class RouteManager : MonoBehaviour {
 
     public void load()
     {
+        // On a first start there is no file yet, and the editor starts empty.
+        if (!File.Exists("d:\\waypoints.xml")) return;
         _loading = true;
         XmlDocument xmldoc = new XmlDocument();
         // With no resolver, external entities and DTDs are not fetched.
@@ -609,9 +614,9 @@ public class RouteManager : MonoBehaviour {
             foreach (XmlElement t2 in node_wp){
                 // load waypoint
                 Vector3 pos;
-                pos.x = float.Parse(t2.GetAttribute("x"));
-                pos.y = float.Parse(t2.GetAttribute("y"));
-                pos.z = float.Parse(t2.GetAttribute("z"));
+                pos.x = float.Parse(t2.GetAttribute("x"), CultureInfo.InvariantCulture);
+                pos.y = float.Parse(t2.GetAttribute("y"), CultureInfo.InvariantCulture);
+                pos.z = float.Parse(t2.GetAttribute("z"), CultureInfo.InvariantCulture);
                 // add waypoint
                 if (t2.GetAttribute("location") == "start")
                 {
@@ -683,9 +688,9 @@ public class RouteManager : MonoBehaviour {
         {
             // load group
             Vector3 pos;
-            pos.x = float.Parse(t.GetAttribute("x"));
-            pos.y = float.Parse(t.GetAttribute("y"));
-            pos.z = float.Parse(t.GetAttribute("z"));
+            pos.x = float.Parse(t.GetAttribute("x"), CultureInfo.InvariantCulture);
+            pos.y = float.Parse(t.GetAttribute("y"), CultureInfo.InvariantCulture);
+            pos.z = float.Parse(t.GetAttribute("z"), CultureInfo.InvariantCulture);
             group_position.Add(pos);
 
             group.Add(new List<int>());
@@ -796,26 +801,25 @@ public class RouteManager : MonoBehaviour {
 		endpoint_added = true;
 	}
 
-	public void AddToRoute(){
+	public void AddToRoute(int path_index){
 		//add to a route
 		
 		for (int i=0; i<routes.Count; i++){
 			if (routes[i].Selected){
 				// An entry is skipped only when it repeats the route's last entry with the same
-				// index and kind. This avoids back-to-back duplicates. It requires the last route
-				// to be non-empty.
-				if (paths[paths.Count-1][paths[paths.Count-1].Count-1] !=  i || !segment_or_road[segment_or_road.Count-1][segment_or_road[segment_or_road.Count-1].Count-1]){
-					paths[paths.Count-1].Add(i);
-					segment_or_road[segment_or_road.Count-1].Add(true);
+				// index and kind. This avoids back-to-back duplicates.
+				if (paths[path_index].Count == 0 || paths[path_index][paths[path_index].Count-1] !=  i || !segment_or_road[path_index][segment_or_road[path_index].Count-1]){
+					paths[path_index].Add(i);
+					segment_or_road[path_index].Add(true);
 				}
 			}
 			routes[i].Selected = false;
 		}
 		for (int i=0; i<roads.Count; i++){
 			if (road_selected[i]){
-				if (paths[paths.Count-1][paths[paths.Count-1].Count-1] != i || segment_or_road[segment_or_road.Count-1][segment_or_road[segment_or_road.Count-1].Count-1]){
-					paths[paths.Count-1].Add(i);
-					segment_or_road[segment_or_road.Count-1].Add(false);
+				if (paths[path_index].Count == 0 || paths[path_index][paths[path_index].Count-1] != i || segment_or_road[path_index][segment_or_road[path_index].Count-1]){
+					paths[path_index].Add(i);
+					segment_or_road[path_index].Add(false);
 				}
 			}
 			road_selected[i] = false;
@@ -823,10 +827,10 @@ public class RouteManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Removes every reference to the road from routes and decrements higher road indices, so
-	/// references keep matching list positions after roads.RemoveAt.
+	/// Removes every reference to the road from the routes (or groups) given and decrements higher
+	/// road indices, so references keep matching list positions after roads.RemoveAt.
 	/// </summary>
-	public void RemoveRoad(int road_index){
+	public void RemoveRoad(int road_index, List<List<int>> paths, List<List<bool>> segment_or_road){
 		for (int path_index=0; path_index<paths.Count;  path_index++){
 			for (int path_segment_road_index=0; path_segment_road_index < paths[path_index].Count; path_segment_road_index++){
 				if (!segment_or_road[path_index][path_segment_road_index] && paths[path_index][path_segment_road_index] == road_index){
@@ -848,8 +852,8 @@ public class RouteManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Same as RemoveRoad, but for segment entries in routes, and then for the segment lists inside
-	/// roads.
+	/// Same as RemoveRoad, but for segment entries in routes and groups, and then for the segment
+	/// lists inside roads.
 	/// </summary>
 	public void RemoveSegment(int segment_index){
 		for (int path_index=0; path_index<paths.Count;  path_index++){
@@ -868,6 +872,23 @@ public class RouteManager : MonoBehaviour {
 				}
 			}//for(path_segment_road)
 		}//for(path)
+		
+		for (int group_index=0; group_index<group.Count;  group_index++){
+			for (int group_segment_road_index=0; group_segment_road_index < group[group_index].Count; group_segment_road_index++){
+				if (segment_or_road_group[group_index][group_segment_road_index] && group[group_index][group_segment_road_index] == segment_index){
+					group[group_index].RemoveAt(group_segment_road_index);
+					segment_or_road_group[group_index].RemoveAt(group_segment_road_index);
+					if (group_segment_road_index == group[group_index].Count)
+						break;
+				}
+				if (segment_or_road_group[group_index][group_segment_road_index] && group[group_index][group_segment_road_index] > segment_index){
+					group[group_index][group_segment_road_index]--;
+				}
+				else if (segment_or_road_group[group_index][group_segment_road_index] && group[group_index][group_segment_road_index] == segment_index){
+					group_segment_road_index--;
+				}
+			}//for(group_segment_road)
+		}//for(group)
 		
 		for (int road_index=0; road_index < roads.Count; road_index++){
 			for (int road_segment_index=0; road_segment_index<roads[road_index].Count; road_segment_index++){

@@ -69,16 +69,18 @@ public class TrafficSignalHandler : MonoBehaviour {
 	
 	void init()
 	{
-		// With no signals _count is 0, Range returns 0 and changeSignals would index an empty
-		// array.
 		_currnet_signal_id = UnityEngine.Random.Range(0, _count);
 		
 		turnAllSignalsOff();
 		
-		StartCoroutine(setInterval(
-				10f,
-				new methods(changeSignals)
-				));
+		// With no signals there is nothing to cycle, so no interval starts.
+		if (_traffic_signals.Length > 0)
+		{
+			StartCoroutine(setInterval(
+					10f,
+					new methods(changeSignals)
+					));
+		}
 	}
 	
 	void turnAllSignalsOff()

@@ -1,5 +1,6 @@
 // The route editor (scene routes: RouteManager, WayPointData, MyBezier) and the route data the levels read (ReadRoute).
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -13,10 +14,11 @@ namespace Game.Tests
 		const string File_ = "d:\\waypoints.xml";
 
 		/// <summary>The editor on a fresh copy of waypoints.xml, every segment placed, new points raised to y 0 and focused on segment 15's end.</summary>
-		static RouteManager Editor()
+		static RouteManager Editor(string culture = null)
 		{
 			File.Delete(File_);
 			Play.Start("routes");
+			if (culture != null) CultureInfo.CurrentCulture = new CultureInfo(culture);
 			Play.Do("frames 20\n" + string.Concat(Enumerable.Repeat("button Up\nframes 1\n", 9)) + "button Focus\nframes 1");
 			return Engine.Find("RouteManager").GetComponent<RouteManager>();
 		}
@@ -72,10 +74,12 @@ namespace Game.Tests
 			Assert.True(Vector3.Distance(expected, marker.transform.position) < 0.01f, expected + " vs " + marker.transform.position);
 		}
 
-		[Fact]
-		public void EditorLoadsEverySegmentAndTheCurveFollowsADraggedWaypoint()
+		[Theory]
+		[InlineData(null)]
+		[InlineData("de-DE")]
+		public void EditorLoadsEverySegmentAndTheCurveFollowsADraggedWaypoint(string culture)
 		{
-			RouteManager editor = Editor();
+			RouteManager editor = Editor(culture);
 			Assert.Equal(16, editor.routes.Count);
 			Assert.All(editor.routes, r => { Assert.Equal(2, r.GetWaypoints.Count); Assert.Equal(10, r.Headings.Count); });
 			WayPointData segment = editor.routes[15];
@@ -88,6 +92,8 @@ namespace Game.Tests
 			Near(new Vector3(30, Taxi.Road, 170), segment.GetWaypoints[1]);
 			Near(new Vector3(30, Taxi.Road, 170), segment.Headings[9]);
 			Near(new Vector3(19.34f, Taxi.Road, 101.08f), segment.Headings[5]);   // was (5.25, 0, 112.47) on the straight
+			Assert.Equal("5.25", (string)Saved().Elements("segment").Last().Element("waypoint").Attribute("x"));
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -117,9 +123,11 @@ namespace Game.Tests
 			Play.Do("button Make Route\nframes 1");
 			Select(16);
 			Play.Do("button Make Group\nframes 1");
+			Play.Do("button Start\nframes 1\nbutton Waypoint\nframes 1");   // not ended
 
 			XElement saved = Saved();
-			XElement segment = saved.Elements("segment").Last();
+			Assert.Equal(new[] { "start", "waypoint" }, saved.Elements("segment").Last().Elements("waypoint").Select(w => (string)w.Attribute("location")));
+			XElement segment = saved.Elements("segment").ElementAt(16);
 			Assert.Equal("16", (string)segment.Attribute("name"));
 			Assert.Equal(new[] { "start", "waypoint", "end" }, segment.Elements("waypoint").Select(w => (string)w.Attribute("location")));
 			Assert.Equal("-0.75 0 184", string.Join(" ", segment.Elements("waypoint").Last().Attributes().Take(3).Select(a => a.Value)));
@@ -131,7 +139,7 @@ namespace Game.Tests
 
 			Play.Do("scene routes\nframes 20");
 			XElement again = Saved();
-			Assert.Equal(17, Engine.Find("RouteManager").GetComponent<RouteManager>().routes.Count);
+			Assert.Equal(18, Engine.Find("RouteManager").GetComponent<RouteManager>().routes.Count);
 			Assert.Equal(Shape(saved), Shape(again));
 			Assert.Equal(Numbers(saved), Numbers(again), new Close());
 			Assert.Empty(Engine.Errors);
@@ -154,11 +162,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARouteMadeEmptyTakesWhatItsAddIsGiven()
+		{
+			Editor();
+			Play.Do("button Make Route\nframes 1");
+			Select(3);
+			Click("[ ] ", 1, "Roads");
+			Click("Add", 2, "Routes");
+			Assert.Equal("s3 r1", Entries(Saved(), "route", 2));
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
 		public void DeletingAPickedStartRemovesTheSegmentAndRenumbersRoadsAndRoutes()
 		{
 			RouteManager editor = Editor();
+			Play.Do("button Delete\nframes 1");   // nothing picked yet
+			Assert.Equal(16, editor.routes.Count);
 			Select(11, 12, 13);
 			Play.Do("button Make Route\nframes 1");
+			Select(12, 14);
+			Play.Do("button Make Group\nframes 1");
 
 			Drag(new Vector3(-1.75f, 0, 190), new Vector3(-1.75f, 0, 190));
 			Play.Do("button Delete\nframes 1");
@@ -171,13 +195,14 @@ namespace Game.Tests
 			Assert.Equal("12", Entries(saved, "road", 6));
 			Assert.Equal("13 14", Entries(saved, "road", 7));
 			Assert.Equal("r0 r2 r4 r6", Entries(saved, "route", 0));
+			Assert.Equal("s13", Entries(saved, "group", 8));   // was s12 s14
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Theory]
-		[InlineData(2, "r0 r3 r5", "r1 r6 r4 r2")]
-		[InlineData(6, "r0 r2 r4", "r1 r6 r5 r3")]
-		public void DeletingARoadRenumbersTheRoutes(int road, string route0, string route1)
+		[InlineData(2, "r0 r3 r5", "r1 r6 r4 r2", "r0 r1 r5 r6")]
+		[InlineData(6, "r0 r2 r4", "r1 r6 r5 r3", "r0 r1 r6")]
+		public void DeletingARoadRenumbersTheRoutesAndGroups(int road, string route0, string route1, string group0)
 		{
 			Editor();
 			Click("Delete", road, "Roads");
@@ -186,6 +211,7 @@ namespace Game.Tests
 			Assert.Equal(7, saved.Elements("road").Count());
 			Assert.Equal(route0, Entries(saved, "route", 0));
 			Assert.Equal(route1, Entries(saved, "route", 1));
+			Assert.Equal(group0, Entries(saved, "group", 0));
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -215,15 +241,28 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
+		[Fact]
+		public void WithNoFileYetTheEditorStartsEmptyAndPutsNewPointsOnTheGround()
+		{
+			Play.Start("routes");
+			File.Delete(File_);
+			Play.Do("frames 2\nbutton Start\nframes 1");
+			Assert.Equal(-9, Engine.Find("RouteManager").GetComponent<RouteManager>().routes.Single().GetWaypoints[0].transform.position.y);
+			Assert.Empty(Engine.Errors);
+		}
+
 		[Theory]
-		[InlineData(1, 23.09f, 100)]
-		[InlineData(2, 30.36f, 300)]
-		public void ReadRouteReadsTheFileOfTheLevel(int level, float second, float group)
+		[InlineData(1, 23.09f, 100, null)]
+		[InlineData(2, 30.36f, 300, null)]
+		[InlineData(1, 23.09f, 100, "de-DE")]
+		public void ReadRouteReadsTheFileOfTheLevel(int level, float second, float group, string culture)
 		{
 			Play.Start();
 			PlayerPrefs.SetInt("level", level);
 			ReadRoute data = new ReadRoute();
+			if (culture != null) CultureInfo.CurrentCulture = new CultureInfo(culture);
 			data.Read();
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
 			Assert.All(data.Segments, s => { Assert.Equal(10, s.Waypoints.Count); Assert.Equal("road", s.Type); });
 			Assert.Equal(new Vector3(10, Taxi.Road, -1.75f), data.Segments[0].Waypoints[0]);

@@ -1,6 +1,7 @@
 // Tests of the traffic in the taxi level: the junctions' signals (Signals), the signal handler (TrafficSignalHandler,
 // TrafficSignal), and the AI cars (AiManager, Driving/AiSetup, aicarspawning, spawn_AI_cars, PathFollowing, WayPointsCache).
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Host;
@@ -194,7 +195,7 @@ namespace Game.Tests
 			Assert.Equal(2, car._current_waypoint);
 			Assert.Equal(20 * steer, car._front_left_wheel.steerAngle, 1);
 			Assert.Equal(torque, car._input_torque, 2);
-			Assert.Equal(car._max_engine_torque / 4 * torque, car._front_right_wheel.motorTorque, 1);
+			Assert.Equal(car._max_engine_torque / 4 * torque - car._brake_input, car._front_right_wheel.motorTorque, 1);
 		}
 
 		[Theory]
@@ -227,6 +228,8 @@ namespace Game.Tests
 			Assert.Equal(ahead == "player_car", car._car_ahead);
 			Assert.Equal(ahead == "traffic_signal", car._signal_ahead);
 			Assert.Equal(ahead == null ? 0 : 4, car._points_of_authority);
+			// Either cuts the torque and brakes.
+			Assert.Equal(ahead == null, car._front_left_wheel.motorTorque > 0);
 			// The list keeps the hits of earlier frames (the first frame's rays look back through the car itself).
 			if (ahead != null) Assert.Equal(ahead, car._collision_list[0]);
 		}
@@ -323,6 +326,19 @@ namespace Game.Tests
 			Assert.Equal(Color.red, own.Single(m => m.transform.position == car._waypoints[car._current_waypoint]).renderer.material.color);
 			Assert.Equal(Color.white, own.Single(m => m.transform.position == car._waypoints[10]).renderer.material.color);
 			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void UnderACommaLocaleTheCarsAndTheRoutePreviewReadTheRouteFile()
+		{
+			Taxi.Start();
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Manager._min_interval = Manager._max_interval = 0;
+			while (Cars.Length == 0) Engine.Step();
+			Engine.Step();
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			Assert.Equal(new Vector3(23.09f, Taxi.Road, -1.75f), Cars[0].GetComponent<AiSetup>()._waypoints[1]);
+			Assert.Equal(new Vector3(190, Taxi.Road, 1.75f), Markers()[0].transform.position);
 		}
 
 		[Fact]
