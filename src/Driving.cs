@@ -372,9 +372,10 @@ public class Driving : MonoBehaviour
 			{
 				this.audio.pitch = 1.5f;
 			}
-			// The brake is taken off the motor torque, slowing the car as it drives forward.
-			_front_left_wheel.motorTorque = ((_max_engine_torque / _gear_ratio[_current_gear]) * _input_torque) - _brake_input;
-			_front_right_wheel.motorTorque = ((_max_engine_torque / _gear_ratio[_current_gear]) * _input_torque) - _brake_input;
+			_front_left_wheel.motorTorque = ((_max_engine_torque / _gear_ratio[_current_gear]) * _input_torque);
+			_front_right_wheel.motorTorque = ((_max_engine_torque / _gear_ratio[_current_gear]) * _input_torque);
+			_front_left_wheel.brakeTorque = _brake_input;
+			_front_right_wheel.brakeTorque = _brake_input;
 							
 			_front_left_wheel.steerAngle = 20.0f * _input_steer;
 			_front_right_wheel.steerAngle = 20.0f * _input_steer;

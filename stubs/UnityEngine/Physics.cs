@@ -114,6 +114,7 @@ namespace UnityEngine
 	{
 		public float radius = 0.5f;
 		public float motorTorque;
+		public float brakeTorque;
 		public float steerAngle;
 		public float rpm { get; private set; }
 
@@ -125,6 +126,10 @@ namespace UnityEngine
 			float speed = Vector3.Dot(body.velocity, car.forward);
 			Vector3 along = Quaternion.AngleAxis(steerAngle, car.up) * car.forward;
 			body.velocity += along * (motorTorque / Math.Max(radius, 0.01f) / Math.Max(body.mass, 0.01f) * dt);
+			// The brake takes speed off along the car's forward axis, down to a stop and never past it.
+			float rolling = Vector3.Dot(body.velocity, car.forward);
+			float braked = Math.Min(Math.Abs(rolling), brakeTorque / Math.Max(radius, 0.01f) / Math.Max(body.mass, 0.01f) * dt);
+			body.velocity -= car.forward * (Math.Sign(rolling) * braked);
 			// Turning: a wheelbase of about 2.5 m.
 			if (steerAngle != 0)
 			{

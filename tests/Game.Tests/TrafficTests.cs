@@ -195,7 +195,8 @@ namespace Game.Tests
 			Assert.Equal(2, car._current_waypoint);
 			Assert.Equal(20 * steer, car._front_left_wheel.steerAngle, 1);
 			Assert.Equal(torque, car._input_torque, 2);
-			Assert.Equal(car._max_engine_torque / 4 * torque - car._brake_input, car._front_right_wheel.motorTorque, 1);
+			Assert.Equal(car._max_engine_torque / 4 * torque, car._front_right_wheel.motorTorque, 1);
+			Assert.Equal(car._brake_input, car._front_right_wheel.brakeTorque);
 		}
 
 		[Theory]
