@@ -72,6 +72,7 @@ namespace Host
 			LevelPreLoader loader = gui.AddComponent<LevelPreLoader>();
 			loader.enabled = false;
 			loader._splash_screen = Art("splash_screen");
+			loader._level_to_load = "";
 
 			Hud hud = gui.AddComponent<Hud>();
 			hud.enabled = false;

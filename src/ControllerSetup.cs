@@ -240,6 +240,8 @@ public class ControllerSetup : MonoBehaviour {
 				{
 					_left_joystick_controll.enabled = false;
 					_left_slider_controll.enabled = true;
+					_left_move_touchpad.enabled = true;
+					_right_move_touchpad.enabled = true;
 					_left_blinker_pad.enabled = true;
 					_right_blinker_pad.enabled = true;
 					_open_door_touchpad.enabled = true;
@@ -874,11 +876,12 @@ public class ControllerSetup : MonoBehaviour {
 
 	private bool _can_close;
 	public float _brake_count = 0.0f;
+	private int _power_state;
 	private bool sendInput(CarControl car, bool reverse_requires_stop, bool brakes_release, ControllInputs inputs)
 	{
 
 		// Applying power detection
-		int power_state = 0;
+		int power_state = _power_state;
 		// Breaking open doors
 
 		if(inputs._open_doors == 1){ // forcing open doors, not stopped fully (need calculus)
@@ -919,7 +922,8 @@ public class ControllerSetup : MonoBehaviour {
 
 		}
 
-		// In this mode the direction is latched. brakes_release is carried between calls through
+		// In this mode the direction is latched: power_state is kept between calls in _power_state,
+		// and brakes_release is carried between calls through
 		// the return value, is set only when the car is nearly stopped with both pedals up, and is
 		// cleared by any brake input. Changing direction therefore needs a stop with the pedals
 		// released first.
@@ -1038,6 +1042,7 @@ public class ControllerSetup : MonoBehaviour {
 		}
 
 		
+		_power_state = power_state;
 		car.setControlParams(inputs._steering_input, inputs.motor_input, inputs.brake_input, inputs._handbrake_input, power_state);
 
 		return brakes_release;

@@ -8,7 +8,7 @@ using System.Globalization;
 using System.Xml;
 
 /// <summary>
-/// Loads route 0 from the "waypoints" resource, drives toward each waypoint in turn and destroys
+/// Loads route 0 from the level's route resource, drives toward each waypoint in turn and destroys
 /// itself at the route's end, after a player collision or after standing still too long.
 /// </summary>
 public class Driving : MonoBehaviour 
@@ -83,9 +83,9 @@ public class Driving : MonoBehaviour
 		_roads = new List<Roads>();
 		_routes = new List<RouteData>();
 		
-		// Resource load and LoadXml throw if "waypoints" is missing or malformed; nothing here
-		// catches them.
-		TextAsset waypoints_text = (TextAsset)Resources.Load("waypoints", typeof(TextAsset));
+		// Resource load and LoadXml throw if the level's route file ("waypoints" for level 1,
+		// "waypoints2" otherwise, as ReadRoute reads) is missing or malformed; nothing here catches them.
+		TextAsset waypoints_text = (TextAsset)Resources.Load(PlayerPrefs.GetInt("level") == 1 ? "waypoints" : "waypoints2", typeof(TextAsset));
 		
 		_route_data_doc.LoadXml(waypoints_text.text);
 		

@@ -22,9 +22,9 @@ public class PathFollowing : MonoBehaviour {
 		_roads=new List<Roads>();
 		_routes=new List<RouteData>();
 		
-		TextAsset Waypoints = (TextAsset)Resources.Load("waypoints", typeof(TextAsset));
-		// The file must be a Resources asset named waypoints, or the load returns null and Start
-		// fails.
+		TextAsset Waypoints = (TextAsset)Resources.Load(PlayerPrefs.GetInt("level") == 1 ? "waypoints" : "waypoints2", typeof(TextAsset));
+		// The level's file (waypoints for level 1, else waypoints2) must be a Resources asset, or
+		// the load returns null and Start fails.
 		_route_data_doc.LoadXml(Waypoints.text);
 		
 		//Parse all the 'segment' nodes and add them to the segment list.

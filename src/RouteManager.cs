@@ -735,8 +735,10 @@ public class RouteManager : MonoBehaviour {
 		}
 		p_rot = new Vector3(0,0,0);
 		
-		// The new segment becomes current, so following Waypoint and End presses extend it.
+		// The new segment becomes current, so following Waypoint and End presses extend it, and a
+		// pick in another segment no longer holds for Delete.
 		route_index = routes.Count-1;
+		waypoint_deleted = true;
 		
 		routes[route_index].AddStartWaypoint((GameObject)Instantiate(start_prefab, p_pos, Quaternion.Euler(p_rot)));
 		route_object[route_object.Count-1].transform.parent = transform;

@@ -673,6 +673,9 @@ public class TrafficRules2 : MonoBehaviour
 				
 				Signals.Add(k.gameObject);
 			}
+			// A crossing still tracked belongs to the junction the car has left.
+			state1=false;
+			state2=false;
 		}
 			
 		

@@ -12,10 +12,10 @@ namespace Game.Tests
 		const string KeyboardScheme = "button hud_setting_btn\nframes 1\nbutton Change Bus Controller\nframes 1\nbutton Keyboard\nframes 2";
 		// From the stand to bus_stop_1 (about 3.3 short of it), stopped.
 		const string ToStop = "axis Vertical 1\nframes 200\naxis Vertical -1\nframes 100\naxis Vertical 0\nframes 10";
-		// Away at about 7 m/s, the throttle held (a coasting bus slows), then one lane to the left or to the right and straight again.
+		// Away at about 7 m/s, the throttle held (a coasting bus slows), then one lane to the left, or to the right at the speed a lane to the left leaves, and straight again.
 		const string Away = "axis Vertical 1\nframes 100\n";
-		const string Left = "axis Horizontal -1\nframes 40\naxis Horizontal 1\nframes 86\naxis Horizontal -1\nframes 40\naxis Horizontal 0\nframes 20\n";
-		const string Right = "axis Horizontal 1\nframes 40\naxis Horizontal -1\nframes 86\naxis Horizontal 1\nframes 40\naxis Horizontal 0\nframes 20\n";
+		const string Left = "axis Horizontal -1\nframes 28\naxis Horizontal 1\nframes 53\naxis Horizontal -1\nframes 30\naxis Horizontal 0\nframes 20\n";
+		const string Right = "axis Horizontal 1\nframes 20\naxis Horizontal -1\nframes 40\naxis Horizontal 1\nframes 26\naxis Horizontal 0\nframes 20\n";
 
 		/// <summary>The player's saved state the taxi game's UIFlow (on UI Root in the bus level too) needs before it lets the bus drive: fuel, and the welcome tutorial done.</summary>
 		static void Saved()
@@ -84,6 +84,10 @@ namespace Game.Tests
 			Assert.True(Drawn("Tier 1"));
 			Assert.Equal(12, Engine.Gui.Count(e => e.Kind == "Button" && e.Text.StartsWith("slider_btn")));
 			Assert.Equal(11, Engine.Gui.Count(e => e.Text == "btn_lock"));
+			// Play with no level picked does nothing.
+			Play.Do("click 920 510\nframes 1");
+			Assert.Equal(STATE.TIER_SELECTION, State);
+			Assert.Empty(Engine.Errors);
 
 			Play.Do("click 150 650\nframes 2");
 			Assert.Equal("t1_l1", Get<LevelPreLoader>("GuiHolder")._level_to_load);

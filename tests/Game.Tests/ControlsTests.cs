@@ -236,7 +236,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheSliderKnobStaysWhereItIsLeftAndDrives()
+		public void TheSliderKnobStaysWhereItIsLeftAndDrivesAndTheMovePadsSteer()
 		{
 			Taxi.Start();
 			Engine.Step(2);
@@ -251,6 +251,10 @@ namespace Game.Tests
 			Engine.Step(20);
 			Assert.InRange(slider.getPosition.y, start.y - 50, start.y - 48);
 			Assert.True(slider.getAxis.y > 0.95f && Taxi.Speed > 0);
+			Vector2 pad = GameObject.Find("move right pad").GetComponent<nJoystick>().getPosition + new Vector2(50, 50);
+			Engine.Touch(1, pad.x, pad.y, TouchPhase.Began);
+			Engine.Step(2);
+			Assert.Equal(1, Inputs._steering_input);
 		}
 
 		[Fact]

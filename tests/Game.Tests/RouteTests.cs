@@ -238,6 +238,13 @@ namespace Game.Tests
 			Play.Do("button End\nframes 1");
 			Assert.Equal(2, segment.GetWaypoints.Count);
 			Assert.Equal(10, segment.Headings.Count);
+
+			// A pick holds only until Start begins another segment.
+			Vector3 start = segment.GetWaypoints[0].transform.position;
+			Drag(start, start);
+			Play.Do("button Start\nframes 1\nbutton Delete\nframes 1");
+			Assert.Equal(18, editor.routes.Count);
+			Assert.Equal(2, segment.GetWaypoints.Count);
 			Assert.Empty(Engine.Errors);
 		}
 

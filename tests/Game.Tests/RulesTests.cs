@@ -96,6 +96,21 @@ namespace Game.Tests
 			Assert.Equal(red == 1, Rules.crossed_red.activeSelf);
 		}
 
+		[Fact]
+		public void ACrossingTrackedWhenTheCarIsMovedNearAnotherJunctionEndsThere()
+		{
+			Taxi.Start(prefs: () => PlayerPrefs.SetInt("level", 2));
+			Engine.Load("level2");
+			Engine.Step(2);
+			// Red at junction 5's third signal (from the south); then, as out of fuel, by junction 1, which has two.
+			GameObject.Find("junction 5").GetComponent<Signals>().setGreen(0);
+			Drive(303.5f, 255, 0, 5);
+			Engine.Step(10);
+			Drive(100, -1.75f, 270, 10);
+			Engine.Step(60);
+			Assert.Empty(Engine.Errors);
+		}
+
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]

@@ -384,6 +384,18 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(0, 0, 10), path.rigidbody.velocity, new Near());
 		}
 
+		[Fact]
+		public void InLevelTwoTheCarsAndThePathFollowLevelTwosRoutes()
+		{
+			Taxi.Start(prefs: () => PlayerPrefs.SetInt("level", 2));
+			Engine.Load("level2");
+			while (Cars.Length == 0) Engine.Step();
+			Engine.Step();
+			Assert.Equal(new Vector3(30.36f, Taxi.Road, -1.75f), Cars[0].GetComponent<AiSetup>()._waypoints[1]);
+			Assert.Equal(298.25f, Markers().Max(m => m.transform.position.x));   // level 1's roads end at 200
+			Assert.Empty(Engine.Errors);
+		}
+
 		class Near : IEqualityComparer<Vector3>
 		{
 			public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < 0.01f; }
