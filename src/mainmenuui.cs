@@ -53,7 +53,7 @@ public class mainmenuui : MonoBehaviour
 
 	public UIButton car_lock_button;
 
-	private AsyncOperation	ass;
+	private AsyncOperation	loading;
 
 	private int				level;
 
@@ -481,30 +481,30 @@ public class mainmenuui : MonoBehaviour
 			}
 		}
 
-		if(ass != null)
+		if(loading != null)
 		{
 			// Raw progress is scaled so the label can reach 100% before the load reports full
 			// progress. For example, 0.5 gives 56.3 and shows "56%", and 0.9 gives 101.34, which
 			// the clamp below caps at 100. Any progress above about 0.888 shows as 100%.
-			per = (ass.progress * 112.6f);
+			per = (loading.progress * 112.6f);
 			
 			if(per > 100.0f)
 			{
 				per = 100.0f;
 			}
 			
-			// level is set to 1, 2 or 3 in the same call that assigns ass, so it indexes
+			// level is set to 1, 2 or 3 in the same call that assigns loading, so it indexes
 			// percentage at 0 to 2. percentage must hold at least three labels in level order, and
 			// the (int) cast truncates 56.3 to 56.
 			percentage[level-1].GetComponent<UILabel>().text = ((int)per).ToString () + "%";
 
 		}
 
-		if(ass != null)
+		if(loading != null)
 		{
 			// screen_active stays true for the whole load, which keeps Escape from opening the
 			// quit panel over a loading screen.
-			if(ass.isDone == true)
+			if(loading.isDone == true)
 			{
 				screen_active = false;
 			}
@@ -831,7 +831,7 @@ public class mainmenuui : MonoBehaviour
 		level1load.SetActive(true);
 		// The loading overlay is shown and screen_active set before the async load starts, so
 		// Update can update its label on the next frame.
-		ass = Application.LoadLevelAsync("level1");
+		loading = Application.LoadLevelAsync("level1");
 		PlayerPrefs.SetInt ("level", 1);
 		level = 1;
 	}
@@ -840,7 +840,7 @@ public class mainmenuui : MonoBehaviour
 	{
 		screen_active = true;
 		level2load.SetActive(true);
-		ass = Application.LoadLevelAsync("level2");
+		loading = Application.LoadLevelAsync("level2");
 		PlayerPrefs.SetInt ("level", 2);
 		level = 2;
 	}
@@ -850,7 +850,7 @@ public class mainmenuui : MonoBehaviour
 		screen_active = true;
 		level3load.SetActive(true);
 		// Level 3 is loaded by scene build index, while levels 1 and 2 are loaded by name.
-		ass = Application.LoadLevelAsync(3);
+		loading = Application.LoadLevelAsync(3);
 		PlayerPrefs.SetInt ("level", 3);
 		level = 3;
 	}
