@@ -63,8 +63,7 @@ public class slidingcars : MonoBehaviour {
 		float scaleDiff = targetAspect - currentAspect;
 		// The field of view widens with the aspect gap, for example 35 + 0.444 × 22.5 ≈ 45 degrees
 		// on a 4:3 screen.
-		float sizeincrease = (scaleDiff * 22.5f) + 35;
-		camera.fieldOfView = sizeincrease;
+		camera.fieldOfView = (scaleDiff * 22.5f) + 35;
 
 		float POPUP_X = GameObject.Find ("popup bg").GetComponent <UISprite>().rightAnchor.absolute;
 		// The popup anchor is in 900-pixel-high UI units. At a screen height of 1080, an anchor of
