@@ -109,9 +109,9 @@ public class slidingcars : MonoBehaviour {
 		
 		// Cars sit 4000 units apart along x, so car 2 puts the row at x = -8000.
 		float xpos = ((float)PlayerPrefs.GetInt("selectedcar"))*4000;
-		Vector3 ypos = cars.transform.localPosition;
-		ypos.x = xpos*(-1);
-		cars.transform.localPosition = ypos;
+		Vector3 rowpos = cars.transform.localPosition;
+		rowpos.x = xpos*(-1);
+		cars.transform.localPosition = rowpos;
 		car = PlayerPrefs.GetInt("selectedcar");
 		
 		//Car Description Details.
@@ -164,15 +164,15 @@ public class slidingcars : MonoBehaviour {
 		carcost[3] = 4800;
 		carcost[4] = 5000;
 		carcost[5] = 6800;
-		float rotationcar;
+		float ypos;
 		
-		rotationcar = topspeed.transform.localPosition.y;
+		ypos = topspeed.transform.localPosition.y;
 		// Bar x = 92 - (max - value) × 17.75. A speed of 4 gives 92 - 8 × 17.75 = -50, and a full
 		// bar stays at 92.
-		topspeed.transform.localPosition = new Vector3(92 - (12-cardetails[car,0])*17.75f,rotationcar,0);
-		acceleration.transform.localPosition = new Vector3(92 - (12-cardetails[car,1])*17.75f,rotationcar,0);
-		handling.transform.localPosition = new Vector3(92 - (12-cardetails[car,2])*17.75f,rotationcar,0);
-		tankcapacity.transform.localPosition = new Vector3(92 - (20-cardetails[car,3])*17.75f,rotationcar,0);
+		topspeed.transform.localPosition = new Vector3(92 - (12-cardetails[car,0])*17.75f,ypos,0);
+		acceleration.transform.localPosition = new Vector3(92 - (12-cardetails[car,1])*17.75f,ypos,0);
+		handling.transform.localPosition = new Vector3(92 - (12-cardetails[car,2])*17.75f,ypos,0);
+		tankcapacity.transform.localPosition = new Vector3(92 - (20-cardetails[car,3])*17.75f,ypos,0);
 		
 		//First activate the current car
 		tabsarray = new GameObject[6];
@@ -274,10 +274,10 @@ public class slidingcars : MonoBehaviour {
 		if (Mathf.Abs(cars.transform.localPosition.x % 4000)>1){	
 			if (Mathf.Abs(cars.transform.localPosition.x % 4000)<3999 && clicked == false)
 			{
-				float rotationcar = cars.transform.localPosition.y;
+				float ypos = cars.transform.localPosition.y;
 				cars.transform.localPosition = Vector3.Lerp (cars.transform.localPosition, postomoveto, 0.1f);
 				Vector3 temppos = cars.transform.localPosition;
-				temppos.y = rotationcar;
+				temppos.y = ypos;
 				cars.transform.localPosition = temppos;
 				car = (int)(postomoveto.x/-4000.0);
 				if (buy_screen.activeSelf == false || cantbuy_screen.activeSelf == false)
@@ -318,11 +318,11 @@ public class slidingcars : MonoBehaviour {
 				else{
 					lockicon.SetActive(false);
 				}
-				rotationcar = topspeed.transform.localPosition.y;
-				topspeed.transform.localPosition = new Vector3(92 - (12-cardetails[car,0])*17.75f,rotationcar,0);
-				acceleration.transform.localPosition = new Vector3(92 - (12-cardetails[car,1])*17.75f,rotationcar,0);
-				handling.transform.localPosition = new Vector3(92 - (12-cardetails[car,2])*17.75f,rotationcar,0);
-				tankcapacity.transform.localPosition = new Vector3(92 - (20-cardetails[car,3])*17.75f,rotationcar,0);
+				ypos = topspeed.transform.localPosition.y;
+				topspeed.transform.localPosition = new Vector3(92 - (12-cardetails[car,0])*17.75f,ypos,0);
+				acceleration.transform.localPosition = new Vector3(92 - (12-cardetails[car,1])*17.75f,ypos,0);
+				handling.transform.localPosition = new Vector3(92 - (12-cardetails[car,2])*17.75f,ypos,0);
+				tankcapacity.transform.localPosition = new Vector3(92 - (20-cardetails[car,3])*17.75f,ypos,0);
 				name_label.text = car_names[car];
 			}
 		}
