@@ -31,7 +31,7 @@ public class slidingcars : MonoBehaviour {
 	int[,] cardetails;
 	public List<GameObject> carmodels;
 	private int[] carsbought;
-	private int tempcar;
+	private int nearestcar;
 	private int currentcar;
 	GameObject[] actualcars;
 	public GameObject buy_screen;
@@ -263,10 +263,10 @@ public class slidingcars : MonoBehaviour {
 			selectedcarpos = cars.transform.localPosition.x - selectedcarpos;
 			postomoveto = cars.transform.localPosition;
 			postomoveto.x = selectedcarpos;
-			tempcar = (int)(postomoveto.x/-4000.0);
+			nearestcar = (int)(postomoveto.x/-4000.0);
 
 			// The nearest car is saved as selected on release, whether it is owned or not.
-			PlayerPrefs.SetInt("selectedcar",tempcar);
+			PlayerPrefs.SetInt("selectedcar",nearestcar);
 			PlayerPrefs.Save();
 		}
 		// The row eases 10% per frame toward the target until it is within 1 unit of a 4000 step.
