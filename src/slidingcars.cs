@@ -360,8 +360,7 @@ public class slidingcars : MonoBehaviour {
 		plyr.increasecash(-carcost[car]);
 		carsbought[car] = 1;
 		// Ownership keys are one-based: car index 2 is saved as "car3".
-		string tempstring = "car" + (car+1).ToString();
-		PlayerPrefs.SetInt(tempstring,1);
+		PlayerPrefs.SetInt("car" + (car+1).ToString(),1);
 		PlayerPrefs.SetInt("selectedcar",car);
 		PlayerPrefs.Save();
 		if (GoogleAnalytics.instance)
