@@ -414,19 +414,19 @@ public class slidingcars : MonoBehaviour {
 
 	void LoginCallback(FBResult result)
 	{
-		string got_guid;
+		string lastResponse;
 
 		if (result.Error != null)
 		{
-			got_guid = "Error Response:\n" + result.Error;
+			lastResponse = "Error Response:\n" + result.Error;
 		}
 		else if (!FB.IsLoggedIn)
 		{
-			got_guid = "Login cancelled by Player";
+			lastResponse = "Login cancelled by Player";
 		}
 		else
 		{
-			got_guid = "Login was successful!";
+			lastResponse = "Login was successful!";
 			// The feed post only happens after a successful login. Any exception it throws is
 			// swallowed.
 			try {
@@ -445,15 +445,15 @@ public class slidingcars : MonoBehaviour {
 	
 	protected void Callback(FBResult result) 
 	{
-		string got_guid;
+		string lastResponse;
 		if (!System.String.IsNullOrEmpty(result.Error))
-			got_guid = "Error Response:\n" + result.Error;
+			lastResponse = "Error Response:\n" + result.Error;
 		else if (!System.String.IsNullOrEmpty(result.Text))
-			got_guid = "Success Response:\n" + result.Text;
+			lastResponse = "Success Response:\n" + result.Text;
 		else if (result.Texture != null)
-			got_guid = "Success Response: texture\n";
+			lastResponse = "Success Response: texture\n";
 		else
-			got_guid = "Empty Response\n";
+			lastResponse = "Empty Response\n";
 	}
 	
 }
