@@ -436,11 +436,11 @@ public class slidingcars : MonoBehaviour {
 	}
 	
 	private void CallFBFeedCar() {
-		Dictionary<string, string[]> mydict = null;
+		Dictionary<string, string[]> feedProperties = null;
 		// The picture file name follows the saved selectedcar index.
 		int selected_car = PlayerPrefs.GetInt("selectedcar");
 		string link_to_picture = "http://assets.example/dev/CITC/FB-assets/car_"+selected_car.ToString ()+".png";
-		FB.Feed(toId: System.String.Empty,link: "https://play.google.com/store/apps/details?id=com.cyvalio.citc_premium",linkName: "Cab in the city",linkCaption: "Bought a new taxi - Cab in the City",linkDescription: "Yeah! Bought a new taxi.",picture: link_to_picture,mediaSource: System.String.Empty,actionName: System.String.Empty, actionLink: System.String.Empty, reference: System.String.Empty, properties: mydict, callback: Callback);
+		FB.Feed(toId: System.String.Empty,link: "https://play.google.com/store/apps/details?id=com.cyvalio.citc_premium",linkName: "Cab in the city",linkCaption: "Bought a new taxi - Cab in the City",linkDescription: "Yeah! Bought a new taxi.",picture: link_to_picture,mediaSource: System.String.Empty,actionName: System.String.Empty, actionLink: System.String.Empty, reference: System.String.Empty, properties: feedProperties, callback: Callback);
 	}
 	
 	protected void Callback(FBResult result) 
