@@ -79,7 +79,7 @@ public class SetupWorld : MonoBehaviour
 	/// </summary>
 	public void pauseGame () {
 		stopWorld();
-		((MonoBehaviour) getSelectedCar.gameObject.GetComponent<ControllerSetup>()).enabled = true;
+		getSelectedCar.gameObject.GetComponent<ControllerSetup>().enabled = true;
 	}
 	
 	public void stopWorld() {
@@ -132,7 +132,7 @@ public class SetupWorld : MonoBehaviour
 			monoBehaviour.enabled = true;
 		}
 		
-		((MonoBehaviour) con.gameObject.GetComponent<BusEditor>()).enabled = false;
+		con.gameObject.GetComponent<BusEditor>().enabled = false;
 		
 		_main_camera.enabled = true;
 		_main_camera.GetComponent<Camera>().enabled = true;
@@ -153,7 +153,7 @@ public class SetupWorld : MonoBehaviour
         DisableCar(_all_vehicles[_current_selected_car]);
         // Only the sign of iDir counts, so each call moves one car and wraps at both ends; e.g.
         // with 3 cars, index 2 + 1 becomes 0.
-        _current_selected_car += (int)Mathf.Sign((float)iDir);
+        _current_selected_car += (int)Mathf.Sign(iDir);
         if (_current_selected_car < 0) { _current_selected_car = _all_vehicles.Length - 1; }
         else if (_current_selected_car >= _all_vehicles.Length) { _current_selected_car = 0; }
         ControllerSetup cs = _all_vehicles[_current_selected_car];
