@@ -156,8 +156,7 @@ public class SetupWorld : MonoBehaviour
         _current_selected_car += (int)Mathf.Sign(iDir);
         if (_current_selected_car < 0) { _current_selected_car = _all_vehicles.Length - 1; }
         else if (_current_selected_car >= _all_vehicles.Length) { _current_selected_car = 0; }
-        ControllerSetup cs = _all_vehicles[_current_selected_car];
-        SelectCar(cs);
+        SelectCar(_all_vehicles[_current_selected_car]);
     }
 
     private void DisableCar(ControllerSetup car)
