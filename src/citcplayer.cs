@@ -34,9 +34,9 @@ public class citcplayer {
 
 	public void updateCash(){
 		int i = 0;
-		foreach(GameObject obj2 in GameObject.FindGameObjectsWithTag("cash_meter")){
+		foreach(GameObject meter in GameObject.FindGameObjectsWithTag("cash_meter")){
 			i++;
-			obj2.GetComponent<distanceMeter>().setcash(cash);
+			meter.GetComponent<distanceMeter>().setcash(cash);
 		}
 
 		// Cash is written to PlayerPrefs only when no "cash_meter" object exists; otherwise the
