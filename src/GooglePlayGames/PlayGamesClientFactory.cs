@@ -11,7 +11,7 @@ namespace GooglePlayGames
     {
         internal static IPlayGamesClient GetPlatformPlayGamesClient()
         {
-            return (Application.isEditor ? ((IPlayGamesClient) new DummyClient()) : ((IPlayGamesClient) new AndroidClient()));
+            return (Application.isEditor ? ((IPlayGamesClient) new DummyClient()) : new AndroidClient());
         }
     }
 }
