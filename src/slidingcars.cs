@@ -31,7 +31,7 @@ public class slidingcars : MonoBehaviour {
 	int[,] cardetails;
 	public List<GameObject> carmodels;
 	private int[] carsbought;
-	private int tempcar;
+	private int nearestcar;
 	private int currentcar;
 	GameObject[] actualcars;
 	public GameObject buy_screen;
@@ -63,8 +63,7 @@ public class slidingcars : MonoBehaviour {
 		float scaleDiff = targetAspect - currentAspect;
 		// The field of view widens with the aspect gap, for example 35 + 0.444 × 22.5 ≈ 45 degrees
 		// on a 4:3 screen.
-		float sizeincrease = (scaleDiff * 22.5f) + 35;
-		camera.fieldOfView = sizeincrease;
+		camera.fieldOfView = (scaleDiff * 22.5f) + 35;
 
 		float POPUP_X = GameObject.Find ("popup bg").GetComponent <UISprite>().rightAnchor.absolute;
 		// The popup anchor is in 900-pixel-high UI units. At a screen height of 1080, an anchor of
@@ -110,9 +109,9 @@ public class slidingcars : MonoBehaviour {
 		
 		// Cars sit 4000 units apart along x, so car 2 puts the row at x = -8000.
 		float xpos = ((float)PlayerPrefs.GetInt("selectedcar"))*4000;
-		Vector3 ypos = cars.transform.localPosition;
-		ypos.x = xpos*(-1);
-		cars.transform.localPosition = ypos;
+		Vector3 rowpos = cars.transform.localPosition;
+		rowpos.x = xpos*(-1);
+		cars.transform.localPosition = rowpos;
 		car = PlayerPrefs.GetInt("selectedcar");
 		
 		//Car Description Details.
@@ -165,15 +164,15 @@ public class slidingcars : MonoBehaviour {
 		carcost[3] = 4800;
 		carcost[4] = 5000;
 		carcost[5] = 6800;
-		float rotationcar;
+		float ypos;
 		
-		rotationcar = topspeed.transform.localPosition.y;
+		ypos = topspeed.transform.localPosition.y;
 		// Bar x = 92 - (max - value) × 17.75. A speed of 4 gives 92 - 8 × 17.75 = -50, and a full
 		// bar stays at 92.
-		topspeed.transform.localPosition = new Vector3(92 - (12-cardetails[car,0])*17.75f,rotationcar,0);
-		acceleration.transform.localPosition = new Vector3(92 - (12-cardetails[car,1])*17.75f,rotationcar,0);
-		handling.transform.localPosition = new Vector3(92 - (12-cardetails[car,2])*17.75f,rotationcar,0);
-		tankcapacity.transform.localPosition = new Vector3(92 - (20-cardetails[car,3])*17.75f,rotationcar,0);
+		topspeed.transform.localPosition = new Vector3(92 - (12-cardetails[car,0])*17.75f,ypos,0);
+		acceleration.transform.localPosition = new Vector3(92 - (12-cardetails[car,1])*17.75f,ypos,0);
+		handling.transform.localPosition = new Vector3(92 - (12-cardetails[car,2])*17.75f,ypos,0);
+		tankcapacity.transform.localPosition = new Vector3(92 - (20-cardetails[car,3])*17.75f,ypos,0);
 		
 		//First activate the current car
 		tabsarray = new GameObject[6];
@@ -264,10 +263,10 @@ public class slidingcars : MonoBehaviour {
 			selectedcarpos = cars.transform.localPosition.x - selectedcarpos;
 			postomoveto = cars.transform.localPosition;
 			postomoveto.x = selectedcarpos;
-			tempcar = (int)(postomoveto.x/-4000.0);
+			nearestcar = (int)(postomoveto.x/-4000.0);
 
 			// The nearest car is saved as selected on release, whether it is owned or not.
-			PlayerPrefs.SetInt("selectedcar",tempcar);
+			PlayerPrefs.SetInt("selectedcar",nearestcar);
 			PlayerPrefs.Save();
 		}
 		// The row eases 10% per frame toward the target until it is within 1 unit of a 4000 step.
@@ -275,10 +274,10 @@ public class slidingcars : MonoBehaviour {
 		if (Mathf.Abs(cars.transform.localPosition.x % 4000)>1){	
 			if (Mathf.Abs(cars.transform.localPosition.x % 4000)<3999 && clicked == false)
 			{
-				float rotationcar = cars.transform.localPosition.y;
+				float ypos = cars.transform.localPosition.y;
 				cars.transform.localPosition = Vector3.Lerp (cars.transform.localPosition, postomoveto, 0.1f);
 				Vector3 temppos = cars.transform.localPosition;
-				temppos.y = rotationcar;
+				temppos.y = ypos;
 				cars.transform.localPosition = temppos;
 				car = (int)(postomoveto.x/-4000.0);
 				if (buy_screen.activeSelf == false || cantbuy_screen.activeSelf == false)
@@ -319,11 +318,11 @@ public class slidingcars : MonoBehaviour {
 				else{
 					lockicon.SetActive(false);
 				}
-				rotationcar = topspeed.transform.localPosition.y;
-				topspeed.transform.localPosition = new Vector3(92 - (12-cardetails[car,0])*17.75f,rotationcar,0);
-				acceleration.transform.localPosition = new Vector3(92 - (12-cardetails[car,1])*17.75f,rotationcar,0);
-				handling.transform.localPosition = new Vector3(92 - (12-cardetails[car,2])*17.75f,rotationcar,0);
-				tankcapacity.transform.localPosition = new Vector3(92 - (20-cardetails[car,3])*17.75f,rotationcar,0);
+				ypos = topspeed.transform.localPosition.y;
+				topspeed.transform.localPosition = new Vector3(92 - (12-cardetails[car,0])*17.75f,ypos,0);
+				acceleration.transform.localPosition = new Vector3(92 - (12-cardetails[car,1])*17.75f,ypos,0);
+				handling.transform.localPosition = new Vector3(92 - (12-cardetails[car,2])*17.75f,ypos,0);
+				tankcapacity.transform.localPosition = new Vector3(92 - (20-cardetails[car,3])*17.75f,ypos,0);
 				name_label.text = car_names[car];
 			}
 		}
@@ -361,8 +360,7 @@ public class slidingcars : MonoBehaviour {
 		plyr.increasecash(-carcost[car]);
 		carsbought[car] = 1;
 		// Ownership keys are one-based: car index 2 is saved as "car3".
-		string tempstring = "car" + (car+1).ToString();
-		PlayerPrefs.SetInt(tempstring,1);
+		PlayerPrefs.SetInt("car" + (car+1).ToString(),1);
 		PlayerPrefs.SetInt("selectedcar",car);
 		PlayerPrefs.Save();
 		if (GoogleAnalytics.instance)
@@ -416,19 +414,19 @@ public class slidingcars : MonoBehaviour {
 
 	void LoginCallback(FBResult result)
 	{
-		string got_guid;
+		string lastResponse;
 
 		if (result.Error != null)
 		{
-			got_guid = "Error Response:\n" + result.Error;
+			lastResponse = "Error Response:\n" + result.Error;
 		}
 		else if (!FB.IsLoggedIn)
 		{
-			got_guid = "Login cancelled by Player";
+			lastResponse = "Login cancelled by Player";
 		}
 		else
 		{
-			got_guid = "Login was successful!";
+			lastResponse = "Login was successful!";
 			// The feed post only happens after a successful login. Any exception it throws is
 			// swallowed.
 			try {
@@ -438,24 +436,24 @@ public class slidingcars : MonoBehaviour {
 	}
 	
 	private void CallFBFeedCar() {
-		Dictionary<string, string[]> mydict = null;
+		Dictionary<string, string[]> feedProperties = null;
 		// The picture file name follows the saved selectedcar index.
 		int selected_car = PlayerPrefs.GetInt("selectedcar");
 		string link_to_picture = "http://assets.example/dev/CITC/FB-assets/car_"+selected_car.ToString ()+".png";
-		FB.Feed(toId: System.String.Empty,link: "https://play.google.com/store/apps/details?id=com.cyvalio.citc_premium",linkName: "Cab in the city",linkCaption: "Bought a new taxi - Cab in the City",linkDescription: "Yeah! Bought a new taxi.",picture: link_to_picture,mediaSource: System.String.Empty,actionName: System.String.Empty, actionLink: System.String.Empty, reference: System.String.Empty, properties: mydict, callback: Callback);
+		FB.Feed(toId: System.String.Empty,link: "https://play.google.com/store/apps/details?id=com.cyvalio.citc_premium",linkName: "Cab in the city",linkCaption: "Bought a new taxi - Cab in the City",linkDescription: "Yeah! Bought a new taxi.",picture: link_to_picture,mediaSource: System.String.Empty,actionName: System.String.Empty, actionLink: System.String.Empty, reference: System.String.Empty, properties: feedProperties, callback: Callback);
 	}
 	
 	protected void Callback(FBResult result) 
 	{
-		string got_guid;
+		string lastResponse;
 		if (!System.String.IsNullOrEmpty(result.Error))
-			got_guid = "Error Response:\n" + result.Error;
+			lastResponse = "Error Response:\n" + result.Error;
 		else if (!System.String.IsNullOrEmpty(result.Text))
-			got_guid = "Success Response:\n" + result.Text;
+			lastResponse = "Success Response:\n" + result.Text;
 		else if (result.Texture != null)
-			got_guid = "Success Response: texture\n";
+			lastResponse = "Success Response: texture\n";
 		else
-			got_guid = "Empty Response\n";
+			lastResponse = "Empty Response\n";
 	}
 	
 }
