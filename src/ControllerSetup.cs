@@ -159,13 +159,13 @@ public class ControllerSetup : MonoBehaviour {
 	{
 		// Enum.GetValues lists the values in ascending order. The index wraps to 0 past the last
 		// value and is advanced after use.
-		var Atrib = System.Enum.GetValues(typeof(ControllerOptions));
-		if(_current_selected_controls > (Atrib.Length - 1))
+		var values = System.Enum.GetValues(typeof(ControllerOptions));
+		if(_current_selected_controls > (values.Length - 1))
 		{
 			_current_selected_controls = 0;
 		}
 
-		ControllerOptions nuevo_control = (ControllerOptions)((int)Atrib.GetValue(_current_selected_controls));
+		ControllerOptions nuevo_control = (ControllerOptions)((int)values.GetValue(_current_selected_controls));
 		current_controller = nuevo_control;
 
 		_current_selected_controls = _current_selected_controls + 1;
