@@ -165,8 +165,7 @@ public class ControllerSetup : MonoBehaviour {
 			_current_selected_controls = 0;
 		}
 
-		ControllerOptions nuevo_control = (ControllerOptions)((int)values.GetValue(_current_selected_controls));
-		current_controller = nuevo_control;
+		current_controller = (ControllerOptions)((int)values.GetValue(_current_selected_controls));
 
 		_current_selected_controls = _current_selected_controls + 1;
 	}
@@ -421,8 +420,7 @@ public class ControllerSetup : MonoBehaviour {
 	private void steeringWheelControl() {
 		Vector3 updated_axis = Vector3.zero;
 		// Pedal input is the accelerator minus the brake button, so holding both gives 0.
-		float z_forces = _accelerator_button.GetComponent<nguiJoystick>().getIsClicked - _break_button.GetComponent<nguiJoystick>().getIsClicked;
-		updated_axis.y = z_forces;
+		updated_axis.y = _accelerator_button.GetComponent<nguiJoystick>().getIsClicked - _break_button.GetComponent<nguiJoystick>().getIsClicked;
 		// eulerAngles.z is in 0..360. Angles above 180 are folded to negative, then divided by
 		// -180, so a wheel at 90 gives -0.5 and one at 270 (-90) gives 0.5. Full lock needs a half
 		// turn.
@@ -502,8 +500,7 @@ public class ControllerSetup : MonoBehaviour {
 		_user_inputs._open_doors = _open_door_touchpad.getClick;
 
 		float z_axis;
-		Vector3 local_velocity = transform.InverseTransformDirection(rigidbody.velocity);
-		z_axis= local_velocity.z;
+		z_axis= transform.InverseTransformDirection(rigidbody.velocity).z;
 		// Pressing reverse while still rolling forward faster than 0.1 in local z applies the full
 		// handbrake and brake lights instead. At 0.1 or less it shows the reverse lights.
 		if(z_axis>0.1f && _user_inputs._reverse_input > 0 ){
@@ -586,8 +583,7 @@ public class ControllerSetup : MonoBehaviour {
 		updated_axis.y = _left_slider_controll.getAxis.y;
 
 		if(!use_acclerometer){
-			var x_forces = _right_move_touchpad.getIsClicked - _left_move_touchpad.getIsClicked;
-			updated_axis.x = x_forces;
+			updated_axis.x = _right_move_touchpad.getIsClicked - _left_move_touchpad.getIsClicked;
 		}else{
 			Vector3 accelerator = AccelerationHelper.Acceleration;
 			Vector3 fixedAxes = FixAcceleration(accelerator);
@@ -622,8 +618,7 @@ public class ControllerSetup : MonoBehaviour {
 
 	private Vector3 FixAcceleration(Vector3 accelerator)
 	{
-		Vector3 accel = calibrationMatrix.MultiplyVector(accelerator);
-		return accel;
+		return calibrationMatrix.MultiplyVector(accelerator);
 	}
 
 	private void updateAccelerometer()
@@ -691,8 +686,7 @@ public class ControllerSetup : MonoBehaviour {
 	/// Uses a (in this case left) joystick for controlling steering and accelerator / brakes
 	/// </summary>
 	private void hyrbridControll(bool left_joystick_steering = false) {
-		nJoystick j = _left_joystick_controll;
-		Vector2 axis = j.getAxis;
+		Vector2 axis = _left_joystick_controll.getAxis;
 
 		Vector3 accelerator = Vector3.zero;
 		// Remap the axes to what the iOS is demanding.
@@ -737,8 +731,7 @@ public class ControllerSetup : MonoBehaviour {
 		_user_inputs._open_doors = Input.GetKey(KeyCode.Return)?1:0;
 
 		float z_axis;
-		Vector3 local_velocity = transform.InverseTransformDirection(rigidbody.velocity);
-		z_axis= local_velocity.z;
+		z_axis= transform.InverseTransformDirection(rigidbody.velocity).z;
 		// Full reverse on the Vertical axis counts as having pressed the brakes.
 		if(_user_inputs._reverse_input == 1){
 			pressed_brakes = true;
