@@ -499,15 +499,15 @@ public class ControllerSetup : MonoBehaviour {
 		}
 		_user_inputs._open_doors = _open_door_touchpad.getClick;
 
-		float z_axis;
-		z_axis= transform.InverseTransformDirection(rigidbody.velocity).z;
+		float forward_speed;
+		forward_speed= transform.InverseTransformDirection(rigidbody.velocity).z;
 		// Pressing reverse while still rolling forward faster than 0.1 in local z applies the full
 		// handbrake and brake lights instead. At 0.1 or less it shows the reverse lights.
-		if(z_axis>0.1f && _user_inputs._reverse_input > 0 ){
+		if(forward_speed>0.1f && _user_inputs._reverse_input > 0 ){
 			_user_inputs._handbrake_input = 1.0f;
 			GetComponent<CarVisuals>().doBrakeLights(true ,true);
 		}
-		if(z_axis<=0.1f && _user_inputs._reverse_input > 0 ){
+		if(forward_speed<=0.1f && _user_inputs._reverse_input > 0 ){
 			GetComponent<CarVisuals>().doReverseLights(true ,true);
 		}
 		// The tutorial masks run after the reverse check, so an open tutorial overrides the
@@ -537,11 +537,11 @@ public class ControllerSetup : MonoBehaviour {
 		// once reversing faster than 5. The steering step ends once steering passes 0.5 either
 		// way, which opens the fuel-low step and enables the map button. The masks above already
 		// ran, so a new step takes effect on the next fixed step.
-		if(z_axis>5f && uif.gaspedal_tutorial.activeSelf){
+		if(forward_speed>5f && uif.gaspedal_tutorial.activeSelf){
 			uif.gaspedal_tutorial.SetActive(false);
 			uif.brakepedal_tutorial.SetActive(true);
 		}
-		if(z_axis<-5f && uif.brakepedal_tutorial.activeSelf){
+		if(forward_speed<-5f && uif.brakepedal_tutorial.activeSelf){
 			uif.brakepedal_tutorial.SetActive(false);
 			uif.steer_tutorial.SetActive(true);
 			if(use_acclerometer){
@@ -730,18 +730,18 @@ public class ControllerSetup : MonoBehaviour {
 		_user_inputs._handbrake_input = Mathf.Clamp(Input.GetAxis("Jump"), 0, 1);
 		_user_inputs._open_doors = Input.GetKey(KeyCode.Return)?1:0;
 
-		float z_axis;
-		z_axis= transform.InverseTransformDirection(rigidbody.velocity).z;
+		float forward_speed;
+		forward_speed= transform.InverseTransformDirection(rigidbody.velocity).z;
 		// Full reverse on the Vertical axis counts as having pressed the brakes.
 		if(_user_inputs._reverse_input == 1){
 			pressed_brakes = true;
 		}
 
-		if(z_axis>5f && uif.gaspedal_tutorial.activeSelf){
+		if(forward_speed>5f && uif.gaspedal_tutorial.activeSelf){
 			uif.gaspedal_tutorial.SetActive(false);
 			uif.brakepedal_tutorial.SetActive(true);
 		}
-		if(z_axis<-5f && uif.brakepedal_tutorial.activeSelf){
+		if(forward_speed<-5f && uif.brakepedal_tutorial.activeSelf){
 			uif.brakepedal_tutorial.SetActive(false);
 			uif.steer_tutorial.SetActive(true);
 		}
@@ -756,11 +756,11 @@ public class ControllerSetup : MonoBehaviour {
 			}
 		}
 
-		if(z_axis>0.1f && _user_inputs._reverse_input > 0 ){
+		if(forward_speed>0.1f && _user_inputs._reverse_input > 0 ){
 			_user_inputs._handbrake_input = 1.0f;
 			GetComponent<CarVisuals>().doBrakeLights(true ,true);
 		}
-		if(z_axis<=0.1f && _user_inputs._reverse_input > 0 ){
+		if(forward_speed<=0.1f && _user_inputs._reverse_input > 0 ){
 			GetComponent<CarVisuals>().doReverseLights(true ,true);
 		}
 		// Here the gas check comes after the reverse check, so an empty tank also clears the
