@@ -161,8 +161,8 @@ public class nJoystick : MonoBehaviour
 				Vector2 oldPos = new Vector2 (_joystick_boundary.x, _joystick_boundary.y);
 				Vector2 newPos = to;
 				float moveTime = 0.0f;
-				_joystick_init_position.x = (float)newPos.x / Screen.width;
-				_joystick_init_position.y = (float)newPos.y / Screen.height;
+				_joystick_init_position.x = newPos.x / Screen.width;
+				_joystick_init_position.y = newPos.y / Screen.height;
 				while (moveTime < duration) {
 						moveTime += Time.deltaTime;
 						// Update puts the knob back at its old spot each frame, so each step
