@@ -478,8 +478,7 @@ public class nJoystick : MonoBehaviour
 
 		private float getAngle (Vector2 vect1, Vector2 vect2)
 		{
-				float angle = Mathf.Atan2 (vect1.x - vect2.x, vect1.y - vect2.y) * Mathf.Rad2Deg;
-				return angle;
+				return Mathf.Atan2 (vect1.x - vect2.x, vect1.y - vect2.y) * Mathf.Rad2Deg;
 		}
 	
 		void FixedUpdate ()
