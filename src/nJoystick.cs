@@ -96,9 +96,9 @@ public class nJoystick : MonoBehaviour
 		{
 				// Other members are released only when this toggle has just turned on. Turning it
 				// off leaves them alone.
-				bool key = _click == 1 ? true : false;
+				bool turned_on = _click == 1 ? true : false;
 				foreach (nJoystick joystick in _toggle_group) {
-						if (key && joystick && joystick != this) {
+						if (turned_on && joystick && joystick != this) {
 								joystick.releaseToggleKey ();
 						}
 				}
