@@ -598,7 +598,7 @@ public class UIFlow : MonoBehaviour {
 				no_gas=true;
 				no_gas_popup.SetActive(true);
 				
-				this.car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+				this.car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 				this.car.destination_position=GameObject.Find("Car");
 				this.car.rigidbody.constraints=RigidbodyConstraints.FreezeAll;
 				this.displayMeters(false);
@@ -613,7 +613,7 @@ public class UIFlow : MonoBehaviour {
 		{
 			taptocontinue.SetActive(false);
 			this.continu2();
-			this.car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+			this.car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 			this.car.rigidbody.constraints=RigidbodyConstraints.None;
 			
 		}
@@ -666,7 +666,7 @@ public class UIFlow : MonoBehaviour {
 				taxi_stand_no=2;
 			}
 
-			car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+			car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 			// The car is placed at the orientation of the selected taxi stand, and the score
 			// starts at 400 for this ride.
 			car.transform.position=car_orientation[taxi_stand_no].transform.position;
@@ -866,7 +866,7 @@ public class UIFlow : MonoBehaviour {
 		{
 			taptocontinue.SetActive(false);
 		}
-		car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+		car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 		// The velocity is saved only while no tutorial countdown runs. This must come before
 		// displayMeters(false), which resets tutorial_countdown to 0.
 		if(tutorial_countdown==0)
@@ -899,7 +899,7 @@ public class UIFlow : MonoBehaviour {
 				}			
 			// Outside the garage, the car is frozen and the HUD hidden before the quit dialog
 			// shows.
-			this.car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+			this.car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 			if(tutorial_countdown==0)
 				this.vel=car.rigidbody.velocity;
 			this.car.rigidbody.constraints=RigidbodyConstraints.FreezeAll;
@@ -938,7 +938,7 @@ public class UIFlow : MonoBehaviour {
 		{
 			garage_screen.SetActive(false);
 			this.changeCar(PlayerPrefs.GetInt("selectedcar"));
-			car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+			car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 			car.transform.position=garage_spawn.transform.position;
 			car.transform.rotation=garage_spawn.transform.rotation;
 			car.rigidbody.constraints=RigidbodyConstraints.None;
@@ -977,7 +977,7 @@ public class UIFlow : MonoBehaviour {
 			PlayerPrefs.SetInt("currentcar",PlayerPrefs.GetInt("selectedcar"));
 			levelselection_screen.SetActive(false);
 			
-			this.car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+			this.car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 			this.car.destination_position=GameObject.Find("Car");
 			this.previous_destination=GameObject.Find("Car");
 			car.transform.position=garage_spawn.transform.position;
@@ -1027,7 +1027,7 @@ public class UIFlow : MonoBehaviour {
 		{
 			this.passengers.GetComponent<generatePassengers>().generateCustomers();
 		}
-			car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+			car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 			this.vel=car.rigidbody.velocity;
 			this.car.rigidbody.constraints=RigidbodyConstraints.FreezeAll;
 			this.displayMeters(false);
@@ -1120,7 +1120,7 @@ public class UIFlow : MonoBehaviour {
 	{
 		score_screen.SetActive(false);
 		this.displayMeters(true);
-		this.car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+		this.car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 		this.car.rigidbody.constraints=RigidbodyConstraints.None;
 	}
 	
@@ -1128,13 +1128,13 @@ public class UIFlow : MonoBehaviour {
 	{
 		this.displayMeters(true);
 		this.gas_stn_screen.SetActive(false);
-		this.car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+		this.car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 	}
 
 	public void buyHalfTank()
 	{
 
-		car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+		car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 		// A purchase needs a positive cash balance. Fuel is added even when cash is 30 or less,
 		// since the 30-coin charge is taken only above that amount.
 		if(plyr.Cash>0)
@@ -1167,7 +1167,7 @@ public class UIFlow : MonoBehaviour {
 			this.lowfuellight.SetActive(false);
 			GameObject.Find("MainCamera").GetComponent<soundswitching>().lowfuel.Stop();
 			
-			this.car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+			this.car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 			// Clears the selection on every gas station so none stays marked after the purchase.
 			foreach(GameObject gas_station in GameObject.FindGameObjectsWithTag("gas_station"))
 			{
@@ -1179,7 +1179,7 @@ public class UIFlow : MonoBehaviour {
 	public void buyFullTank()
 	{
 		
-		car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+		car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 		if(plyr.Cash>0)
 		{
 			if(this.purchasegas_tutorial.activeSelf)
@@ -1210,7 +1210,7 @@ public class UIFlow : MonoBehaviour {
 			this.lowfuellight.SetActive(false);
 			GameObject.Find("MainCamera").GetComponent<soundswitching>().lowfuel.Stop();
 			
-			this.car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+			this.car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 			foreach(GameObject gas_station in GameObject.FindGameObjectsWithTag("gas_station"))
 			{
 				gas_station.GetComponent<gasStation>().gas_station_selected=false;	
@@ -1270,13 +1270,13 @@ public class UIFlow : MonoBehaviour {
 	
 	public void closePickPassenger()
 	{
-		car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+		car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 		car.rigidbody.constraints=RigidbodyConstraints.None;
 	}
 
 	public void openquittomainmenu()
 	{
-		car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+		car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 		if(tutorial_countdown==0)
 			this.vel=car.rigidbody.velocity;
 		this.car.rigidbody.constraints=RigidbodyConstraints.FreezeAll;
@@ -1342,7 +1342,7 @@ public class UIFlow : MonoBehaviour {
 		{
 			no_gas_passenger.SetActive(false);
 		}
-		this.car=(TrafficRules2)GameObject.Find("Car").GetComponent<TrafficRules2>();
+		this.car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 		this.previous_destination=GameObject.Find("Car");
 		this.car.rigidbody.constraints=RigidbodyConstraints.None;		
 		GameObject destination_check=GameObject.Find("Car");
