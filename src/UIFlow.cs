@@ -465,8 +465,7 @@ public class UIFlow : MonoBehaviour {
 
 		int selectedcar=PlayerPrefs.GetInt("selectedcar");
 		selectedcar=1;
-		string playerFrom="car"+selectedcar.ToString();
-		int purchased=PlayerPrefs.GetInt(playerFrom);
+		int purchased=PlayerPrefs.GetInt("car"+selectedcar.ToString());
 		if(purchased==1)
 		{
 			startGame();
@@ -932,8 +931,7 @@ public class UIFlow : MonoBehaviour {
 	{
 		int selectedcar=PlayerPrefs.GetInt("selectedcar");
 		selectedcar++;
-		string playerFrom="car"+selectedcar.ToString();
-		int purchased=PlayerPrefs.GetInt(playerFrom);
+		int purchased=PlayerPrefs.GetInt("car"+selectedcar.ToString());
 		if(purchased==1)
 		{
 			garage_screen.SetActive(false);
@@ -956,8 +954,7 @@ public class UIFlow : MonoBehaviour {
 		// The purchase key is one-based while the stored index is zero-based. For example,
 		// "selectedcar"=0 checks "car1" and activates carmodels[0].
 		selectedcar++;
-		string playerFrom="car"+selectedcar.ToString();
-		int purchased=PlayerPrefs.GetInt(playerFrom);
+		int purchased=PlayerPrefs.GetInt("car"+selectedcar.ToString());
 		if(purchased==1)
 		{
 			GameObject.Find("MainCamera").GetComponent<soundswitching>().playbg();
