@@ -1342,15 +1342,15 @@ public class UIFlow : MonoBehaviour {
 		this.car=GameObject.Find("Car").GetComponent<TrafficRules2>();
 		this.previous_destination=GameObject.Find("Car");
 		this.car.rigidbody.constraints=RigidbodyConstraints.None;		
-		GameObject destination_check=GameObject.Find("Car");
+		GameObject car_object=GameObject.Find("Car");
 		foreach(GameObject gas_station in GameObject.FindGameObjectsWithTag("gas_station"))
 		{
-			Vector3 temp=gas_station.transform.position;
+			Vector3 station_position=gas_station.transform.position;
 			// Moves the car to the first tagged gas station only, keeping the car's own height.
 			// The break stops after one station, and if none is tagged the car stays put.
-			destination_check.transform.position=new Vector3(temp.x,destination_check.transform.position.y,temp.z);
+			car_object.transform.position=new Vector3(station_position.x,car_object.transform.position.y,station_position.z);
 			// The yaw is fixed at 200 degrees, whichever station is used.
-			destination_check.transform.eulerAngles=new Vector3(0, 200, 0);
+			car_object.transform.eulerAngles=new Vector3(0, 200, 0);
 			break;
 		}
 		
