@@ -159,14 +159,13 @@ public class ControllerSetup : MonoBehaviour {
 	{
 		// Enum.GetValues lists the values in ascending order. The index wraps to 0 past the last
 		// value and is advanced after use.
-		var Atrib = System.Enum.GetValues(typeof(ControllerOptions));
-		if(_current_selected_controls > (Atrib.Length - 1))
+		var values = System.Enum.GetValues(typeof(ControllerOptions));
+		if(_current_selected_controls > (values.Length - 1))
 		{
 			_current_selected_controls = 0;
 		}
 
-		ControllerOptions nuevo_control = (ControllerOptions)((int)Atrib.GetValue(_current_selected_controls));
-		current_controller = nuevo_control;
+		current_controller = (ControllerOptions)((int)values.GetValue(_current_selected_controls));
 
 		_current_selected_controls = _current_selected_controls + 1;
 	}
@@ -421,8 +420,7 @@ public class ControllerSetup : MonoBehaviour {
 	private void steeringWheelControl() {
 		Vector3 updated_axis = Vector3.zero;
 		// Pedal input is the accelerator minus the brake button, so holding both gives 0.
-		float z_forces = _accelerator_button.GetComponent<nguiJoystick>().getIsClicked - _break_button.GetComponent<nguiJoystick>().getIsClicked;
-		updated_axis.y = z_forces;
+		updated_axis.y = _accelerator_button.GetComponent<nguiJoystick>().getIsClicked - _break_button.GetComponent<nguiJoystick>().getIsClicked;
 		// eulerAngles.z is in 0..360. Angles above 180 are folded to negative, then divided by
 		// -180, so a wheel at 90 gives -0.5 and one at 270 (-90) gives 0.5. Full lock needs a half
 		// turn.
@@ -501,16 +499,15 @@ public class ControllerSetup : MonoBehaviour {
 		}
 		_user_inputs._open_doors = _open_door_touchpad.getClick;
 
-		float z_axis;
-		Vector3 local_velocity = transform.InverseTransformDirection(rigidbody.velocity);
-		z_axis= local_velocity.z;
+		float forward_speed;
+		forward_speed= transform.InverseTransformDirection(rigidbody.velocity).z;
 		// Pressing reverse while still rolling forward faster than 0.1 in local z applies the full
 		// handbrake and brake lights instead. At 0.1 or less it shows the reverse lights.
-		if(z_axis>0.1f && _user_inputs._reverse_input > 0 ){
+		if(forward_speed>0.1f && _user_inputs._reverse_input > 0 ){
 			_user_inputs._handbrake_input = 1.0f;
 			GetComponent<CarVisuals>().doBrakeLights(true ,true);
 		}
-		if(z_axis<=0.1f && _user_inputs._reverse_input > 0 ){
+		if(forward_speed<=0.1f && _user_inputs._reverse_input > 0 ){
 			GetComponent<CarVisuals>().doReverseLights(true ,true);
 		}
 		// The tutorial masks run after the reverse check, so an open tutorial overrides the
@@ -540,11 +537,11 @@ public class ControllerSetup : MonoBehaviour {
 		// once reversing faster than 5. The steering step ends once steering passes 0.5 either
 		// way, which opens the fuel-low step and enables the map button. The masks above already
 		// ran, so a new step takes effect on the next fixed step.
-		if(z_axis>5f && uif.gaspedal_tutorial.activeSelf){
+		if(forward_speed>5f && uif.gaspedal_tutorial.activeSelf){
 			uif.gaspedal_tutorial.SetActive(false);
 			uif.brakepedal_tutorial.SetActive(true);
 		}
-		if(z_axis<-5f && uif.brakepedal_tutorial.activeSelf){
+		if(forward_speed<-5f && uif.brakepedal_tutorial.activeSelf){
 			uif.brakepedal_tutorial.SetActive(false);
 			uif.steer_tutorial.SetActive(true);
 			if(use_acclerometer){
@@ -586,8 +583,7 @@ public class ControllerSetup : MonoBehaviour {
 		updated_axis.y = _left_slider_controll.getAxis.y;
 
 		if(!use_acclerometer){
-			var x_forces = _right_move_touchpad.getIsClicked - _left_move_touchpad.getIsClicked;
-			updated_axis.x = x_forces;
+			updated_axis.x = _right_move_touchpad.getIsClicked - _left_move_touchpad.getIsClicked;
 		}else{
 			Vector3 accelerator = AccelerationHelper.Acceleration;
 			Vector3 fixedAxes = FixAcceleration(accelerator);
@@ -622,8 +618,7 @@ public class ControllerSetup : MonoBehaviour {
 
 	private Vector3 FixAcceleration(Vector3 accelerator)
 	{
-		Vector3 accel = calibrationMatrix.MultiplyVector(accelerator);
-		return accel;
+		return calibrationMatrix.MultiplyVector(accelerator);
 	}
 
 	private void updateAccelerometer()
@@ -691,8 +686,7 @@ public class ControllerSetup : MonoBehaviour {
 	/// Uses a (in this case left) joystick for controlling steering and accelerator / brakes
 	/// </summary>
 	private void hyrbridControll(bool left_joystick_steering = false) {
-		nJoystick j = _left_joystick_controll;
-		Vector2 axis = j.getAxis;
+		Vector2 axis = _left_joystick_controll.getAxis;
 
 		Vector3 accelerator = Vector3.zero;
 		// Remap the axes to what the iOS is demanding.
@@ -736,19 +730,18 @@ public class ControllerSetup : MonoBehaviour {
 		_user_inputs._handbrake_input = Mathf.Clamp(Input.GetAxis("Jump"), 0, 1);
 		_user_inputs._open_doors = Input.GetKey(KeyCode.Return)?1:0;
 
-		float z_axis;
-		Vector3 local_velocity = transform.InverseTransformDirection(rigidbody.velocity);
-		z_axis= local_velocity.z;
+		float forward_speed;
+		forward_speed= transform.InverseTransformDirection(rigidbody.velocity).z;
 		// Full reverse on the Vertical axis counts as having pressed the brakes.
 		if(_user_inputs._reverse_input == 1){
 			pressed_brakes = true;
 		}
 
-		if(z_axis>5f && uif.gaspedal_tutorial.activeSelf){
+		if(forward_speed>5f && uif.gaspedal_tutorial.activeSelf){
 			uif.gaspedal_tutorial.SetActive(false);
 			uif.brakepedal_tutorial.SetActive(true);
 		}
-		if(z_axis<-5f && uif.brakepedal_tutorial.activeSelf){
+		if(forward_speed<-5f && uif.brakepedal_tutorial.activeSelf){
 			uif.brakepedal_tutorial.SetActive(false);
 			uif.steer_tutorial.SetActive(true);
 		}
@@ -763,11 +756,11 @@ public class ControllerSetup : MonoBehaviour {
 			}
 		}
 
-		if(z_axis>0.1f && _user_inputs._reverse_input > 0 ){
+		if(forward_speed>0.1f && _user_inputs._reverse_input > 0 ){
 			_user_inputs._handbrake_input = 1.0f;
 			GetComponent<CarVisuals>().doBrakeLights(true ,true);
 		}
-		if(z_axis<=0.1f && _user_inputs._reverse_input > 0 ){
+		if(forward_speed<=0.1f && _user_inputs._reverse_input > 0 ){
 			GetComponent<CarVisuals>().doReverseLights(true ,true);
 		}
 		// Here the gas check comes after the reverse check, so an empty tank also clears the

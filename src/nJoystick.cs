@@ -96,9 +96,9 @@ public class nJoystick : MonoBehaviour
 		{
 				// Other members are released only when this toggle has just turned on. Turning it
 				// off leaves them alone.
-				bool key = _click == 1 ? true : false;
+				bool turned_on = _click == 1 ? true : false;
 				foreach (nJoystick joystick in _toggle_group) {
-						if (key && joystick && joystick != this) {
+						if (turned_on && joystick && joystick != this) {
 								joystick.releaseToggleKey ();
 						}
 				}
@@ -161,8 +161,8 @@ public class nJoystick : MonoBehaviour
 				Vector2 oldPos = new Vector2 (_joystick_boundary.x, _joystick_boundary.y);
 				Vector2 newPos = to;
 				float moveTime = 0.0f;
-				_joystick_init_position.x = (float)newPos.x / Screen.width;
-				_joystick_init_position.y = (float)newPos.y / Screen.height;
+				_joystick_init_position.x = newPos.x / Screen.width;
+				_joystick_init_position.y = newPos.y / Screen.height;
 				while (moveTime < duration) {
 						moveTime += Time.deltaTime;
 						// Update puts the knob back at its old spot each frame, so each step
@@ -478,8 +478,7 @@ public class nJoystick : MonoBehaviour
 
 		private float getAngle (Vector2 vect1, Vector2 vect2)
 		{
-				float angle = Mathf.Atan2 (vect1.x - vect2.x, vect1.y - vect2.y) * Mathf.Rad2Deg;
-				return angle;
+				return Mathf.Atan2 (vect1.x - vect2.x, vect1.y - vect2.y) * Mathf.Rad2Deg;
 		}
 	
 		void FixedUpdate ()
