@@ -305,11 +305,11 @@ public class TrafficRules2 : MonoBehaviour
 		{
 			for (int j = 0; j < _route_data.Groups[r].Roads[i].Segments.Count; j++)
 			{
-				for (int k = 0; k < _route_data.Segments[(int)_route_data.Groups[r].Roads[i].Segments[j]].Waypoints.Count; k++)
+				for (int k = 0; k < _route_data.Segments[_route_data.Groups[r].Roads[i].Segments[j]].Waypoints.Count; k++)
 				{						
-					if (Vector3.Distance(_route_data.Segments[(int)_route_data.Groups[r].Roads[i].Segments[j]].Waypoints[k], transform.position) < distance)
+					if (Vector3.Distance(_route_data.Segments[_route_data.Groups[r].Roads[i].Segments[j]].Waypoints[k], transform.position) < distance)
 					{
-						distance = Vector3.Distance(_route_data.Segments[(int)_route_data.Groups[r].Roads[i].Segments[j]].Waypoints[k], transform.position);
+						distance = Vector3.Distance(_route_data.Segments[_route_data.Groups[r].Roads[i].Segments[j]].Waypoints[k], transform.position);
 						_road_index = i;
 						_segment_index = j;	
 						_waypoint_index = k;
