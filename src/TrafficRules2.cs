@@ -464,9 +464,7 @@ public class TrafficRules2 : MonoBehaviour
 							_route_data.Segments[curr_Segment].
 							Waypoints[waypoint_index + 1];
 
-					Vector3 angle = transform.forward;
-
-					float angle_diff = Vector3.Angle(wrong_vect1, angle);
+					float angle_diff = Vector3.Angle(wrong_vect1, transform.forward);
 
 					if(angle_diff < 5)
 					{
