@@ -238,8 +238,8 @@ public class TrafficRules2 : MonoBehaviour
 			// No count while the red-light notice is still up, so one showing doesn't count twice.
 			if(crossedRed() && !crossed_red.activeSelf)
 				{
-				string fb="obj"+objno(9).ToString();
-				PlayerPrefs.SetFloat(fb,PlayerPrefs.GetFloat(fb)+1);
+				string objective_key="obj"+objno(9).ToString();
+				PlayerPrefs.SetFloat(objective_key,PlayerPrefs.GetFloat(objective_key)+1);
 					GameObject.Find("UI Root").GetComponent<UIFlow>().achievementpop(objno(9));					
 					crossed_red_on = true;
 				}
@@ -822,8 +822,8 @@ public class TrafficRules2 : MonoBehaviour
 					float d2=Vector3.Distance(point2,Junctions[tempJunctionIndex].transform.position);
 					if(d2<d1)
 					{
-						string foo="obj"+objno(15).ToString();
-						PlayerPrefs.SetFloat(foo,PlayerPrefs.GetFloat(foo)+1);
+						string objective_key="obj"+objno(15).ToString();
+						PlayerPrefs.SetFloat(objective_key,PlayerPrefs.GetFloat(objective_key)+1);
 						GameObject.Find("UI Root").GetComponent<UIFlow>().achievementpop(objno(15));
 					}
 				}
@@ -1193,8 +1193,8 @@ public class TrafficRules2 : MonoBehaviour
 			rules_timer -= Time.deltaTime;
 			if(rules_timer <= 0)
 			{
-				string foo="obj"+objno(11).ToString();
-			PlayerPrefs.SetFloat(foo,PlayerPrefs.GetFloat(foo)+1);
+				string objective_key="obj"+objno(11).ToString();
+			PlayerPrefs.SetFloat(objective_key,PlayerPrefs.GetFloat(objective_key)+1);
 					GameObject.Find("UI Root").GetComponent<UIFlow>().achievementpop(objno(11));	
 				
 				if(changed_lanes.activeSelf)
