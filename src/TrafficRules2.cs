@@ -294,22 +294,22 @@ public class TrafficRules2 : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Nearest waypoint over every road of group r sets the road, segment and waypoint indices.
+	/// Nearest waypoint over every road of the group sets the road, segment and waypoint indices.
 	/// More than 10 units away marks the car off course. A group with no waypoints keeps the old
 	/// indices.
 	/// </summary>
-	void GetSegment(int r)
+	void GetSegment(int group)
 	{
 		float distance = 10000;
-		for (int i = 0; i < _route_data.Groups[r].Roads.Count; i++)
+		for (int i = 0; i < _route_data.Groups[group].Roads.Count; i++)
 		{
-			for (int j = 0; j < _route_data.Groups[r].Roads[i].Segments.Count; j++)
+			for (int j = 0; j < _route_data.Groups[group].Roads[i].Segments.Count; j++)
 			{
-				for (int k = 0; k < _route_data.Segments[_route_data.Groups[r].Roads[i].Segments[j]].Waypoints.Count; k++)
+				for (int k = 0; k < _route_data.Segments[_route_data.Groups[group].Roads[i].Segments[j]].Waypoints.Count; k++)
 				{						
-					if (Vector3.Distance(_route_data.Segments[_route_data.Groups[r].Roads[i].Segments[j]].Waypoints[k], transform.position) < distance)
+					if (Vector3.Distance(_route_data.Segments[_route_data.Groups[group].Roads[i].Segments[j]].Waypoints[k], transform.position) < distance)
 					{
-						distance = Vector3.Distance(_route_data.Segments[_route_data.Groups[r].Roads[i].Segments[j]].Waypoints[k], transform.position);
+						distance = Vector3.Distance(_route_data.Segments[_route_data.Groups[group].Roads[i].Segments[j]].Waypoints[k], transform.position);
 						_road_index = i;
 						_segment_index = j;	
 						_waypoint_index = k;
@@ -381,13 +381,13 @@ public class TrafficRules2 : MonoBehaviour
 			}
 		}
 
-		Vector3 temp2 = _prev_posn - transform.position;
+		Vector3 travel = _prev_posn - transform.position;
 
-		dot2 = temp2.x / temp2.magnitude;
+		dot2 = travel.x / travel.magnitude;
 
 		// Under 0.09 units of travel the ratio above has no usable direction (zero length gives
 		// NaN), so a fixed 0.9 is used.
-		if(temp2.magnitude < 0.09f)
+		if(travel.magnitude < 0.09f)
 		{
 			dot2 = 0.9f;
 		}
@@ -579,7 +579,7 @@ public class TrafficRules2 : MonoBehaviour
 	/// </summary>
 	private int AdjacentGroup()
 	{
-		List<int> templ;
+		List<int> road_list;
 		float d;
 		int k = _group_index;
 		int duplicated_roads=0;
@@ -592,7 +592,7 @@ public class TrafficRules2 : MonoBehaviour
 			                     _route_data.Groups[i]._position) <d)
 			{
 				
-				templ=new List<int>();
+				road_list=new List<int>();
 				duplicated_roads = 0;
 				for(int j = 0; j < _route_data.Groups[i].Roads.Count; j++)
 				{
@@ -604,17 +604,17 @@ public class TrafficRules2 : MonoBehaviour
 							duplicated_roads++;
 						}
 						
-						templ.Add(j);
+						road_list.Add(j);
 					}
 				}
 				
 				if(duplicated_roads>0)
 				{
 					correct_road=false;
-					for(int k1 = 0; k1 < templ.Count; k1++)
+					for(int k1 = 0; k1 < road_list.Count; k1++)
 					{
 						
-						if(_route_data.Groups[i].Roads[templ[k1]].Segments[0]==_route_data.Groups[_group_index].Roads[_road_index].Segments[0])
+						if(_route_data.Groups[i].Roads[road_list[k1]].Segments[0]==_route_data.Groups[_group_index].Roads[_road_index].Segments[0])
 						{
 							correct_road=true;
 						}
@@ -711,7 +711,7 @@ public class TrafficRules2 : MonoBehaviour
 				}
 			}
 		}
-		bool trigger =false;
+		bool red_on =false;
 				
 				foreach(Transform k in Signals[_signal_index].transform)
 			{
@@ -719,7 +719,7 @@ public class TrafficRules2 : MonoBehaviour
 				{
 					if(k.gameObject.renderer.enabled)
 					{
-						trigger=true;
+						red_on=true;
 					}
 				}
 			}
@@ -727,7 +727,7 @@ public class TrafficRules2 : MonoBehaviour
 		// At 40 to 60 units from a red signal: if the junction timer is between 3 and 4 this
 		// signal is forced green. Otherwise the active signal becomes the previous one, with index
 		// 0 wrapping to noofsignals-1.
-		if(dis<60&&dis>40&&trigger)
+		if(dis<60&&dis>40&&red_on)
 		{
 			if(Junctions[_junction_index].GetComponent<Signals>().timer<4&&
 			Junctions[_junction_index].GetComponent<Signals>().timer>3)
@@ -747,24 +747,24 @@ public class TrafficRules2 : MonoBehaviour
 			}
 		}
 		// Between 100 and 110 units with no red showing, the junction cycle restarts.
-		if(dis>100&&dis<110&&!trigger)
+		if(dis>100&&dis<110&&!red_on)
 		{
 			Junctions[_junction_index].GetComponent<Signals>().timer=0;
 		}
 
-		Vector3 temp=new Vector3();
+		Vector3 collider_pos=new Vector3();
 		foreach(Transform k in Signals[_signal_index].transform)
 			{
 				if(k.gameObject.name=="Collider")
 				{
-					if(trigger)
+					if(red_on)
 					{
-						temp=k.gameObject.transform.position;
-						temp.y=transform.position.y;
+						collider_pos=k.gameObject.transform.position;
+						collider_pos.y=transform.position.y;
 					// Tracking starts within 20 horizontal units of the collider (height
 					// flattened) and ends 50 units away from it. Ending nearer the junction centre
 					// than the start counts as crossing.
-					if(Vector3.Distance(transform.position,temp)<20&&!state1)
+					if(Vector3.Distance(transform.position,collider_pos)<20&&!state1)
 					{
 						state1=true;
 						point1=transform.position;
@@ -795,9 +795,9 @@ public class TrafficRules2 : MonoBehaviour
 			}
 				else
 				{
-					temp=k.gameObject.transform.position;
-					temp.y=transform.position.y;
-					if(Vector3.Distance(transform.position,temp)<20&&!state1)
+					collider_pos=k.gameObject.transform.position;
+					collider_pos.y=transform.position.y;
+					if(Vector3.Distance(transform.position,collider_pos)<20&&!state1)
 					{
 						state1=true;
 						point1=transform.position;
@@ -840,7 +840,7 @@ public class TrafficRules2 : MonoBehaviour
 	/// </summary>
 	private int objno(int objn)
 	{
-		int ap=0;
+		int slot=0;
 		int fr;
 		int to;
 		if(PlayerPrefs.GetInt("level")==1)
@@ -855,30 +855,30 @@ public class TrafficRules2 : MonoBehaviour
 		}
 		for(int j=fr;j<to;j++)
 		{
-			ap=j*17+objn;
-			string fg="objdone"+ap.ToString();
-			if(PlayerPrefs.GetInt(fg)==0)
+			slot=j*17+objn;
+			string done_key="objdone"+slot.ToString();
+			if(PlayerPrefs.GetInt(done_key)==0)
 			{
 				break;
 			}
 		}
 		
-		return ap;
+		return slot;
 		
 	}
 	bool nearSignal()
 	{	
-		Vector3 temp = new Vector3();
+		Vector3 collider_pos = new Vector3();
 		foreach(Transform k in Signals[_signal_index].transform)
 		{
 			if(k.gameObject.name=="Collider")
 			{
-				temp=k.gameObject.transform.position;
+				collider_pos=k.gameObject.transform.position;
 			}
 			
 		}
 		
-		if(Vector3.Distance(temp,_route_data.Segments[_route_data.Groups[_group_index].
+		if(Vector3.Distance(collider_pos,_route_data.Segments[_route_data.Groups[_group_index].
 	                                           Roads[_road_index].Segments[0]].Waypoints[_route_data.
 			                                                                                 Segments[_route_data.
 			      	                                                            Groups[_group_index].
@@ -911,11 +911,11 @@ public class TrafficRules2 : MonoBehaviour
 
 
 
-			float angle_diff = vect1.x / vect1.magnitude;
+			float road_direction = vect1.x / vect1.magnitude;
 
-			float displacement=transform.InverseTransformDirection(rigidbody.velocity).z;
+			float forward_speed=transform.InverseTransformDirection(rigidbody.velocity).z;
 			
-			if(angle_diff-_car_direction<0.2f&&displacement>2)
+			if(road_direction-_car_direction<0.2f&&forward_speed>2)
 			{
 				return true;
 			}
@@ -946,9 +946,9 @@ public class TrafficRules2 : MonoBehaviour
 		{
 			new_posn -= unit_vect;
 			k++;
-			Vector3 Position = _map_camera.camera.WorldToViewportPoint(new_posn);
+			Vector3 viewport_pos = _map_camera.camera.WorldToViewportPoint(new_posn);
 			
-			if (Position.x < 0.1 || Position.x > 0.9  || Position.y < 0.1 || Position.y > 0.9 || k > 1000)
+			if (viewport_pos.x < 0.1 || viewport_pos.x > 0.9  || viewport_pos.y < 0.1 || viewport_pos.y > 0.9 || k > 1000)
 			{
 				break;
 			}
@@ -957,11 +957,11 @@ public class TrafficRules2 : MonoBehaviour
 		new_posn.y = dest_posn.y;
 		_direction_arrow.transform.position = new_posn;
 		
-		Vector3 temp = dest_posn - map_posn;
-		temp.y=0;
+		Vector3 heading = dest_posn - map_posn;
+		heading.y=0;
 		
-		Quaternion cz=Quaternion.FromToRotation(map_posn,temp);
-				_direction_arrow.transform.rotation=Quaternion.Euler(0,cz.eulerAngles.y-90,0);
+		Quaternion rotation=Quaternion.FromToRotation(map_posn,heading);
+				_direction_arrow.transform.rotation=Quaternion.Euler(0,rotation.eulerAngles.y-90,0);
 	}
 	
 	/// <summary>
@@ -972,13 +972,13 @@ public class TrafficRules2 : MonoBehaviour
 		if(!_direction_arrow.activeSelf)
 		_direction_arrow.SetActive(true);
 		
-		Vector3 temp=new Vector3();
+		Vector3 angles=new Vector3();
 		
 		
 		_direction_arrow.transform.LookAt(destination_position.transform);
-		temp=_direction_arrow.transform.localEulerAngles;
-		temp.z=0;
-		_direction_arrow.transform.localEulerAngles=temp;
+		angles=_direction_arrow.transform.localEulerAngles;
+		angles.z=0;
+		_direction_arrow.transform.localEulerAngles=angles;
 	}
 	
 	
@@ -991,41 +991,42 @@ public class TrafficRules2 : MonoBehaviour
 	public void respawncar()
 	{
 		GetSegment(_group_index);
-		Vector3 temp1;
-		Vector3 temp2;
+		Vector3 waypoint;
+		Vector3 next_waypoint;
 		if(_waypoint_index<
 		_route_data.Segments[_route_data.Groups[_group_index].
 		                                           Roads[_road_index].Segments[_segment_index]].Waypoints.Count-1)
 		{
-			temp1=_route_data.Segments[_route_data.Groups[_group_index].
+			waypoint=_route_data.Segments[_route_data.Groups[_group_index].
 		                                           Roads[_road_index].Segments[_segment_index]].Waypoints[_waypoint_index];
 			
-			temp2=_route_data.Segments[_route_data.Groups[_group_index].
+			next_waypoint=_route_data.Segments[_route_data.Groups[_group_index].
 		                                           Roads[_road_index].Segments[_segment_index]].Waypoints[_waypoint_index+1];
 		
 		}
 		else
 		{
-			temp1=_route_data.Segments[_route_data.Groups[_group_index].
+			waypoint=_route_data.Segments[_route_data.Groups[_group_index].
 		                                           Roads[_road_index].Segments[_segment_index]].Waypoints[_waypoint_index-1];
 			
-			temp2=_route_data.Segments[_route_data.Groups[_group_index].
+			next_waypoint=_route_data.Segments[_route_data.Groups[_group_index].
 		                                           Roads[_road_index].Segments[_segment_index]].Waypoints[_waypoint_index];
 			
 			
 		}
 			
-		Vector3 v1=temp1-temp2;	
+		Vector3 v1=waypoint-next_waypoint;	
 		Vector3 v2= transform.forward;
 		
 		
 		
 		float a1 = Vector3.Angle(v1,v2);
-		// 180 minus the angle to temp1-temp2 equals the angle to the road direction temp2-temp1.
+		// 180 minus the angle to waypoint-next_waypoint equals the angle to the road direction
+		// next_waypoint-waypoint.
 		a1=180-a1;
 		
-		temp1.y=temp1.y+2;
-		transform.position=temp1;
+		waypoint.y=waypoint.y+2;
+		transform.position=waypoint;
 		float a2=transform.eulerAngles.y;
 		
 		// Maps the yaw into -180 to 180; the road's side of the heading picks the turn side.
@@ -1052,10 +1053,10 @@ public class TrafficRules2 : MonoBehaviour
 	void displayBrokenRules()
 	
 	{
-		bool ddk= true;
-		// When the UI clears display_rules, every notice is hidden and the flag is set back; ddk
-		// is always true.
-		if(!ui.display_rules || !ddk)
+		bool show_notices= true;
+		// When the UI clears display_rules, every notice is hidden and the flag is set back;
+		// show_notices is always true.
+		if(!ui.display_rules || !show_notices)
 		{
 			ui.display_rules = true;
 			changed_lanes.SetActive(false);
@@ -1066,7 +1067,7 @@ public class TrafficRules2 : MonoBehaviour
 			ui.lowfuelmessage.SetActive(false);
 		}
 		
-		if(fuel_low_on && rules_timer <= 0 && ddk)
+		if(fuel_low_on && rules_timer <= 0 && show_notices)
 		{
 			rules_timer = 5;
 			ui.lowfuelmessage.SetActive(true);
@@ -1075,7 +1076,7 @@ public class TrafficRules2 : MonoBehaviour
 		
 		// This check needs the timer strictly below zero, while the others accept zero. Its
 		// penalty goes to the local cash field, not ui.plyr.
-		if(changed_lanes_on && rules_timer < 0 && ddk)
+		if(changed_lanes_on && rules_timer < 0 && show_notices)
 		{
 			cash=cash-0.02f;
 			rules_timer = 5;
@@ -1085,7 +1086,7 @@ public class TrafficRules2 : MonoBehaviour
 		}
 		
 		
-		if(wrong_way_on && rules_timer <= 0 && ddk)
+		if(wrong_way_on && rules_timer <= 0 && show_notices)
 		{
 			if(Random.Range(0,2)==1)
 			{
@@ -1111,7 +1112,7 @@ public class TrafficRules2 : MonoBehaviour
 		
 		
 		
-		if(crossed_red_on && rules_timer <= 0 && ddk)
+		if(crossed_red_on && rules_timer <= 0 && show_notices)
 		{
 			if(Random.Range(0,2)==1)
 			{
@@ -1136,7 +1137,7 @@ public class TrafficRules2 : MonoBehaviour
 		
 		
 		
-		if(hit_car_on && rules_timer <= 0 && ddk)
+		if(hit_car_on && rules_timer <= 0 && show_notices)
 		{
 			if(Random.Range(0,2)==1)
 			{
@@ -1161,7 +1162,7 @@ public class TrafficRules2 : MonoBehaviour
 		
 		
 		
-		if(hit_lamppost_on && rules_timer <= 0 && ddk)
+		if(hit_lamppost_on && rules_timer <= 0 && show_notices)
 		{
 			if(Random.Range(0,2)==1)
 			{
