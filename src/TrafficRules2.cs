@@ -71,12 +71,12 @@ public class TrafficRules2 : MonoBehaviour
 	public float tank = 5;
 	 public float mileage = 1;
 	
-	private Vector3 point1;
-	private Vector3 point2;
+	private Vector3 crossing_start;
+	private Vector3 crossing_end;
 	private Vector3 point3;
 	
-	private bool state1 =false;
-	private bool state2 =false;
+	private bool tracking_crossing =false;
+	private bool left_crossing =false;
 	private bool state3 =false;
 	
 	public UIFlow ui;
@@ -101,8 +101,8 @@ public class TrafficRules2 : MonoBehaviour
 	public bool brokearule;
 	public bool goingwrongway;
 	public bool crashed;
-	private Vector3 p2;
-	private int tempJunctionIndex;
+	private Vector3 crossing_signal_pos;
+	private int crossing_junction_index;
 	
 	void OnEnable()
 	{
@@ -122,8 +122,8 @@ public class TrafficRules2 : MonoBehaviour
 		// findJunction reads Junctions[0], so at least one object tagged Junction must exist when
 		// this is enabled.
 		findJunction();
-		state1 =false;
-		state2 =false;
+		tracking_crossing =false;
+		left_crossing =false;
 		state3 =false;
 		gps=GameObject.Find("Main");
 		if(gps.GetComponent<gpsdata>().destination!=null)
@@ -672,8 +672,8 @@ public class TrafficRules2 : MonoBehaviour
 				Signals.Add(k.gameObject);
 			}
 			// A crossing still tracked belongs to the junction the car has left.
-			state1=false;
-			state2=false;
+			tracking_crossing=false;
+			left_crossing=false;
 		}
 			
 		
@@ -684,15 +684,15 @@ public class TrafficRules2 : MonoBehaviour
 	
 	/// <summary>
 	/// The nearest "Collider" child is searched only while no crossing is being tracked, so the
-	/// tracked signal stays fixed until state2 resolves. Otherwise dis stays 10000 and the range
-	/// checks below are skipped.
+	/// tracked signal stays fixed until left_crossing resolves. Otherwise dis stays 10000 and the
+	/// range checks below are skipped.
 	/// </summary>
 	bool crossedRed()
 	{
 		float dis=10000;
 		int ji=0;
 		
-		if(!state1&&!state2)
+		if(!tracking_crossing&&!left_crossing)
 		for(int n=0;n<Signals.Count;n++)
 		{
 			
@@ -764,29 +764,29 @@ public class TrafficRules2 : MonoBehaviour
 					// Tracking starts within 20 horizontal units of the collider (height
 					// flattened) and ends 50 units away from it. Ending nearer the junction centre
 					// than the start counts as crossing.
-					if(Vector3.Distance(transform.position,collider_pos)<20&&!state1)
+					if(Vector3.Distance(transform.position,collider_pos)<20&&!tracking_crossing)
 					{
-						state1=true;
-						point1=transform.position;
-						p2=k.gameObject.transform.position;
-						p2.y=transform.position.y;
-						tempJunctionIndex=_junction_index;
+						tracking_crossing=true;
+						crossing_start=transform.position;
+						crossing_signal_pos=k.gameObject.transform.position;
+						crossing_signal_pos.y=transform.position.y;
+						crossing_junction_index=_junction_index;
 					}
-					if(Vector3.Distance(transform.position,p2)>50&&state1&&!state2)
+					if(Vector3.Distance(transform.position,crossing_signal_pos)>50&&tracking_crossing&&!left_crossing)
 					{
-						state2=true;
-						point2=transform.position;	
+						left_crossing=true;
+						crossing_end=transform.position;	
 					}
 					
 					
-				if(state2)
+				if(left_crossing)
 				{
 						
-					state1=false;
-					state2=false;
+					tracking_crossing=false;
+					left_crossing=false;
 					
-					float d1=Vector3.Distance(point1,Junctions[tempJunctionIndex].transform.position);
-					float d2=Vector3.Distance(point2,Junctions[tempJunctionIndex].transform.position);
+					float d1=Vector3.Distance(crossing_start,Junctions[crossing_junction_index].transform.position);
+					float d2=Vector3.Distance(crossing_end,Junctions[crossing_junction_index].transform.position);
 					if(d2<d1)
 					{
 						return true;
@@ -797,29 +797,29 @@ public class TrafficRules2 : MonoBehaviour
 				{
 					collider_pos=k.gameObject.transform.position;
 					collider_pos.y=transform.position.y;
-					if(Vector3.Distance(transform.position,collider_pos)<20&&!state1)
+					if(Vector3.Distance(transform.position,collider_pos)<20&&!tracking_crossing)
 					{
-						state1=true;
-						point1=transform.position;
-						p2=k.gameObject.transform.position;
-						p2.y=transform.position.y;
-						tempJunctionIndex=_junction_index;
+						tracking_crossing=true;
+						crossing_start=transform.position;
+						crossing_signal_pos=k.gameObject.transform.position;
+						crossing_signal_pos.y=transform.position.y;
+						crossing_junction_index=_junction_index;
 					}
-					if(Vector3.Distance(transform.position,p2)>50&&state1&&!state2)
+					if(Vector3.Distance(transform.position,crossing_signal_pos)>50&&tracking_crossing&&!left_crossing)
 					{
-						state2=true;
-						point2=transform.position;
+						left_crossing=true;
+						crossing_end=transform.position;
 					}
 					
 					
-				if(state2)
+				if(left_crossing)
 				{
 						
-					state1=false;
-					state2=false;
+					tracking_crossing=false;
+					left_crossing=false;
 					
-					float d1=Vector3.Distance(point1,Junctions[tempJunctionIndex].transform.position);
-					float d2=Vector3.Distance(point2,Junctions[tempJunctionIndex].transform.position);
+					float d1=Vector3.Distance(crossing_start,Junctions[crossing_junction_index].transform.position);
+					float d2=Vector3.Distance(crossing_end,Junctions[crossing_junction_index].transform.position);
 					if(d2<d1)
 					{
 						string objective_key="obj"+objno(15).ToString();
