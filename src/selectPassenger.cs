@@ -63,7 +63,7 @@ public class selectPassenger : MonoBehaviour {
 		}
 		Rect r = camera.pixelRect;
 		float targetAspect = 16.0f / 9.0f;
-		float currentAspect = (float)Screen.width / (float)Screen.height;
+		float currentAspect = (float)Screen.width / Screen.height;
 		float scaleDiff = targetAspect - currentAspect;
 		float scaleHeight = scaleDiff * 0.225f;
 		r.width = base_width - scaleHeight;
