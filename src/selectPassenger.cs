@@ -65,12 +65,10 @@ public class selectPassenger : MonoBehaviour {
 		float targetAspect = 16.0f / 9.0f;
 		float currentAspect = (float)Screen.width / Screen.height;
 		float scaleDiff = targetAspect - currentAspect;
-		float scaleHeight = scaleDiff * 0.225f;
-		r.width = base_width - scaleHeight;
+		r.width = base_width - scaleDiff * 0.225f;
 		camera.pixelRect = r;
 
-		float sizeincrease = 1833.75f * scaleDiff;
-		camera.orthographicSize = base_size + sizeincrease;
+		camera.orthographicSize = base_size + 1833.75f * scaleDiff;
 
 		back_button = GameObject.Find ("back_map").GetComponent <UIButton>();
 		ui = GameObject.Find ("UI Root").GetComponent <UIFlow>();
