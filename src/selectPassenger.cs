@@ -315,8 +315,8 @@ public class selectPassenger : MonoBehaviour {
 	
 	public void showGarageDetails(){
 		GameObject player = GameObject.Find ("Car");
-		Vector3 GasPosition = hit.collider.transform.position;
-		float distance = Vector3.Distance(player.transform.position,GasPosition)/1000.0f;
+		Vector3 garagePosition = hit.collider.transform.position;
+		float distance = Vector3.Distance(player.transform.position,garagePosition)/1000.0f;
 		garageDistance.GetComponent<UILabel> ().text = (distance.ToString("F2"))+" Km";
 		if(!garage_screen.activeSelf){
 			garage_screen.SetActive(true);
