@@ -13,8 +13,8 @@ public class customerGUI : MonoBehaviour {
 	AnimationCurve lefttomiddle;
 	AnimationCurve middletoright;
 
-	Vector3 scale1;
-	Vector3 scale2;
+	Vector3 full_scale;
+	Vector3 small_scale;
 	
 	bool playing;
 	bool leftorright;
@@ -76,8 +76,8 @@ public class customerGUI : MonoBehaviour {
 
 		}
 		total_customers = customer_list.Count;
-		scale1 = new Vector3(1f,1f,1f);
-		scale2 = new Vector3(0.75f,0.75f,0.75f);
+		full_scale = new Vector3(1f,1f,1f);
+		small_scale = new Vector3(0.75f,0.75f,0.75f);
 
 		// The car is found by the object name "Car". Update applies the destination again while
 		// initial_destination_set is false, so clearing that flag reapplies it.
@@ -122,8 +122,8 @@ public class customerGUI : MonoBehaviour {
 							customer_list[i].GetComponent<TweenPosition>().PlayForward();
 							
 							// Only the centred customer is at full scale; all others stay at 0.75.
-							customer_list[i].GetComponent<TweenScale>().from = scale1;
-							customer_list[i].GetComponent<TweenScale>().to = scale2;
+							customer_list[i].GetComponent<TweenScale>().from = full_scale;
+							customer_list[i].GetComponent<TweenScale>().to = small_scale;
 							customer_list[i].GetComponent<TweenScale>().ResetToBeginning();
 							customer_list[i].GetComponent<TweenScale>().PlayForward();
 							
@@ -134,8 +134,8 @@ public class customerGUI : MonoBehaviour {
 							customer_list[i].GetComponent<TweenPosition>().ResetToBeginning();
 							customer_list[i].GetComponent<TweenPosition>().PlayForward();
 
-							customer_list[i].GetComponent<TweenScale>().from = scale2;
-							customer_list[i].GetComponent<TweenScale>().to = scale1;
+							customer_list[i].GetComponent<TweenScale>().from = small_scale;
+							customer_list[i].GetComponent<TweenScale>().to = full_scale;
 							customer_list[i].GetComponent<TweenScale>().ResetToBeginning();
 							customer_list[i].GetComponent<TweenScale>().PlayForward();
 						}else{ 
@@ -146,8 +146,8 @@ public class customerGUI : MonoBehaviour {
 							customer_list[i].GetComponent<TweenPosition>().ResetToBeginning();
 							customer_list[i].GetComponent<TweenPosition>().PlayForward();
 
-							customer_list[i].GetComponent<TweenScale>().from = scale2;
-							customer_list[i].GetComponent<TweenScale>().to = scale2;
+							customer_list[i].GetComponent<TweenScale>().from = small_scale;
+							customer_list[i].GetComponent<TweenScale>().to = small_scale;
 							customer_list[i].GetComponent<TweenScale>().ResetToBeginning();
 							customer_list[i].GetComponent<TweenScale>().PlayForward();
 						}
@@ -176,8 +176,8 @@ public class customerGUI : MonoBehaviour {
 							customer_list[i].GetComponent<TweenPosition>().ResetToBeginning();
 							customer_list[i].GetComponent<TweenPosition>().PlayForward();
 
-							customer_list[i].GetComponent<TweenScale>().from = scale1;
-							customer_list[i].GetComponent<TweenScale>().to = scale2;
+							customer_list[i].GetComponent<TweenScale>().from = full_scale;
+							customer_list[i].GetComponent<TweenScale>().to = small_scale;
 							customer_list[i].GetComponent<TweenScale>().ResetToBeginning();
 							customer_list[i].GetComponent<TweenScale>().PlayForward();
 						}else if(i == current_customer-1){
@@ -186,8 +186,8 @@ public class customerGUI : MonoBehaviour {
 							customer_list[i].GetComponent<TweenPosition>().ResetToBeginning();
 							customer_list[i].GetComponent<TweenPosition>().PlayForward();
 
-							customer_list[i].GetComponent<TweenScale>().from = scale2;
-							customer_list[i].GetComponent<TweenScale>().to = scale1;
+							customer_list[i].GetComponent<TweenScale>().from = small_scale;
+							customer_list[i].GetComponent<TweenScale>().to = full_scale;
 							customer_list[i].GetComponent<TweenScale>().ResetToBeginning();
 							customer_list[i].GetComponent<TweenScale>().PlayForward();
 						}else{ 
@@ -197,8 +197,8 @@ public class customerGUI : MonoBehaviour {
 							customer_list[i].GetComponent<TweenPosition>().PlayForward();
 
 
-							customer_list[i].GetComponent<TweenScale>().from = scale2;
-							customer_list[i].GetComponent<TweenScale>().to = scale2;
+							customer_list[i].GetComponent<TweenScale>().from = small_scale;
+							customer_list[i].GetComponent<TweenScale>().to = small_scale;
 							customer_list[i].GetComponent<TweenScale>().ResetToBeginning();
 							customer_list[i].GetComponent<TweenScale>().PlayForward();
 						}
