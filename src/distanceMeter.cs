@@ -16,7 +16,7 @@ public class distanceMeter : MonoBehaviour {
 	public TrafficRules2 car;
 	private bool triedtoset;
 	bool increase;
-	int c;
+	int balance;
 	private int start;
 	private float timer;
 	private TweenPosition tp;
@@ -84,13 +84,13 @@ public class distanceMeter : MonoBehaviour {
 		{
 			minus.SetActive(false);
 		}
-		cash.GetComponent<UILabel>().text=c.ToString();
+		cash.GetComponent<UILabel>().text=balance.ToString();
 	}
 	public void increasecash(int csh)
 	{
-		c=csh;
+		balance=csh;
 		start=PlayerPrefs.GetInt("cash");
-		if(c<start)
+		if(balance<start)
 		{
 			increase=false;
 			minus.SetActive(true);
@@ -104,11 +104,11 @@ public class distanceMeter : MonoBehaviour {
 				{
 					UILabel lbl=child.gameObject.GetComponent<UILabel>();
 					// Shows the loss as a positive amount, e.g. saved 500 and new 320 gives 180.
-					lbl.text=(start-c).ToString();
+					lbl.text=(start-balance).ToString();
 				}
 			}
 		}
-		else if(c>start)
+		else if(balance>start)
 		{
 			increase=true;
 			plus.SetActive(true);
@@ -118,11 +118,11 @@ public class distanceMeter : MonoBehaviour {
 			plus.GetComponent<TweenAlpha> ().Play ();
 		}
 		// The achievement key and the popup both use the slot objno picks for objective 4.
-		string cheeky="obj"+objno(4).ToString();
+		string objkey="obj"+objno(4).ToString();
 		// The new balance is saved only after the comparison, since start must still hold the old
 		// value.
 		PlayerPrefs.SetInt("cash",coins);
-		PlayerPrefs.SetFloat(cheeky,Convert.ToSingle (coins));
+		PlayerPrefs.SetFloat(objkey,Convert.ToSingle (coins));
 		GameObject.Find ("UI Root").GetComponent<UIFlow>().achievementpop(objno(4));
 		PlayerPrefs.Save();
 	}
@@ -133,7 +133,7 @@ public class distanceMeter : MonoBehaviour {
 	int objno(int objn)
 	{
 		string objdone; 
-		int outals=0;
+		int slot=0;
 		int levbeg;
 		int levend=0;
 		if(PlayerPrefs.GetInt("level")==1)
@@ -148,13 +148,13 @@ public class distanceMeter : MonoBehaviour {
 		}
 		for(int loop=levbeg;loop<levend;loop++)
 		{
-			outals=loop*17+objn;
-			objdone="objdone"+outals.ToString();
+			slot=loop*17+objn;
+			objdone="objdone"+slot.ToString();
 			if(PlayerPrefs.GetInt(objdone)==0)
 			{
 				break;
 			}
 		}
-		return(outals);
+		return(slot);
 	}
 }
