@@ -50,8 +50,7 @@ public class distanceMeter : MonoBehaviour {
 				break;
 			}
 		}
-		UILabel cshtxt=cash.GetComponent<UILabel>();
-		cshtxt.text=PlayerPrefs.GetInt("cash").ToString();
+		cash.GetComponent<UILabel>().text=PlayerPrefs.GetInt("cash").ToString();
 	}
 	// Update is called once per frame
 	void Update ()
@@ -102,9 +101,8 @@ public class distanceMeter : MonoBehaviour {
 			{
 				if(child.gameObject.name=="Label")
 				{
-					UILabel lbl=child.gameObject.GetComponent<UILabel>();
 					// Shows the loss as a positive amount, e.g. saved 500 and new 320 gives 180.
-					lbl.text=(start-balance).ToString();
+					child.gameObject.GetComponent<UILabel>().text=(start-balance).ToString();
 				}
 			}
 		}
