@@ -24,7 +24,7 @@ public class objectives : MonoBehaviour {
 
 		int count = 0; //Counts active objectives
 		int lvl = 0;
-		int temp = 0; //just for calculations
+		int icon = 0; //just for calculations
 
 		foreach (Transform child in transform) {
 			count++;
@@ -53,48 +53,48 @@ public class objectives : MonoBehaviour {
 		foreach (Transform child in transform) { //Edit data in all objectives
 
 			lvl++;
-			int tmp;
+			int index;
 
 			if(PlayerPrefs.GetInt("level") == 1){ //Section 1
-				// tmp is the child's position in this list, and it also indexes achievementtext
+				// index is the child's position in this list, and it also indexes achievementtext
 				// and achievementname, so those arrays must line up with child order.
-				tmp = lvl - 1;
+				index = lvl - 1;
 			}
 			else{
 				// For Section 2 lvl starts at 35, so subtracting 35 brings the first child back to
 				// index 0.
-				tmp = lvl - 35; //Section 2
+				index = lvl - 35; //Section 2
 			}
 
 			// Icons repeat in a cycle of 17 numbered 1..17: lvl 17 and 34 use icon 17, lvl 18 uses
 			// icon 1.
-			temp = lvl%17;
-			if(temp == 0){
-				temp = 17;
+			icon = lvl%17;
+			if(icon == 0){
+				icon = 17;
 			}
 
 			objective.Add(child.gameObject); //objective object lists are adding
 
-			string con = "objdone" + lvl.ToString();
+			string donekey = "objdone" + lvl.ToString();
 
 			// A stored value of 1 means done; a missing key reads as 0, so unseen objectives show
 			// as not done.
-			if(PlayerPrefs.GetInt(con) == 1){ //if objective is done
+			if(PlayerPrefs.GetInt(donekey) == 1){ //if objective is done
 
-				objective[tmp].GetComponent<UISprite>().spriteName = "objective_tab2_b"; //Base Objective image
+				objective[index].GetComponent<UISprite>().spriteName = "objective_tab2_b"; //Base Objective image
 
-				foreach (Transform child2 in objective[tmp].transform) { //find components in child objective
+				foreach (Transform child2 in objective[index].transform) { //find components in child objective
 
 					if (child2.gameObject.name == "icon"){ 
-						child2.gameObject.GetComponent<UISprite>().spriteName = "achievement" + temp.ToString() + "_a";
+						child2.gameObject.GetComponent<UISprite>().spriteName = "achievement" + icon.ToString() + "_a";
 					}
 
 					if(child2.gameObject.name == "Label"){
-						child2.gameObject.GetComponent<UILabel>().text = ui.achievementtext[tmp];
+						child2.gameObject.GetComponent<UILabel>().text = ui.achievementtext[index];
 					}
 
 					if(child2.gameObject.name == "name"){
-						child2.gameObject.GetComponent<UILabel>().text = ui.achievementname[tmp];
+						child2.gameObject.GetComponent<UILabel>().text = ui.achievementname[index];
 					}
 
 					if(child2.gameObject.name == "Sprite"){ //Check progress indicator
@@ -102,18 +102,18 @@ public class objectives : MonoBehaviour {
 						foreach(Transform child3 in child2.transform){
 							if (child3.gameObject.name == "Label"){ //Progress indicator
 
-									string c = "obj" + lvl.ToString();
-									string c2 = "goal" + lvl.ToString();
+									string objkey = "obj" + lvl.ToString();
+									string goalkey = "goal" + lvl.ToString();
 
 								// Goals above 0.9 are counts shown as whole numbers; smaller goals
 								// are distances shown with one decimal.
-								if (PlayerPrefs.GetFloat(c2) > 0.9f){ //if not distance, show integer values. If distance then float
+								if (PlayerPrefs.GetFloat(goalkey) > 0.9f){ //if not distance, show integer values. If distance then float
 
 									// A finished objective shows goal/goal, so the progress reads
 									// complete even if the stored progress overshot.
-									string obj = ((int)PlayerPrefs.GetFloat(c2)).ToString(); //Add objective values and goals
+									string obj = ((int)PlayerPrefs.GetFloat(goalkey)).ToString(); //Add objective values and goals
 										string bar = "/";
-										string goal = ((int)PlayerPrefs.GetFloat(c2)).ToString();
+										string goal = ((int)PlayerPrefs.GetFloat(goalkey)).ToString();
 
 										string final = obj + bar + goal;
 
@@ -121,9 +121,9 @@ public class objectives : MonoBehaviour {
 								}
 									else{
 
-									string obj = PlayerPrefs.GetFloat(c2).ToString("F1");
+									string obj = PlayerPrefs.GetFloat(goalkey).ToString("F1");
 									string bar = "/";
-									string goal = PlayerPrefs.GetFloat(c2).ToString("F1");
+									string goal = PlayerPrefs.GetFloat(goalkey).ToString("F1");
 										string final = obj + bar + goal;
 
 									child3.gameObject.GetComponent<UILabel>().text = final; //Add objective values and goals
@@ -139,20 +139,20 @@ public class objectives : MonoBehaviour {
 
 			else{ //if not done
 
-				objective[tmp].GetComponent<UISprite>().spriteName = "objective_tab1_a"; //basic image
+				objective[index].GetComponent<UISprite>().spriteName = "objective_tab1_a"; //basic image
 
-				foreach (Transform child2 in objective[tmp].transform) {
+				foreach (Transform child2 in objective[index].transform) {
 					
 					if (child2.gameObject.name == "icon"){
-						child2.gameObject.GetComponent<UISprite>().spriteName = "achievement" + temp.ToString() + "_b";
+						child2.gameObject.GetComponent<UISprite>().spriteName = "achievement" + icon.ToString() + "_b";
 					}
 					
 					if(child2.gameObject.name == "Label"){
-						child2.gameObject.GetComponent<UILabel>().text = ui.achievementtext[tmp];
+						child2.gameObject.GetComponent<UILabel>().text = ui.achievementtext[index];
 					}
 					
 					if(child2.gameObject.name == "name"){
-						child2.gameObject.GetComponent<UILabel>().text = ui.achievementname[tmp];
+						child2.gameObject.GetComponent<UILabel>().text = ui.achievementname[index];
 					}
 					
 					if(child2.gameObject.name == "Sprite"){ //Check progress indicator
@@ -160,38 +160,38 @@ public class objectives : MonoBehaviour {
 						foreach(Transform child3 in child2.transform){
 							if (child3.gameObject.name == "Label"){ //Progress indicator
 								
-								string c = "obj" + lvl.ToString();
-								string c2 = "goal" + lvl.ToString();
+								string objkey = "obj" + lvl.ToString();
+								string goalkey = "goal" + lvl.ToString();
 
 								string final;
 
 								// Progress at or past the goal is clamped to goal/goal; below it
 								// the real stored progress is shown.
-								if (PlayerPrefs.GetFloat(c) < PlayerPrefs.GetFloat(c2)){
-									if(PlayerPrefs.GetFloat(c2) > 0.9f){ //if not distance, show integer values. If distance then float
-										string obj = ((int)PlayerPrefs.GetFloat(c)).ToString(); //Add objective values and goals
+								if (PlayerPrefs.GetFloat(objkey) < PlayerPrefs.GetFloat(goalkey)){
+									if(PlayerPrefs.GetFloat(goalkey) > 0.9f){ //if not distance, show integer values. If distance then float
+										string obj = ((int)PlayerPrefs.GetFloat(objkey)).ToString(); //Add objective values and goals
 										string bar = "/";
-										string goal = ((int)PlayerPrefs.GetFloat(c2)).ToString();
+										string goal = ((int)PlayerPrefs.GetFloat(goalkey)).ToString();
 										 final = obj + bar + goal;
 									}
 									else{
-										string obj = PlayerPrefs.GetFloat(c).ToString("F1");
+										string obj = PlayerPrefs.GetFloat(objkey).ToString("F1");
 										string bar = "/";
-										string goal = PlayerPrefs.GetFloat(c2).ToString("F1");
+										string goal = PlayerPrefs.GetFloat(goalkey).ToString("F1");
 										 final = obj + bar + goal;
 									}
 								}
 								else{
-									if(PlayerPrefs.GetFloat(c2) > 0.9f){ //if not distance, show integer values. If distance then float
-										string obj = ((int)PlayerPrefs.GetFloat(c2)).ToString(); //Add objective values and goals
+									if(PlayerPrefs.GetFloat(goalkey) > 0.9f){ //if not distance, show integer values. If distance then float
+										string obj = ((int)PlayerPrefs.GetFloat(goalkey)).ToString(); //Add objective values and goals
 										string bar = "/";
-										string goal = ((int)PlayerPrefs.GetFloat(c2)).ToString();
+										string goal = ((int)PlayerPrefs.GetFloat(goalkey)).ToString();
 										final = obj + bar + goal;
 									}
 									else{
-										string obj = PlayerPrefs.GetFloat(c2).ToString("F1");
+										string obj = PlayerPrefs.GetFloat(goalkey).ToString("F1");
 										string bar = "/";
-										string goal = PlayerPrefs.GetFloat(c2).ToString("F1");
+										string goal = PlayerPrefs.GetFloat(goalkey).ToString("F1");
 										 final = obj + bar + goal;
 									}
 								}
