@@ -6,7 +6,7 @@ public class minimapBorder : MonoBehaviour {
 	void Start () {
 		// Frame size tracks the screen: on 1920x1080 the inset is about 441.6 x 405 pixels,
 		// anchored at the bottom-left corner.
-		GetComponent<GUITexture> ().pixelInset = new Rect (0f, 0f, (0.23f * (float)Screen.width), (0.375f * (float)Screen.height));
+		GetComponent<GUITexture> ().pixelInset = new Rect (0f, 0f, (0.23f * Screen.width), (0.375f * Screen.height));
 	}
 	
 	// Update is called once per frame
