@@ -63,14 +63,12 @@ public class selectPassenger : MonoBehaviour {
 		}
 		Rect r = camera.pixelRect;
 		float targetAspect = 16.0f / 9.0f;
-		float currentAspect = (float)Screen.width / (float)Screen.height;
+		float currentAspect = (float)Screen.width / Screen.height;
 		float scaleDiff = targetAspect - currentAspect;
-		float scaleHeight = scaleDiff * 0.225f;
-		r.width = base_width - scaleHeight;
+		r.width = base_width - scaleDiff * 0.225f;
 		camera.pixelRect = r;
 
-		float sizeincrease = 1833.75f * scaleDiff;
-		camera.orthographicSize = base_size + sizeincrease;
+		camera.orthographicSize = base_size + 1833.75f * scaleDiff;
 
 		back_button = GameObject.Find ("back_map").GetComponent <UIButton>();
 		ui = GameObject.Find ("UI Root").GetComponent <UIFlow>();
@@ -317,8 +315,8 @@ public class selectPassenger : MonoBehaviour {
 	
 	public void showGarageDetails(){
 		GameObject player = GameObject.Find ("Car");
-		Vector3 GasPosition = hit.collider.transform.position;
-		float distance = Vector3.Distance(player.transform.position,GasPosition)/1000.0f;
+		Vector3 garagePosition = hit.collider.transform.position;
+		float distance = Vector3.Distance(player.transform.position,garagePosition)/1000.0f;
 		garageDistance.GetComponent<UILabel> ().text = (distance.ToString("F2"))+" Km";
 		if(!garage_screen.activeSelf){
 			garage_screen.SetActive(true);
