@@ -59,23 +59,23 @@ public class MenuManager : MonoBehaviour
 			switch(_current_state)
 			{
 			case STATE.MAIN_MENU:
-				_current_component = (BaseGui)gameObject.GetComponent<MainMenu>();
+				_current_component = gameObject.GetComponent<MainMenu>();
 				break;
 			case STATE.TIER_SELECTION:
-				_current_component = (BaseGui)gameObject.GetComponent<TierSelection>();
+				_current_component = gameObject.GetComponent<TierSelection>();
 				break;
 			case STATE.LOAD_LEVEL:
-				_current_component = (BaseGui)gameObject.GetComponent<LevelPreLoader>();
+				_current_component = gameObject.GetComponent<LevelPreLoader>();
 				break;
 			case STATE.LEVEL_SPLASH_SCREEN:
 				// No screen draws during the splash, so the previous screen stays disabled.
 				_current_component = null;
 				break;
 			case STATE.LEVEL_PLAY:
-				_current_component = (BaseGui)gameObject.GetComponent<Hud>();
+				_current_component = gameObject.GetComponent<Hud>();
 				break;
 			case STATE.LEVEL_RESULT:
-				_current_component = (BaseGui)gameObject.GetComponent<LevelResult>();
+				_current_component = gameObject.GetComponent<LevelResult>();
 				break;
 			}
 			
