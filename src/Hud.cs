@@ -218,7 +218,7 @@ public class Hud : BaseGui {
 			
 			// The needle is placed so its bottom centre sits on centre, the pivot of the rotation.
 			_rect_speedometer = new Rect(centre.x - _tex_speedometer.width / 2, centre.y - _tex_speedometer.height, 
-									(float)_tex_speedometer.width, (float)_tex_speedometer.height);
+									_tex_speedometer.width, _tex_speedometer.height);
 			
 			GUI.Box(new Rect(centre.x, centre.y, 10f, 10f), "center");
 			
