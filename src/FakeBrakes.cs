@@ -21,12 +21,12 @@ public class FakeBrakes : MonoBehaviour {
 		
 		// The value eases 20% of the way toward the brake count each frame and is rounded to a
 		// whole frame index; easing the unrounded value lets it reach the brake count.
-		_eased = Mathf.Lerp(_eased,(float)_bus._brake_count, 0.2f);
+		_eased = Mathf.Lerp(_eased,_bus._brake_count, 0.2f);
 		_count = Mathf.RoundToInt(_eased);
 		// The clamp allows indices up to 39, so _brakes needs at least 40 textures.
 		if(_count > 39){
 			_count = 39;
 		}
-		_gui.texture = _brakes [_count] as Texture2D;
+		_gui.texture = _brakes [_count];
 	}
 }

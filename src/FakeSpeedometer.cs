@@ -27,16 +27,16 @@ public class FakeSpeedometer : MonoBehaviour {
 		_rpm = _car_sound.rpm/100;
 		_kmph_text.text = Mathf.RoundToInt (_kmph).ToString ();
 		if (_is_rpm) {
-			_count = (int)Mathf.Lerp ((float)_count, (float)_rpm
+			_count = (int)Mathf.Lerp (_count, _rpm
 				                              , 0.6f);
 		} else {
-			_count = (int)Mathf.Lerp ((float)_count, (float)_kmph
+			_count = (int)Mathf.Lerp (_count, _kmph
 				                              , 0.6f);
 		}
 		// The clamp allows indices up to 29, so _speedometer needs at least 30 textures.
 		if (_count > 29) {
 			_count = 29;
 		}
-		_gui.texture = _speedometer [_count] as Texture2D;
+		_gui.texture = _speedometer [_count];
 	}
 }
