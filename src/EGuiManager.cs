@@ -66,11 +66,11 @@ public class EGuiManager : MonoBehaviour  {
 	void resizeGui(Transform gui_object, Vector3 scale)
 	{
 		Vector3 gui_scale = gui_object.localScale;
-		Vector3 v = gui_object.position;
+		Vector3 position = gui_object.position;
 		// Position is taken as design pixels and mapped to screen pixels, so 512 on a 2048 wide
 		// screen becomes 1024.
-		Vector3 v_2 = new Vector3(v.x/WIDTH, v.y/HEIGHT, v.z);	
-		Vector3 new_position= new Vector3(v_2.x * _screen_size.x, v_2.y * _screen_size.y, v_2.z);
+		Vector3 relative_position = new Vector3(position.x/WIDTH, position.y/HEIGHT, position.z);	
+		Vector3 new_position= new Vector3(relative_position.x * _screen_size.x, relative_position.y * _screen_size.y, relative_position.z);
 		gui_scale.Scale(scale);
 		
 		gui_object.position = new_position;
