@@ -427,10 +427,10 @@ public class TierSelection : BaseGui
 
                 // Loads from a Resources folder; a missing thumbnail yields null.
                 Texture2D _thumbnail = ((Texture2D)Resources.Load("BusThumbnails/" + _info.thumbnail, typeof(Texture2D)));
-                var _tmp = new SliderButton();
-                _tmp._content = _thumbnail;
+                var _button = new SliderButton();
+                _button._content = _thumbnail;
 
-                _slider_content[first_index] = _tmp;
+                _slider_content[first_index] = _button;
 
                 first_index++;
 
@@ -449,9 +449,9 @@ public class TierSelection : BaseGui
             if (direction == FingerGestures.SwipeDirection.Left)
             {
                 // Number of pages, e.g. 2160 / 720 = 3, so _scroll_index runs 0 to 2.
-                int _max_elements = Mathf.CeilToInt(_slider_rect.width / _slider_visible_width);
+                int _page_count = Mathf.CeilToInt(_slider_rect.width / _slider_visible_width);
 
-                if (_scroll_index < _max_elements - 1)
+                if (_scroll_index < _page_count - 1)
                 {
                     _scroll_index++;
                     _target_x = _scroll_index * _slider_visible_width;
