@@ -43,8 +43,7 @@ public class DebugHud : BaseGui {
 			// because it was incremented above.
 			float t = (accum/frames);
 
-			string fps = string.Format("{0:F2} FPS",t );
-			_fps_str = fps;
+			_fps_str = string.Format("{0:F2} FPS",t );
   
 
 			// Overshoot past zero is dropped, so each interval restarts at the full length.
@@ -78,9 +77,7 @@ public class DebugHud : BaseGui {
 			GUILayout.Label(content,"box");
 
 
-		  string sceneName = "scene : " + Application.loadedLevelName;
-
-			GUILayout.Label(sceneName,"box");
+			GUILayout.Label("scene : " + Application.loadedLevelName,"box");
 		}
 
 		

@@ -50,8 +50,7 @@ public static class ProfileManager{
 				string level_file = "t" + tier_id + "_l" + level_id;
 				string thumbnail = child.Attributes["thumbnail"].Value;
 
-				LevelInfo level_info = new LevelInfo(level_id, locked, cleared, bestscore, level_file, thumbnail);
-				levels.SetValue(level_info, int.Parse(level_id)-1);
+				levels.SetValue(new LevelInfo(level_id, locked, cleared, bestscore, level_file, thumbnail), int.Parse(level_id)-1);
 			}
 			// A repeated tier id throws here.
 			_tier_data.Add (tier_id, levels);

@@ -290,9 +290,7 @@ public class TierSelection : BaseGui
 
             GUI.BeginGroup(_slider_rect);
             {
-                int _overall_length = _slider_content.Length;
-
-                for(int i = 0; i < _overall_length; i++)
+                for(int i = 0; i < _slider_content.Length; i++)
                 {
                     // A tier with fewer levels than a page leaves empty slots, drawn as no button.
                     if (_slider_content[i] == null)
