@@ -41,9 +41,9 @@ public class DebugHud : BaseGui {
 		{
 			// Mean of per-frame rates, not frames over elapsed time; frames is at least 1 here
 			// because it was incremented above.
-			float t = (accum/frames);
+			float fps = (accum/frames);
 
-			_fps_str = string.Format("{0:F2} FPS",t );
+			_fps_str = string.Format("{0:F2} FPS",fps );
   
 
 			// Overshoot past zero is dropped, so each interval restarts at the full length.
