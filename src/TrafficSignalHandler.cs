@@ -27,7 +27,7 @@ public class TrafficSignalHandler : MonoBehaviour {
 	    // set only here.
 	    if (_traffic_signals == null)
 		{
-			List<TrafficSignal> collections = new List<TrafficSignal>();
+			List<TrafficSignal> signals = new List<TrafficSignal>();
 			
 			_count = 0;
 			
@@ -47,22 +47,22 @@ public class TrafficSignalHandler : MonoBehaviour {
 							this_signal._collider = light.gameObject;
 						}
 						
-						foreach( TrafficSignalKeys n in values ) 
+						foreach( TrafficSignalKeys key in values ) 
 						{
 				    	    // Child names match lamp keys case-insensitively, e.g. "Red" maps to
 				    	    // red.
-				    	    if ( n.ToString() == light.gameObject.name.ToLower() )
+				    	    if ( key.ToString() == light.gameObject.name.ToLower() )
 							{
-								this_signal._lights.Add(n, light.gameObject);
+								this_signal._lights.Add(key, light.gameObject);
 							}
 						}
 					}
 					
-					collections.Add(this_signal);
+					signals.Add(this_signal);
 					_count++;
 				}
 			}
-			_traffic_signals = collections.ToArray();
+			_traffic_signals = signals.ToArray();
 		}	
 		init();
 	}
