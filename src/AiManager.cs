@@ -40,13 +40,13 @@ public class AiManager : MonoBehaviour {
 		   // Throws if an entry is not a STREET_ID name.
 		   AiSetup.STREET_ID street_id = (AiSetup.STREET_ID)System.Enum.Parse( typeof( AiSetup.STREET_ID ),_waypoint_ids[waypoint_id]);
 		   int car_id = Random.Range(0,_ai_cars.Length);
-		   GameObject tmp = _ai_cars[car_id];
+		   GameObject car_prefab = _ai_cars[car_id];
 		   // Fields are set on the source object before Instantiate, so the copy inherits them.
-		   AiSetup script = tmp.GetComponent<AiSetup>();
+		   AiSetup script = car_prefab.GetComponent<AiSetup>();
 		   script._street_id = street_id;
 		   script._cache = _cache;
 		   script._ai_manager = this;
-		   Instantiate(tmp);
+		   Instantiate(car_prefab);
 		   current_number_of_ai ++;
 		}
 	}
