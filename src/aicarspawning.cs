@@ -15,23 +15,23 @@ public class aicarspawning : MonoBehaviour {
 		waypoints = new List<List<Vector3>>();
 		_route_data = new ReadRoute();
 		_route_data.Read();
-		int z = 0;
+		int segment_index = 0;
 		for(var a = 0; a<_route_data.Routes.Count; a++){
 			waypoints.Add(new List<Vector3>());
 			for(var b = 0; b<_route_data.Routes[a].Roads.Count; b++){
 				// A road with several segments uses its second segment, unless the first segment
 				// is 11, which forces the first.
 				if(_route_data.Routes[a].Roads[b].Segments.Count > 1){
-				z = 1;
+				segment_index = 1;
 				}else{
-					z = 0;
+					segment_index = 0;
 				}
 				if(_route_data.Routes[a].Roads[b].Segments[0]==11){
-					z=0;
+					segment_index=0;
 				}
-				for(var c = 0; c<_route_data.Segments[_route_data.Routes[a].Roads[b].Segments[z]].Waypoints.Count; c++){
+				for(var c = 0; c<_route_data.Segments[_route_data.Routes[a].Roads[b].Segments[segment_index]].Waypoints.Count; c++){
 				
-					waypoints[waypoints.Count-1].Add( _route_data.Segments[_route_data.Routes[a].Roads[b].Segments[z]].Waypoints[c] );
+					waypoints[waypoints.Count-1].Add( _route_data.Segments[_route_data.Routes[a].Roads[b].Segments[segment_index]].Waypoints[c] );
 					
 				}
 			}		
@@ -60,15 +60,15 @@ public class aicarspawning : MonoBehaviour {
 
 
 	private void spawn(){
-		GameObject obj = Instantiate(ai_cars[Random.Range(0,ai_cars.Count)])as GameObject;
-		obj.GetComponent<AiSetup>()._route_data = _route_data;
+		GameObject car = Instantiate(ai_cars[Random.Range(0,ai_cars.Count)])as GameObject;
+		car.GetComponent<AiSetup>()._route_data = _route_data;
 		int route = Random.Range(0,_route_data.Routes.Count);
 		// The start skips point 0 and leaves at least five points after it; e.g. a route of 20
 		// points gives a start between 1 and 14.
 		int wp = Random.Range(1,waypoints[route].Count-5);
-		obj.GetComponent<AiSetup>().AI_route = route;
-		obj.GetComponent<AiSetup>().AI_waypoint = wp;
-		obj.GetComponent<AiSetup>()._waypoints = waypoints[route];
-		obj.GetComponent<AiSetup>().init(wp);
+		car.GetComponent<AiSetup>().AI_route = route;
+		car.GetComponent<AiSetup>().AI_waypoint = wp;
+		car.GetComponent<AiSetup>()._waypoints = waypoints[route];
+		car.GetComponent<AiSetup>().init(wp);
 	}
 }
