@@ -4,7 +4,7 @@ public class spawn_AI_cars : MonoBehaviour {
 
 	public GameObject car1;
 	public GameObject car2;
-	GameObject dummy;
+	GameObject spawned_car;
 	public bool spawn;
 	// Use this for initialization
 	void Start () {
@@ -17,10 +17,10 @@ public class spawn_AI_cars : MonoBehaviour {
 		// A one-shot flag: each time it is set, one copy of each car is spawned under this object.
 		if(spawn){
 			spawn = false;
-			dummy = Instantiate(car1) as GameObject;
-			dummy.transform.parent = transform;
-			dummy = Instantiate(car2) as GameObject;
-			dummy.transform.parent = transform;
+			spawned_car = Instantiate(car1) as GameObject;
+			spawned_car.transform.parent = transform;
+			spawned_car = Instantiate(car2) as GameObject;
+			spawned_car.transform.parent = transform;
 		}
 	}
 }
