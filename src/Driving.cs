@@ -94,8 +94,7 @@ public class Driving : MonoBehaviour
 		//reading segments
 		foreach(XmlElement segment in segment_node)
 		{
-			SegmentData sd = new SegmentData();
-			_segments.Add(sd);
+			_segments.Add(new SegmentData());
 			XmlNodeList waypoints = segment.SelectNodes("heading");
 			
 			// distance is summed per segment but never stored or read.
@@ -131,8 +130,7 @@ public class Driving : MonoBehaviour
 		//reading roads
 		foreach(XmlElement road in roads_node)
 		{
-			Roads publicroads = new Roads();
-			_roads.Add(publicroads);
+			_roads.Add(new Roads());
 			XmlNodeList segnums = road.SelectNodes("segment");
 			
 			foreach(XmlElement segnum in segnums)
@@ -148,8 +146,7 @@ public class Driving : MonoBehaviour
 		//reading routes
 		foreach(XmlElement route in routes_node)
 		{
-			RouteData rd = new RouteData();
-			_routes.Add(rd);
+			_routes.Add(new RouteData());
 			
 			XmlNodeList roadsegs = route.SelectNodes("segment_or_road");
 			foreach(XmlElement roadseg in roadsegs)

@@ -31,8 +31,7 @@ public class PathFollowing : MonoBehaviour {
 		XmlNodeList segment_list = _route_data_doc.SelectNodes("routes/segment");
 		foreach (XmlElement node in segment_list)
 		{
-			SegmentData segment_data = new SegmentData();
-			_segments.Add(segment_data);
+			_segments.Add(new SegmentData());
 			
 			XmlNodeList segment_child_list = node.SelectNodes("heading");
 			// The path length is summed over the waypoints but is never stored.
@@ -64,8 +63,7 @@ public class PathFollowing : MonoBehaviour {
 		XmlNodeList road_list = _route_data_doc.SelectNodes("routes/road");
 		foreach (XmlElement node in road_list)
 		{
-			Roads road = new Roads();
-			_roads.Add(road);
+			_roads.Add(new Roads());
 			
 			XmlNodeList segment_child_list = node.SelectNodes("segment");
 			foreach (XmlElement segment_node in segment_child_list)
@@ -79,8 +77,7 @@ public class PathFollowing : MonoBehaviour {
 		XmlNodeList route_list = _route_data_doc.SelectNodes("routes/route");
 		foreach (XmlElement node in route_list)
 		{
-			RouteData route = new RouteData();
-			_routes.Add(route);
+			_routes.Add(new RouteData());
 			
 			XmlNodeList route_road_or_segment_list = node.SelectNodes("segment_or_road");
 			

@@ -53,8 +53,7 @@ public class ReadRoute{
 		//reading segments
 		foreach(XmlElement segment in segment_node)
 		{
-			SegmentData sd = new SegmentData();
-			_segments.Add(sd);
+			_segments.Add(new SegmentData());
 			XmlNodeList waypoints = segment.SelectNodes("heading");
 			
 			float distance = 0.0f; 
@@ -89,8 +88,7 @@ public class ReadRoute{
 		//reading roads
 		foreach(XmlElement road in roads_node)
 		{
-			Roads publicroads = new Roads();
-			_roads.Add(publicroads);
+			_roads.Add(new Roads());
 			XmlNodeList segnums = road.SelectNodes("segment");
 			
 			foreach(XmlElement segnum in segnums)
@@ -106,8 +104,7 @@ public class ReadRoute{
 		//reading routes
 		foreach(XmlElement route in routes_node)
 		{
-			RouteData rd = new RouteData();
-			_routes.Add(rd);
+			_routes.Add(new RouteData());
 			
 			XmlNodeList roadsegs = route.SelectNodes("segment_or_road");
 			foreach(XmlElement roadseg in roadsegs)
