@@ -211,8 +211,7 @@ public class Driving : MonoBehaviour
 			var target_point = _waypoints[_current_waypoint + 1];
 								
 			// Spawn height is fixed at -7.2 regardless of the waypoint's y.
-			Vector3 start_point = new Vector3(starting_point.x, 0.0f-7.2f, starting_point.z);
-			transform.position = start_point;
+			transform.position = new Vector3(starting_point.x, -7.2f, starting_point.z);
 								
 			transform.rotation = Quaternion.LookRotation(target_point - transform.position, Vector3.up);
 		}
