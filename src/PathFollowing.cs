@@ -22,10 +22,10 @@ public class PathFollowing : MonoBehaviour {
 		_roads=new List<Roads>();
 		_routes=new List<RouteData>();
 		
-		TextAsset Waypoints = (TextAsset)Resources.Load(PlayerPrefs.GetInt("level") == 1 ? "waypoints" : "waypoints2", typeof(TextAsset));
+		TextAsset waypoints_text = (TextAsset)Resources.Load(PlayerPrefs.GetInt("level") == 1 ? "waypoints" : "waypoints2", typeof(TextAsset));
 		// The level's file (waypoints for level 1, else waypoints2) must be a Resources asset, or
 		// the load returns null and Start fails.
-		_route_data_doc.LoadXml(Waypoints.text);
+		_route_data_doc.LoadXml(waypoints_text.text);
 		
 		//Parse all the 'segment' nodes and add them to the segment list.
 		XmlNodeList segment_list = _route_data_doc.SelectNodes("routes/segment");
@@ -35,7 +35,7 @@ public class PathFollowing : MonoBehaviour {
 			
 			XmlNodeList segment_child_list = node.SelectNodes("heading");
 			// The path length is summed over the waypoints but is never stored.
-			float l = 0;
+			float length = 0;
 			bool first = true;
 			Vector3 last_pos = new Vector3();
 			foreach (XmlElement segment_node in segment_child_list)
@@ -53,7 +53,7 @@ public class PathFollowing : MonoBehaviour {
 				}
 				else
 				{
-					l += Vector3.Distance(last_pos, pos);
+					length += Vector3.Distance(last_pos, pos);
 					last_pos = pos;
 				}
 			}
@@ -114,12 +114,12 @@ public class PathFollowing : MonoBehaviour {
 		{
 			// Draws only route index 1 and only the first segment of each road; it needs at least
 			// two routes.
-			for (int route = 1, route_count  = 0; route_count < _routes[route].Roads.Count; route_count++)
+			for (int route = 1, road = 0; road < _routes[route].Roads.Count; road++)
 			{	
 				//render all the segments
-				for (int p = 0; p < _segments[_routes[route].Roads[route_count].Segments[0]].Waypoints.Count; p++)
+				for (int p = 0; p < _segments[_routes[route].Roads[road].Segments[0]].Waypoints.Count; p++)
 				{
-					Instantiate (_heading_prefab, _segments[_routes[route].Roads[route_count].Segments[0]].Waypoints[p], Quaternion.Euler(0, 0, 0));
+					Instantiate (_heading_prefab, _segments[_routes[route].Roads[road].Segments[0]].Waypoints[p], Quaternion.Euler(0, 0, 0));
 				}
 			}
 			// Cleared so the markers are made only once.
