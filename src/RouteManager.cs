@@ -607,24 +607,24 @@ public class RouteManager : MonoBehaviour {
         xmldoc.Load("d:\\waypoints.xml");
         // load routes
         XmlNodeList node_route = xmldoc.SelectNodes("routes/segment");
-        foreach (XmlElement t in node_route)
+        foreach (XmlElement segment_element in node_route)
         {
             // load route
-            XmlNodeList node_wp = t.SelectNodes("waypoint");
-            foreach (XmlElement t2 in node_wp){
+            XmlNodeList node_wp = segment_element.SelectNodes("waypoint");
+            foreach (XmlElement waypoint_element in node_wp){
                 // load waypoint
                 Vector3 pos;
-                pos.x = float.Parse(t2.GetAttribute("x"), CultureInfo.InvariantCulture);
-                pos.y = float.Parse(t2.GetAttribute("y"), CultureInfo.InvariantCulture);
-                pos.z = float.Parse(t2.GetAttribute("z"), CultureInfo.InvariantCulture);
+                pos.x = float.Parse(waypoint_element.GetAttribute("x"), CultureInfo.InvariantCulture);
+                pos.y = float.Parse(waypoint_element.GetAttribute("y"), CultureInfo.InvariantCulture);
+                pos.z = float.Parse(waypoint_element.GetAttribute("z"), CultureInfo.InvariantCulture);
                 // add waypoint
-                if (t2.GetAttribute("location") == "start")
+                if (waypoint_element.GetAttribute("location") == "start")
                 {
                     // Loading replays the same add calls as the buttons. _loading keeps the saved
                     // y, and displayRoutes is still true, so the -3 offset is not applied.
                     addStartPoint(pos);
                 }
-                else if (t2.GetAttribute("location") == "end")
+                else if (waypoint_element.GetAttribute("location") == "end")
                 {
                     addEndpoint(pos);
                 }
@@ -639,17 +639,17 @@ public class RouteManager : MonoBehaviour {
         XmlNodeList node_road = xmldoc.SelectNodes("routes/road");
         // The selection list is rebuilt so its length matches roads.
         road_selected = new List<bool>();
-        foreach (XmlElement t in node_road)
+        foreach (XmlElement road_element in node_road)
         {
             // load road
             roads.Add(new List<int>());
             road_selected.Add(false);
 
-            XmlNodeList node_segment = t.SelectNodes("segment");
-            foreach (XmlElement t2 in node_segment)
+            XmlNodeList node_segment = road_element.SelectNodes("segment");
+            foreach (XmlElement segment_element in node_segment)
             {
                 // add segment to road
-                roads[roads.Count - 1].Add(int.Parse(t2.GetAttribute("name")));
+                roads[roads.Count - 1].Add(int.Parse(segment_element.GetAttribute("name")));
             }
         }
 
@@ -659,57 +659,57 @@ public class RouteManager : MonoBehaviour {
 
         XmlNodeList node_path = xmldoc.SelectNodes("routes/route");
         path_selected = new List<bool>();
-        foreach (XmlElement t in node_path)
+        foreach (XmlElement route_element in node_path)
         {
             // load route 
             paths.Add(new List<int>());
             segment_or_road.Add(new List<bool>());
             path_selected.Add(false);
 
-            XmlNodeList node_segment = t.SelectNodes("segment_or_road");
-            foreach (XmlElement t2 in node_segment)
+            XmlNodeList node_segment = route_element.SelectNodes("segment_or_road");
+            foreach (XmlElement entry_element in node_segment)
             {
                 // add segment or road to route
-                if (t2.GetAttribute("type") == "segment")
+                if (entry_element.GetAttribute("type") == "segment")
                 {
                     segment_or_road[segment_or_road.Count - 1].Add(true);
-                    paths[paths.Count - 1].Add(int.Parse(t2.GetAttribute("name")));
+                    paths[paths.Count - 1].Add(int.Parse(entry_element.GetAttribute("name")));
                 }
                 else
                 {
                     segment_or_road[segment_or_road.Count - 1].Add(false);
-                    paths[paths.Count - 1].Add(int.Parse(t2.GetAttribute("name")));
+                    paths[paths.Count - 1].Add(int.Parse(entry_element.GetAttribute("name")));
                 }
             }
         }
         // load groups
         XmlNodeList node_group = xmldoc.SelectNodes("routes/group");
-        foreach (XmlElement t in node_group)
+        foreach (XmlElement group_element in node_group)
         {
             // load group
             Vector3 pos;
-            pos.x = float.Parse(t.GetAttribute("x"), CultureInfo.InvariantCulture);
-            pos.y = float.Parse(t.GetAttribute("y"), CultureInfo.InvariantCulture);
-            pos.z = float.Parse(t.GetAttribute("z"), CultureInfo.InvariantCulture);
+            pos.x = float.Parse(group_element.GetAttribute("x"), CultureInfo.InvariantCulture);
+            pos.y = float.Parse(group_element.GetAttribute("y"), CultureInfo.InvariantCulture);
+            pos.z = float.Parse(group_element.GetAttribute("z"), CultureInfo.InvariantCulture);
             group_position.Add(pos);
 
             group.Add(new List<int>());
             segment_or_road_group.Add(new List<bool>());
             group_selected.Add(false);
 
-            XmlNodeList node_segment_or_road_group = t.SelectNodes("segment_or_road_group");
-            foreach (XmlElement t2 in node_segment_or_road_group)
+            XmlNodeList node_segment_or_road_group = group_element.SelectNodes("segment_or_road_group");
+            foreach (XmlElement entry_element in node_segment_or_road_group)
             {
                 // add segment or road to group
-                if (t2.GetAttribute("type") == "segment")
+                if (entry_element.GetAttribute("type") == "segment")
                 {
                     segment_or_road_group[segment_or_road_group.Count - 1].Add(true);
-                    group[group.Count - 1].Add(int.Parse(t2.GetAttribute("name")));
+                    group[group.Count - 1].Add(int.Parse(entry_element.GetAttribute("name")));
                 }
                 else
                 {
                     segment_or_road_group[segment_or_road_group.Count - 1].Add(false);
-                    group[group.Count - 1].Add(int.Parse(t2.GetAttribute("name")));
+                    group[group.Count - 1].Add(int.Parse(entry_element.GetAttribute("name")));
                 }
             }
         }
