@@ -517,11 +517,11 @@ public class RouteManager : MonoBehaviour {
             // from the curve.
             for (int j = 0; j < routes[i].Headings.Count; j++)
             {
-                XmlElement waypointXmlElement = xmldoc.CreateElement("heading");
-                waypointXmlElement.SetAttribute("x", routes[i].Headings[j].transform.position.x.ToString(CultureInfo.InvariantCulture));
-                waypointXmlElement.SetAttribute("y", routes[i].Headings[j].transform.position.y.ToString(CultureInfo.InvariantCulture));
-                waypointXmlElement.SetAttribute("z", routes[i].Headings[j].transform.position.z.ToString(CultureInfo.InvariantCulture));
-                segmentXmlElement.AppendChild(waypointXmlElement);
+                XmlElement headingXmlElement = xmldoc.CreateElement("heading");
+                headingXmlElement.SetAttribute("x", routes[i].Headings[j].transform.position.x.ToString(CultureInfo.InvariantCulture));
+                headingXmlElement.SetAttribute("y", routes[i].Headings[j].transform.position.y.ToString(CultureInfo.InvariantCulture));
+                headingXmlElement.SetAttribute("z", routes[i].Headings[j].transform.position.z.ToString(CultureInfo.InvariantCulture));
+                segmentXmlElement.AppendChild(headingXmlElement);
             }
             rootXmlNode.AppendChild(segmentXmlElement);
         }
