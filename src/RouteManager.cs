@@ -413,11 +413,11 @@ public class RouteManager : MonoBehaviour {
 				AddToRoute(i);
 			}
 			
-			bool temp;
-			temp = GUILayout.Toggle(path_selected[i], string.Empty);
-			path_selected[i] = temp;
+			bool selected;
+			selected = GUILayout.Toggle(path_selected[i], string.Empty);
+			path_selected[i] = selected;
 			
-			if (temp) {
+			if (selected) {
 				for (int j =0; j<paths[i].Count; j++){
 					if (segment_or_road[i][j]){
 						GUILayout.Label(paths[i][j].ToString());
@@ -444,10 +444,10 @@ public class RouteManager : MonoBehaviour {
 		for(int i=0; i<group.Count; i++){
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(i.ToString() + " =>");
-			bool temp;
-			temp = GUILayout.Toggle(group_selected[i], string.Empty);
-			group_selected[i] = temp;
-			if (temp) {
+			bool selected;
+			selected = GUILayout.Toggle(group_selected[i], string.Empty);
+			group_selected[i] = selected;
+			if (selected) {
 				for (int j =0; j<group[i].Count; j++){
 					if (segment_or_road_group[i][j]){
 						GUILayout.Label(group[i][j].ToString());
