@@ -387,8 +387,7 @@ public class RouteManager : MonoBehaviour {
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(i.ToString()+ " =>");
 			for (int j=0; j<roads[i].Count; j++){
-				int val = roads[i][j];
-				GUILayout.Label(val.ToString());
+				GUILayout.Label(roads[i][j].ToString());
 			}
 			road_selected[i] = GUILayout.Toggle(road_selected[i], string.Empty);
 			if (GUILayout.Button("Delete")){
@@ -722,9 +721,7 @@ public class RouteManager : MonoBehaviour {
 	
 	
 	public void addStartPoint(Vector3 pos){
-		WayPointData wayPointData = new WayPointData();
-		
-		routes.Add(wayPointData);
+		routes.Add(new WayPointData());
 		// The route object is created at p_pos as left by the previous add call. The new position
 		// is assigned only after this.
 		route_object.Add((GameObject)Instantiate(route_prefab, p_pos, Quaternion.Euler(p_rot)));
