@@ -181,7 +181,7 @@ public class RouteManager : MonoBehaviour {
 							// carry 20 headings (10 per added point), so h ≈ 0.286/19 ≈ 0.015.
 							float end = (float) (1.0 - (1.0/waypoints_array.Length)*(4));
 							float start_point = (float) (1.0/waypoints_array.Length);
-							float h = (end - start_point)/(float)(routes[route_index].Headings.Count-1);
+							float h = (end - start_point)/(routes[route_index].Headings.Count-1);
 							
 							int j=0;
 							// The bound end+h lets float drift still reach the last sample. The j
