@@ -37,7 +37,7 @@ public class WayPointsCache : MonoBehaviour {
 	/// One shared count indexes all four arrays, so call resetQueue before changing current_stat or
 	/// the new cache starts mid-array. Calls made once the chosen cache is full are ignored.
 	/// </summary>
-	public void queueToWaypointCache(Transform transform, bool reverse){
+	public void queueToWaypointCache(Transform container, bool reverse){
 		switch(current_stat){
 			
 		case wpar.L1:
@@ -45,7 +45,7 @@ public class WayPointsCache : MonoBehaviour {
 				WaypointM newWP = new WaypointM();
 				
 				newWP._reverse = reverse;
-				newWP._wp_container = transform;
+				newWP._wp_container = container;
 				_total_cache_l1[count] = newWP;
 				count++;
 			}
@@ -55,7 +55,7 @@ public class WayPointsCache : MonoBehaviour {
 				WaypointM newWP = new WaypointM();
 				
 				newWP._reverse = reverse;
-				newWP._wp_container = transform;
+				newWP._wp_container = container;
 				_total_cache_l2[count] = newWP;
 				count++;
 			}
@@ -65,7 +65,7 @@ public class WayPointsCache : MonoBehaviour {
 				WaypointM newWP = new WaypointM();
 				
 				newWP._reverse = reverse;
-				newWP._wp_container = transform;
+				newWP._wp_container = container;
 				_total_cache_r1[count] = newWP;
 				count++;
 			}
@@ -75,7 +75,7 @@ public class WayPointsCache : MonoBehaviour {
 				WaypointM newWP = new WaypointM();
 				
 				newWP._reverse = reverse;
-				newWP._wp_container = transform;
+				newWP._wp_container = container;
 				_total_cache_r2[count] = newWP;
 				count++;
 			}
