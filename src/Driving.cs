@@ -94,8 +94,7 @@ public class Driving : MonoBehaviour
 		//reading segments
 		foreach(XmlElement segment in segment_node)
 		{
-			SegmentData sd = new SegmentData();
-			_segments.Add(sd);
+			_segments.Add(new SegmentData());
 			XmlNodeList waypoints = segment.SelectNodes("heading");
 			
 			// distance is summed per segment but never stored or read.
@@ -131,8 +130,7 @@ public class Driving : MonoBehaviour
 		//reading roads
 		foreach(XmlElement road in roads_node)
 		{
-			Roads publicroads = new Roads();
-			_roads.Add(publicroads);
+			_roads.Add(new Roads());
 			XmlNodeList segnums = road.SelectNodes("segment");
 			
 			foreach(XmlElement segnum in segnums)
@@ -148,8 +146,7 @@ public class Driving : MonoBehaviour
 		//reading routes
 		foreach(XmlElement route in routes_node)
 		{
-			RouteData rd = new RouteData();
-			_routes.Add(rd);
+			_routes.Add(new RouteData());
 			
 			XmlNodeList roadsegs = route.SelectNodes("segment_or_road");
 			foreach(XmlElement roadseg in roadsegs)
@@ -214,8 +211,7 @@ public class Driving : MonoBehaviour
 			var target_point = _waypoints[_current_waypoint + 1];
 								
 			// Spawn height is fixed at -7.2 regardless of the waypoint's y.
-			Vector3 start_point = new Vector3(starting_point.x, 0.0f-7.2f, starting_point.z);
-			transform.position = start_point;
+			transform.position = new Vector3(starting_point.x, -7.2f, starting_point.z);
 								
 			transform.rotation = Quaternion.LookRotation(target_point - transform.position, Vector3.up);
 		}

@@ -22,21 +22,20 @@ public class PathFollowing : MonoBehaviour {
 		_roads=new List<Roads>();
 		_routes=new List<RouteData>();
 		
-		TextAsset Waypoints = (TextAsset)Resources.Load(PlayerPrefs.GetInt("level") == 1 ? "waypoints" : "waypoints2", typeof(TextAsset));
+		TextAsset waypoints_text = (TextAsset)Resources.Load(PlayerPrefs.GetInt("level") == 1 ? "waypoints" : "waypoints2", typeof(TextAsset));
 		// The level's file (waypoints for level 1, else waypoints2) must be a Resources asset, or
 		// the load returns null and Start fails.
-		_route_data_doc.LoadXml(Waypoints.text);
+		_route_data_doc.LoadXml(waypoints_text.text);
 		
 		//Parse all the 'segment' nodes and add them to the segment list.
 		XmlNodeList segment_list = _route_data_doc.SelectNodes("routes/segment");
 		foreach (XmlElement node in segment_list)
 		{
-			SegmentData segment_data = new SegmentData();
-			_segments.Add(segment_data);
+			_segments.Add(new SegmentData());
 			
 			XmlNodeList segment_child_list = node.SelectNodes("heading");
 			// The path length is summed over the waypoints but is never stored.
-			float l = 0;
+			float length = 0;
 			bool first = true;
 			Vector3 last_pos = new Vector3();
 			foreach (XmlElement segment_node in segment_child_list)
@@ -54,7 +53,7 @@ public class PathFollowing : MonoBehaviour {
 				}
 				else
 				{
-					l += Vector3.Distance(last_pos, pos);
+					length += Vector3.Distance(last_pos, pos);
 					last_pos = pos;
 				}
 			}
@@ -64,8 +63,7 @@ public class PathFollowing : MonoBehaviour {
 		XmlNodeList road_list = _route_data_doc.SelectNodes("routes/road");
 		foreach (XmlElement node in road_list)
 		{
-			Roads road = new Roads();
-			_roads.Add(road);
+			_roads.Add(new Roads());
 			
 			XmlNodeList segment_child_list = node.SelectNodes("segment");
 			foreach (XmlElement segment_node in segment_child_list)
@@ -79,8 +77,7 @@ public class PathFollowing : MonoBehaviour {
 		XmlNodeList route_list = _route_data_doc.SelectNodes("routes/route");
 		foreach (XmlElement node in route_list)
 		{
-			RouteData route = new RouteData();
-			_routes.Add(route);
+			_routes.Add(new RouteData());
 			
 			XmlNodeList route_road_or_segment_list = node.SelectNodes("segment_or_road");
 			
@@ -117,12 +114,12 @@ public class PathFollowing : MonoBehaviour {
 		{
 			// Draws only route index 1 and only the first segment of each road; it needs at least
 			// two routes.
-			for (int route = 1, route_count  = 0; route_count < _routes[route].Roads.Count; route_count++)
+			for (int route = 1, road = 0; road < _routes[route].Roads.Count; road++)
 			{	
 				//render all the segments
-				for (int p = 0; p < _segments[_routes[route].Roads[route_count].Segments[0]].Waypoints.Count; p++)
+				for (int p = 0; p < _segments[_routes[route].Roads[road].Segments[0]].Waypoints.Count; p++)
 				{
-					Instantiate (_heading_prefab, _segments[_routes[route].Roads[route_count].Segments[0]].Waypoints[p], Quaternion.Euler(0, 0, 0));
+					Instantiate (_heading_prefab, _segments[_routes[route].Roads[road].Segments[0]].Waypoints[p], Quaternion.Euler(0, 0, 0));
 				}
 			}
 			// Cleared so the markers are made only once.

@@ -181,7 +181,7 @@ public class RouteManager : MonoBehaviour {
 							// carry 20 headings (10 per added point), so h ≈ 0.286/19 ≈ 0.015.
 							float end = (float) (1.0 - (1.0/waypoints_array.Length)*(4));
 							float start_point = (float) (1.0/waypoints_array.Length);
-							float h = (end - start_point)/(float)(routes[route_index].Headings.Count-1);
+							float h = (end - start_point)/(routes[route_index].Headings.Count-1);
 							
 							int j=0;
 							// The bound end+h lets float drift still reach the last sample. The j
@@ -387,8 +387,7 @@ public class RouteManager : MonoBehaviour {
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(i.ToString()+ " =>");
 			for (int j=0; j<roads[i].Count; j++){
-				int val = roads[i][j];
-				GUILayout.Label(val.ToString());
+				GUILayout.Label(roads[i][j].ToString());
 			}
 			road_selected[i] = GUILayout.Toggle(road_selected[i], string.Empty);
 			if (GUILayout.Button("Delete")){
@@ -413,11 +412,11 @@ public class RouteManager : MonoBehaviour {
 				AddToRoute(i);
 			}
 			
-			bool temp;
-			temp = GUILayout.Toggle(path_selected[i], string.Empty);
-			path_selected[i] = temp;
+			bool selected;
+			selected = GUILayout.Toggle(path_selected[i], string.Empty);
+			path_selected[i] = selected;
 			
-			if (temp) {
+			if (selected) {
 				for (int j =0; j<paths[i].Count; j++){
 					if (segment_or_road[i][j]){
 						GUILayout.Label(paths[i][j].ToString());
@@ -444,10 +443,10 @@ public class RouteManager : MonoBehaviour {
 		for(int i=0; i<group.Count; i++){
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(i.ToString() + " =>");
-			bool temp;
-			temp = GUILayout.Toggle(group_selected[i], string.Empty);
-			group_selected[i] = temp;
-			if (temp) {
+			bool selected;
+			selected = GUILayout.Toggle(group_selected[i], string.Empty);
+			group_selected[i] = selected;
+			if (selected) {
 				for (int j =0; j<group[i].Count; j++){
 					if (segment_or_road_group[i][j]){
 						GUILayout.Label(group[i][j].ToString());
@@ -517,11 +516,11 @@ public class RouteManager : MonoBehaviour {
             // from the curve.
             for (int j = 0; j < routes[i].Headings.Count; j++)
             {
-                XmlElement waypointXmlElement = xmldoc.CreateElement("heading");
-                waypointXmlElement.SetAttribute("x", routes[i].Headings[j].transform.position.x.ToString(CultureInfo.InvariantCulture));
-                waypointXmlElement.SetAttribute("y", routes[i].Headings[j].transform.position.y.ToString(CultureInfo.InvariantCulture));
-                waypointXmlElement.SetAttribute("z", routes[i].Headings[j].transform.position.z.ToString(CultureInfo.InvariantCulture));
-                segmentXmlElement.AppendChild(waypointXmlElement);
+                XmlElement headingXmlElement = xmldoc.CreateElement("heading");
+                headingXmlElement.SetAttribute("x", routes[i].Headings[j].transform.position.x.ToString(CultureInfo.InvariantCulture));
+                headingXmlElement.SetAttribute("y", routes[i].Headings[j].transform.position.y.ToString(CultureInfo.InvariantCulture));
+                headingXmlElement.SetAttribute("z", routes[i].Headings[j].transform.position.z.ToString(CultureInfo.InvariantCulture));
+                segmentXmlElement.AppendChild(headingXmlElement);
             }
             rootXmlNode.AppendChild(segmentXmlElement);
         }
@@ -607,24 +606,24 @@ public class RouteManager : MonoBehaviour {
         xmldoc.Load("d:\\waypoints.xml");
         // load routes
         XmlNodeList node_route = xmldoc.SelectNodes("routes/segment");
-        foreach (XmlElement t in node_route)
+        foreach (XmlElement segment_element in node_route)
         {
             // load route
-            XmlNodeList node_wp = t.SelectNodes("waypoint");
-            foreach (XmlElement t2 in node_wp){
+            XmlNodeList node_wp = segment_element.SelectNodes("waypoint");
+            foreach (XmlElement waypoint_element in node_wp){
                 // load waypoint
                 Vector3 pos;
-                pos.x = float.Parse(t2.GetAttribute("x"), CultureInfo.InvariantCulture);
-                pos.y = float.Parse(t2.GetAttribute("y"), CultureInfo.InvariantCulture);
-                pos.z = float.Parse(t2.GetAttribute("z"), CultureInfo.InvariantCulture);
+                pos.x = float.Parse(waypoint_element.GetAttribute("x"), CultureInfo.InvariantCulture);
+                pos.y = float.Parse(waypoint_element.GetAttribute("y"), CultureInfo.InvariantCulture);
+                pos.z = float.Parse(waypoint_element.GetAttribute("z"), CultureInfo.InvariantCulture);
                 // add waypoint
-                if (t2.GetAttribute("location") == "start")
+                if (waypoint_element.GetAttribute("location") == "start")
                 {
                     // Loading replays the same add calls as the buttons. _loading keeps the saved
                     // y, and displayRoutes is still true, so the -3 offset is not applied.
                     addStartPoint(pos);
                 }
-                else if (t2.GetAttribute("location") == "end")
+                else if (waypoint_element.GetAttribute("location") == "end")
                 {
                     addEndpoint(pos);
                 }
@@ -639,17 +638,17 @@ public class RouteManager : MonoBehaviour {
         XmlNodeList node_road = xmldoc.SelectNodes("routes/road");
         // The selection list is rebuilt so its length matches roads.
         road_selected = new List<bool>();
-        foreach (XmlElement t in node_road)
+        foreach (XmlElement road_element in node_road)
         {
             // load road
             roads.Add(new List<int>());
             road_selected.Add(false);
 
-            XmlNodeList node_segment = t.SelectNodes("segment");
-            foreach (XmlElement t2 in node_segment)
+            XmlNodeList node_segment = road_element.SelectNodes("segment");
+            foreach (XmlElement segment_element in node_segment)
             {
                 // add segment to road
-                roads[roads.Count - 1].Add(int.Parse(t2.GetAttribute("name")));
+                roads[roads.Count - 1].Add(int.Parse(segment_element.GetAttribute("name")));
             }
         }
 
@@ -659,57 +658,57 @@ public class RouteManager : MonoBehaviour {
 
         XmlNodeList node_path = xmldoc.SelectNodes("routes/route");
         path_selected = new List<bool>();
-        foreach (XmlElement t in node_path)
+        foreach (XmlElement route_element in node_path)
         {
             // load route 
             paths.Add(new List<int>());
             segment_or_road.Add(new List<bool>());
             path_selected.Add(false);
 
-            XmlNodeList node_segment = t.SelectNodes("segment_or_road");
-            foreach (XmlElement t2 in node_segment)
+            XmlNodeList node_segment = route_element.SelectNodes("segment_or_road");
+            foreach (XmlElement entry_element in node_segment)
             {
                 // add segment or road to route
-                if (t2.GetAttribute("type") == "segment")
+                if (entry_element.GetAttribute("type") == "segment")
                 {
                     segment_or_road[segment_or_road.Count - 1].Add(true);
-                    paths[paths.Count - 1].Add(int.Parse(t2.GetAttribute("name")));
+                    paths[paths.Count - 1].Add(int.Parse(entry_element.GetAttribute("name")));
                 }
                 else
                 {
                     segment_or_road[segment_or_road.Count - 1].Add(false);
-                    paths[paths.Count - 1].Add(int.Parse(t2.GetAttribute("name")));
+                    paths[paths.Count - 1].Add(int.Parse(entry_element.GetAttribute("name")));
                 }
             }
         }
         // load groups
         XmlNodeList node_group = xmldoc.SelectNodes("routes/group");
-        foreach (XmlElement t in node_group)
+        foreach (XmlElement group_element in node_group)
         {
             // load group
             Vector3 pos;
-            pos.x = float.Parse(t.GetAttribute("x"), CultureInfo.InvariantCulture);
-            pos.y = float.Parse(t.GetAttribute("y"), CultureInfo.InvariantCulture);
-            pos.z = float.Parse(t.GetAttribute("z"), CultureInfo.InvariantCulture);
+            pos.x = float.Parse(group_element.GetAttribute("x"), CultureInfo.InvariantCulture);
+            pos.y = float.Parse(group_element.GetAttribute("y"), CultureInfo.InvariantCulture);
+            pos.z = float.Parse(group_element.GetAttribute("z"), CultureInfo.InvariantCulture);
             group_position.Add(pos);
 
             group.Add(new List<int>());
             segment_or_road_group.Add(new List<bool>());
             group_selected.Add(false);
 
-            XmlNodeList node_segment_or_road_group = t.SelectNodes("segment_or_road_group");
-            foreach (XmlElement t2 in node_segment_or_road_group)
+            XmlNodeList node_segment_or_road_group = group_element.SelectNodes("segment_or_road_group");
+            foreach (XmlElement entry_element in node_segment_or_road_group)
             {
                 // add segment or road to group
-                if (t2.GetAttribute("type") == "segment")
+                if (entry_element.GetAttribute("type") == "segment")
                 {
                     segment_or_road_group[segment_or_road_group.Count - 1].Add(true);
-                    group[group.Count - 1].Add(int.Parse(t2.GetAttribute("name")));
+                    group[group.Count - 1].Add(int.Parse(entry_element.GetAttribute("name")));
                 }
                 else
                 {
                     segment_or_road_group[segment_or_road_group.Count - 1].Add(false);
-                    group[group.Count - 1].Add(int.Parse(t2.GetAttribute("name")));
+                    group[group.Count - 1].Add(int.Parse(entry_element.GetAttribute("name")));
                 }
             }
         }
@@ -722,9 +721,7 @@ public class RouteManager : MonoBehaviour {
 	
 	
 	public void addStartPoint(Vector3 pos){
-		WayPointData wayPointData = new WayPointData();
-		
-		routes.Add(wayPointData);
+		routes.Add(new WayPointData());
 		// The route object is created at p_pos as left by the previous add call. The new position
 		// is assigned only after this.
 		route_object.Add((GameObject)Instantiate(route_prefab, p_pos, Quaternion.Euler(p_rot)));
