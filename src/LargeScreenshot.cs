@@ -66,32 +66,32 @@ public class LargeScreenshot : MonoBehaviour
     /// </summary>
     private Matrix4x4 PerspectiveOffCenter(float left, float right, float bottom, float top, float near, float far)
     {
-        float num = ((2f * near) / (right - left));
-        float num2 = ((2f * near) / (top - bottom));
-        float num3 = ((right + left) / (right - left));
-        float num4 = ((top + bottom) / (top - bottom));
-        float num5 = -(far + near) / (far - near);
-        float num6 = -(2f * far * near) / (far - near);
-        float num7 = -1f;
-        Matrix4x4 zero = Matrix4x4.zero;
-        zero[0, 0] = num;
-        zero[0, 1] = 0f;
-        zero[0, 2] = num3;
-        zero[0, 3] = 0f;
-        zero[1, 0] = 0f;
-        zero[1, 1] = num2;
-        zero[1, 2] = num4;
-        zero[1, 3] = 0f;
-        zero[2, 0] = 0f;
-        zero[2, 1] = 0f;
-        zero[2, 2] = num5;
-        zero[2, 3] = num6;
-        zero[3, 0] = 0f;
-        zero[3, 1] = 0f;
+        float x = ((2f * near) / (right - left));
+        float y = ((2f * near) / (top - bottom));
+        float a = ((right + left) / (right - left));
+        float b = ((top + bottom) / (top - bottom));
+        float c = -(far + near) / (far - near);
+        float d = -(2f * far * near) / (far - near);
+        float e = -1f;
+        Matrix4x4 m = Matrix4x4.zero;
+        m[0, 0] = x;
+        m[0, 1] = 0f;
+        m[0, 2] = a;
+        m[0, 3] = 0f;
+        m[1, 0] = 0f;
+        m[1, 1] = y;
+        m[1, 2] = b;
+        m[1, 3] = 0f;
+        m[2, 0] = 0f;
+        m[2, 1] = 0f;
+        m[2, 2] = c;
+        m[2, 3] = d;
+        m[3, 0] = 0f;
+        m[3, 1] = 0f;
         // The -1 puts -z into w for the perspective divide.
-        zero[3, 2] = num7;
-        zero[3, 3] = 0f;
-        return zero;
+        m[3, 2] = e;
+        m[3, 3] = 0f;
+        return m;
     }
 
     private void Start()
