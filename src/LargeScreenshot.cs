@@ -112,14 +112,14 @@ public class LargeScreenshot : MonoBehaviour
         var x = 0;
         var y = 0;
         var index = 0;
-        var num4 = this.scale * this.scale;
+        var tileCount = this.scale * this.scale;
         // The folder path is built under Application.dataPath and created if missing.
         var screenshotFolderName = Application.dataPath + m_FolderSeperator + m_DirName + m_FolderSeperator + m_SubDirName + m_FolderSeperator;
         if (!Directory.Exists(screenshotFolderName))
         {
             Directory.CreateDirectory(screenshotFolderName);
         }
-        while (index < num4)
+        while (index < tileCount)
         {
             try
             {
