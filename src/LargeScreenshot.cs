@@ -130,8 +130,7 @@ public class LargeScreenshot : MonoBehaviour
                 this.bottom = ((y * this.h) / this.scale) - (this.h / 2f);
                 this.top = this.bottom + (this.h / this.scale);
 
-                Matrix4x4 matrixx = this.PerspectiveOffCenter(this.left, this.right, this.bottom, this.top, camera.nearClipPlane, camera.farClipPlane);
-                camera.projectionMatrix = matrixx;
+                camera.projectionMatrix = this.PerspectiveOffCenter(this.left, this.right, this.bottom, this.top, camera.nearClipPlane, camera.farClipPlane);
 
                 Debug.Log("Savign to path : " + screenshotFolderName + "screenshot_" + x + "_" + y + ".png");
                 Application.CaptureScreenshot(screenshotFolderName + "screenshot_" + x + "_" + y + ".png");
