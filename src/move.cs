@@ -7,7 +7,7 @@ public class move : MonoBehaviour {
 	private Rect left_rect, right_rect, up_rect, down_rect;
 	private Rect left_cam_rect, right_cam_rect, up_cam_rect, down_cam_rect;
 	private float dir;
-	private float val = 0.7f;
+	private float turn_speed = 0.7f;
 	private float mov = 0.7f;
 	CamSmoothFollow cam;
 	public nguiJoystick left;
@@ -43,7 +43,7 @@ public class move : MonoBehaviour {
 	}
 	void LateUpdate(){
 		if(left._is_clicked){
-			rot.y -= val*2;
+			rot.y -= turn_speed*2;
 			// This wraps the yaw to keep rot.y within 0..360.
 			if (rot.y < 0){
 				rot.y = 360;
@@ -51,7 +51,7 @@ public class move : MonoBehaviour {
 			transform.eulerAngles = rot;
 		}
 		if(right._is_clicked){
-			rot.y += val*2;
+			rot.y += turn_speed*2;
 			
 			if (rot.y > 360){
 				rot.y = 0;
