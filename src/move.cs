@@ -28,7 +28,7 @@ public class move : MonoBehaviour {
 		down_cam_rect = new Rect(0.9f, 0f, 0.1f, 0.5f);
 	}
 
-	private float m;
+	private float quarter_turns;
 	private float mx;
 	private float mz;
 	// Update is called once per frame
@@ -38,7 +38,7 @@ public class move : MonoBehaviour {
 		mouse_pos.x /= Screen.width;
 		mouse_pos.y /= Screen.height;
 		// This counts quarter turns of the yaw: 90 degrees gives 1 and 180 degrees gives 2.
-		m = rot.y/90;
+		quarter_turns = rot.y/90;
 
 	}
 	void LateUpdate(){
@@ -59,50 +59,50 @@ public class move : MonoBehaviour {
 			transform.eulerAngles = rot;
 		}
 		if(front._is_clicked){
-			// For m=0 the move is (mx 0, mz 1), for m=1 it is (1, 0), for m=2 it is (0, -1) and
-			// for m=3 it is (-1, 0).
-			if (m<2){
-				mz = 1-m;
+			// For quarter_turns 0 the move is (mx 0, mz 1), for 1 it is (1, 0), for 2 it is (0, -1) and
+			// for 3 it is (-1, 0).
+			if (quarter_turns<2){
+				mz = 1-quarter_turns;
 			}
-			if (m>=2){
-				mz = -(-m+3);
+			if (quarter_turns>=2){
+				mz = -(-quarter_turns+3);
 			}
-			if (m>1){
-				mx = 2-m; 
+			if (quarter_turns>1){
+				mx = 2-quarter_turns; 
 			}
-			if (m>3){
-				mx = m-4;
+			if (quarter_turns>3){
+				mx = quarter_turns-4;
 			}
-			if (m<=1){
-				mx = m;
+			if (quarter_turns<=1){
+				mx = quarter_turns;
 			}
 			pos.z += mov*mz;
 			pos.x += mov*mx;
 			pos.y = transform.position.y;
 			transform.position = pos;
-			Debug.Log (mz+" "+mx+" "+m);
+			Debug.Log (mz+" "+mx+" "+quarter_turns);
 		}
 		if(back._is_clicked){
-			if (m<2){
-				mz = 1-m;
+			if (quarter_turns<2){
+				mz = 1-quarter_turns;
 			}
-			if (m>=2){
-				mz = -(-m+3);
+			if (quarter_turns>=2){
+				mz = -(-quarter_turns+3);
 			}
-			if (m>1){
-				mx = 2-m; 
+			if (quarter_turns>1){
+				mx = 2-quarter_turns; 
 			}
-			if (m>3){
-				mx = m-4;
+			if (quarter_turns>3){
+				mx = quarter_turns-4;
 			}
-			if (m<=1){
-				mx = m;
+			if (quarter_turns<=1){
+				mx = quarter_turns;
 			}
 			pos.z -= mov*mz;
 			pos.x -= mov*mx;
 			pos.y = transform.position.y;
 			transform.position = pos;
-			Debug.Log (mz+" "+mx+" "+m);
+			Debug.Log (mz+" "+mx+" "+quarter_turns);
 		}
 		
 		// The up rect raises the camera and speeds movement to 5; the down rect restores height 5
