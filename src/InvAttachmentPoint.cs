@@ -23,15 +23,15 @@ public class InvAttachmentPoint : MonoBehaviour
             }
             if (this.mPrefab != null)
             {
-                Transform transform = base.transform;
-                this.mChild = UnityEngine.Object.Instantiate(this.mPrefab, transform.position, transform.rotation) as GameObject;
-                Transform transform2 = this.mChild.transform;
-                transform2.parent = transform;
+                Transform point = base.transform;
+                this.mChild = UnityEngine.Object.Instantiate(this.mPrefab, point.position, point.rotation) as GameObject;
+                Transform child = this.mChild.transform;
+                child.parent = point;
                 // The local transform is reset so the model sits exactly on the attachment point
                 // at unit scale.
-                transform2.localPosition = Vector3.zero;
-                transform2.localRotation = Quaternion.identity;
-                transform2.localScale = Vector3.one;
+                child.localPosition = Vector3.zero;
+                child.localRotation = Quaternion.identity;
+                child.localScale = Vector3.one;
             }
         }
         return this.mChild;
