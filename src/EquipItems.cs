@@ -10,32 +10,32 @@ public class EquipItems : MonoBehaviour
     {
         if (((this.itemIDs != null) && (this.itemIDs.Length > 0)) && (this.itemIDs.Length > 0))
         {
-            InvEquipment component = base.GetComponent<InvEquipment>();
-            if (component == null)
+            InvEquipment equipment = base.GetComponent<InvEquipment>();
+            if (equipment == null)
             {
                 // An InvEquipment component is added if none exists, so equipping always has a
                 // target.
-                component = base.gameObject.AddComponent<InvEquipment>();
+                equipment = base.gameObject.AddComponent<InvEquipment>();
             }
-            int num = 12;
+            int qualityLevels = 12;
             int index = 0;
             int length = this.itemIDs.Length;
             while (index < length)
             {
-                int iD = this.itemIDs[index];
-                InvBaseItem itemTemplate = InvDatabase.FindByID(iD);
+                int id = this.itemIDs[index];
+                InvBaseItem itemTemplate = InvDatabase.FindByID(id);
                 if (itemTemplate != null)
                 {
-                    InvGameItem item = new InvGameItem(iD, itemTemplate);
+                    InvGameItem item = new InvGameItem(id, itemTemplate);
                     // Random.Range excludes the maximum for ints, so quality falls in 0..11.
-                    item.quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, num);
+                    item.quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, qualityLevels);
                     item.itemLevel = NGUITools.RandomRange(itemTemplate.minItemLevel, itemTemplate.maxItemLevel);
-                    component.Equip(item);
+                    equipment.Equip(item);
                 }
                 else
                 {
                     // Unknown IDs are logged and skipped, and the remaining items still equip.
-                    UnityEngine.Debug.LogWarning("Can't resolve the item ID of " + iD);
+                    UnityEngine.Debug.LogWarning("Can't resolve the item ID of " + id);
                 }
                 index++;
             }
