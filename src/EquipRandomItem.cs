@@ -16,13 +16,13 @@ public class EquipRandomItem : MonoBehaviour
             List<InvBaseItem> items = InvDatabase.list[0].items;
             if (items.Count != 0)
             {
-                int num = 12;
+                int qualityLevels = 12;
                 int index = UnityEngine.Random.Range(0, items.Count);
                 InvBaseItem itemTemplate = items[index];
                 // The item's position within that list is passed as its ID.
                 InvGameItem item = new InvGameItem(index, itemTemplate);
                 // Quality falls in 0..11 because the upper bound is exclusive.
-                item.quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, num);
+                item.quality = (InvGameItem.Quality)UnityEngine.Random.Range(0, qualityLevels);
                 item.itemLevel = NGUITools.RandomRange(itemTemplate.minItemLevel, itemTemplate.maxItemLevel);
                 this.equipment.Equip(item);
             }
