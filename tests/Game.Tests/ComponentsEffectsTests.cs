@@ -1,4 +1,4 @@
-// The small components (issue 10), part two: effects and helpers, and the inventory example.
+// The small components, part two: effects and helpers, and the inventory example.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The small components (issue 10), part one: gauges, frame-rate and debug displays, screenshots, cameras and screen layout, credits.
+// The small components, part one: gauges, frame-rate and debug displays, screenshots, cameras and screen layout, credits.
 using System;
 using System.IO;
 using System.Linq;
